@@ -1,0 +1,8 @@
+/// <summary>
+/// One chat message and its channel type.
+/// </summary>
+public class ChatMessage
+{
+    public ChatMessageType ChatType;   
+    public string Message;               
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Disconnected is 0, so it is the default state.
+/// </summary>
+public enum ConnectionState
+{
+    Disconnected = 0,
+    Connecting = 1,
+    Connected = 2,
+    Disconnecting = 3,
+    InitializingApplication = 4,
+}

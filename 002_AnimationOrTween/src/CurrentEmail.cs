@@ -1,0 +1,7 @@
+/// <summary>
+/// Holds the email currently selected, shared across views.
+/// </summary>
+public class CurrentEmail {
+
+    public static UserEmailItem currentEmail;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FriendItem {
+    public int Level;
+    public GameObject Go;
+    public int FriendID;
+}

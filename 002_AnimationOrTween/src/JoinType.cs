@@ -1,0 +1,9 @@
+/// <summary>
+/// Values follow declaration order from 0, so CreateGame is the default.
+/// </summary>
+internal enum JoinType
+{
+    CreateGame,
+    JoinGame,
+    JoinRandomGame,
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SetRoomPlayerInfo : MonoBehaviour {
+
+	public UILabel name;
+    
+    void SetPlayerInfo(PhotonPlayer player)
+    {
+         name.text = player.name;        
+    }
+}
