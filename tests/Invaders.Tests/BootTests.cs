@@ -1,0 +1,6 @@
+using UnityEngine;
+using Xunit;
+
+public class BootTests
+{
+}
