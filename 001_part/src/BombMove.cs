@@ -29,7 +29,7 @@ public class BombMove : MonoBehaviour
 		if (other.collider.name == "base")
 		{
 			InvaderControl invader = (InvaderControl) FindObjectOfType(typeof(InvaderControl));
-			StartCoroutine(invader.BaseExplode());
+			invader.StartCoroutine(invader.BaseExplode());
 			Explode();
 		}
 		else if (other.collider.name == "Ground")

@@ -24,7 +24,7 @@ public class MissileMove : MonoBehaviour
             explosion.particleEmitter.maxEmission = 55f;
             explosion.particleEmitter.maxEnergy = 4f;
             explosion.particleEmitter.maxSize = 3f;
-            StartCoroutine(invaderControl.DestroyUFO(other.collider.transform));
+            invaderControl.StartCoroutine(invaderControl.DestroyUFO(other.collider.transform));
         }
         else if ((name == "10") || ((name == "20") || (name == "30")))
         {
