@@ -8,7 +8,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public static class UnityHost
+	public static partial class UnityHost
 	{
 		public static readonly List<string> Errors = new List<string>();
 		public static readonly List<string> Logs = new List<string>();
@@ -37,6 +37,7 @@ namespace UnityEngine
 			Screen.width = 1024; Screen.height = 768; Screen.showCursor = true;
 			Random.seed = 0;
 			Errors.Clear(); Logs.Clear();
+			ResetDevice();
 		}
 
 		// ---- scenes and frames ----
