@@ -298,7 +298,7 @@ public class BaseAttributes
     /// <summary>
     /// 更新玩家金币、星钻、贝壳、经验
     /// </summary>
-    public static void UpdateAttributes(int gold, int diamond, int shell, int exp, bool isSet)
+    public static void UpdateAttributes(int gold, int diamond, int shell, int exp, bool isSet = false)
     {
         // The level is captured before the update so a level-up can be detected after CheckRate.
         int lastUserLevl = UserLevel;

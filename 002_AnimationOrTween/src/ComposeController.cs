@@ -180,7 +180,7 @@ public class ComposeController : MonoBehaviour {
 		// Slot 2 holds the gear, slot 1 the stone, slot 0 the protective item.
 		json.Add("U_ItemID",storage.items[2].ID);
 		int itemType=0;
-		if(storage.items[2].eType != StorageItem.EquipType.NONE)
+		if(storage.items[2].eType != EquipmentType.Other)
 		{
 			itemType=1;
 		}
@@ -256,7 +256,7 @@ public class ComposeController : MonoBehaviour {
 		//物品ID
 		json.Add("ItemID",storage.items[2].ID);
 		int itemType=0;
-		if(storage.items[2].eType != StorageItem.EquipType.NONE)
+		if(storage.items[2].eType != EquipmentType.Other)
 		{
 			itemType=1;
 		}
@@ -421,10 +421,10 @@ public class ComposeController : MonoBehaviour {
 		{
 			if(item != null)
 			{
-				if(item.type==ItemType.NONE)
+				if(item.type==ItemType.Equip)
 				{
 					print(lastUrberStoneAttached + "-----------");
-					// New gear with no stone attached: slots holding other non-NONE items are
+					// New gear with no stone attached: slots holding other non-gear items are
 					// emptied.
 					if(lastUrberStoneAttached=="0")//如果在添加之前没有镶嵌石头清除存储容器中的物品
 					{
@@ -432,7 +432,7 @@ public class ComposeController : MonoBehaviour {
 						{
 							if(ss.myItem!=null)
 							{
-								if(ss.myItem.type!=ItemType.NONE)
+								if(ss.myItem.type!=ItemType.Equip)
 								{
 									print(ss.myItem.name);
 									ss.canDoubleClick=true;

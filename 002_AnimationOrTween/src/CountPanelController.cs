@@ -103,7 +103,7 @@ public class CountPanelController : MonoBehaviour
             mInstance.ShowPanel(false);
         }
     }
-    public static void Show(int maxCount, UIAtlas atlas, string spriteName, GameObject go, int cSoltNum)
+    public static void Show(int maxCount, UIAtlas atlas, string spriteName, GameObject go, int cSoltNum = 0)
     {
         if (mInstance)
         {

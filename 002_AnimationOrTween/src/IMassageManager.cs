@@ -6,7 +6,7 @@ using System;
 /// </summary>
 public interface IMassageManager
 {
-    void Show(string Message, string OkLabel, string CancelLabel, Action<bool> handler);
+    void Show(string Message, string OkLabel, string CancelLabel, Action<bool> handler = null);
 
     void ShowModel(string Message, string OkLabel, string CancelLabel, Action<bool> handler);
     void Show(string Message, string OkLabel, Action<bool> handler);

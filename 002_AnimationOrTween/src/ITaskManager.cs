@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public interface ITaskManager
 {
-    void Trigger(int TaskID, string Parameter, int Type);
+    void Trigger(int TaskID, string Parameter = null, int Type = 0);
     void LevelTrigger();
     void SaveTaskStatus(DB.Model.Task task);
     bool IsTipsShow { get; set; }

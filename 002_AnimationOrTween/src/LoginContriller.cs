@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
-using Photon;
 using JsonFx;
 
 public class LoginContriller : MonoBehaviour

@@ -387,17 +387,3 @@ public class MainThread : Photon.MonoBehaviour,IMainThread
     }
     #endregion
 }
-
-
-/// <summary>
-/// Lets other code reach the player templates and the coroutine runner without depending on
-/// MainThread.
-/// </summary>
-public interface IMainThread
-{
-    GameObject Player_F { get; set; }
-
-    GameObject Player_M { get; set; }
-
-    Coroutine StartCoroutine(IEnumerator routine);
-}

@@ -17,7 +17,7 @@ public class PlayerHeadShowController : MonoBehaviour
 		/// <summary>
 		/// A negative level shows an empty level label; null info skips the guild badges.
 		/// </summary>
-		public PlayerHeadShow InitialPlayerShow (string _name, int _hp, int _level, Transform _target, bool _isSameGroup,string _vip,string _food,string _exp,object[] info)
+		public PlayerHeadShow InitialPlayerShow (string _name, int _hp, int _level, Transform _target, bool _isSameGroup,string _vip = null,string _food = null,string _exp = null,object[] info = null)
 		{
 		
 				Color32 _c = GetPlayerInfos.GetLabelColor (_level);

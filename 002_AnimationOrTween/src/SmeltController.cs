@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Manager;
 using System.Collections.Generic;
 using JsonFx.Json;
 using DB.Model;

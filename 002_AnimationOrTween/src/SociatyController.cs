@@ -243,9 +243,9 @@ public class SociatyController : GamePanel
         foreach (Dictionary<string, object> member in members)
 
         {
-            // Rows whose authority is RearVice are pending applications and go to the application
+            // Rows whose authority is ApplyFor are pending applications and go to the application
             // grid; all other rows are members.
-            if ((int.Parse(member["A"].ToString())) != (int)SociatyAuthority.RearVice)
+            if ((int.Parse(member["A"].ToString())) != (int)SociatyAuthority.ApplyFor)
             {
                 var sociatyMember = new SSociatyMember();
                 sociatyMember.UserId = int.Parse(member["UI"].ToString());

@@ -750,7 +750,7 @@ public class StorageSlot : MonoBehaviour {
         }
     }
      
-    public void OneItemReplace(int i)
+    public void OneItemReplace(int i = 0)
     {
         if (myItem.count > 1)
         {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Manager;
 
 /// <summary>
 /// Shared top menu bar. It persists across scenes and reacts to the loaded scene name every frame,
@@ -260,7 +259,7 @@ public class UpButtonsController : MonoBehaviour {
             // the rank view does it go to the main scene.
             if (SociatyScene.mIns.mySociaty.IsShow)
             {
-                SociatyScene.mIns.mySociaty.Hide();
+                SociatyScene.mIns.mySociaty.Hide(Vector3.zero);
                 SociatyScene.mIns.sociatyRank.Show(new Vector3(0,0,0));
             }
             else if(SociatyScene.mIns.sociatyRank.IsShow)
