@@ -621,8 +621,8 @@ public class GetInfosFromWebServer
 					fInfo.Damage = decimal.Parse( FBMinfo[i]["D"].ToString());
 					fInfo.AbsorbsDamage = decimal.Parse( FBMinfo[i]["AD"].ToString());
 					fInfo.HitPoint = decimal.Parse( FBMinfo[i]["HP"].ToString());
-					fInfo.InGameMobility = decimal.Parse( FBMinfo[i]["IGM"].ToString());
-					fInfo.Speed = decimal.Parse( FBMinfo[i]["S"].ToString());
+					fInfo.InGameMobility = float.Parse( FBMinfo[i]["IGM"].ToString());
+					fInfo.Speed = float.Parse( FBMinfo[i]["S"].ToString());
 					fInfo.CastFx = FBMinfo[i]["CF"].ToString();
 					fInfo.HitFx = FBMinfo[i]["HF"].ToString();
 					fInfo.WalkSFX = FBMinfo[i]["WS"].ToString();

@@ -325,8 +325,8 @@ public class SmeltController : MonoBehaviour
                         item.spriteName = w.IconName;
                         item.name = w.WeaponName;
                         item.unlockLevel = int.Parse(w.UnLockLevel.ToString());
-                        item.Meltable = (bool)w.Meltable;
-                        item.PowerUpAble = (bool)w.PowerUpAble;
+                        item.Meltable = (int)w.Meltable;
+                        item.PowerUpAble = (int)w.PowerUpAble;
                         item.colorID = w.AllItemColorID;
                         item.eType = EquipmentType.Weapon;
                         if (item.EquipedOrNot == 1)
@@ -369,8 +369,8 @@ public class SmeltController : MonoBehaviour
                         item.spriteName = e.IconName;
                         item.name = e.EquipName;
                         item.unlockLevel = (int)e.UnLockLevel;
-                        item.Meltable = (bool)e.Meltable;
-                        item.PowerUpAble = (bool)e.PowerUpAble;
+                        item.Meltable = (int)e.Meltable;
+                        item.PowerUpAble = (int)e.PowerUpAble;
                         item.colorID = (int)e.AllItemColorID;
                         item.eType = (EquipmentType)int.Parse(e.EquipmentType.ToString());
                         item.Description = e.Description;
@@ -400,7 +400,7 @@ public class SmeltController : MonoBehaviour
                         item.type = ItemType.GemStone;
                         GemStone gs = GetInfosFromWebServer.gemStone.Find(r => { return r.ID == item.ID_type; });
                         item.name = (string)gs.GenStoneName;
-                        item.Meltable = (bool)gs.Meltable;
+                        item.Meltable = (int)gs.Meltable;
                         item.smeltRate = (float)gs.MeltingRate;
                         item.spriteName = (string)gs.IconName;
                         item.Strength = (int)gs.Strength;
@@ -425,7 +425,7 @@ public class SmeltController : MonoBehaviour
                         item.type = ItemType.CombinSton;
                         UrberStone us = GetInfosFromWebServer.urberStone.Find(r => { return r.ID == item.ID_type; });
                         item.name = (string)us.UrberStoneName;
-                        item.Meltable = (bool)us.Meltable;
+                        item.Meltable = (int)us.Meltable;
                         item.smeltRate = (float)us.MeltingRate;
                         item.spriteName = (string)us.IconName;
                         item.Strength = (int)us.Strength;
@@ -455,7 +455,7 @@ public class SmeltController : MonoBehaviour
                         item.type = ItemType.PowerUpStone;
                         PowerUpStone pus = GetInfosFromWebServer.powerUpStone.Find(r => { return r.ID == item.ID_type; });
                         item.name = pus.Name;
-                        item.Meltable = (bool)pus.Meltable;
+                        item.Meltable = (int)pus.Meltable;
                         item.smeltRate = (float)pus.MeltingRate;
                         item.spriteName = pus.IconName;
                         item.level = (int)pus.PowerUpStoneLevel;

@@ -1,0 +1,7 @@
+/// <summary>
+/// The screens whose visit counts for a task, passed as the type of TaskManager.Trigger.
+/// </summary>
+public enum VisitPageEnum
+{
+	StorePage = 19
+}
