@@ -1,0 +1,211 @@
+// Stand-in for the game's own Photon server (not rebuilt): one client connection and the operations it sends.
+// Each operation is handled at once; what the server answers waits in the queue until the client takes it.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace LocalServers
+{
+	public sealed class PhotonPeer
+	{
+		readonly PhotonServer server;
+		internal readonly int port;
+		readonly Queue<PhotonEvent> events = new Queue<PhotonEvent>();
+		internal ServerRoom room;
+		internal bool inLobby;
+		internal Hashtable Props = new Hashtable();
+
+		public readonly string AppId;
+		// The player id the AppID carries (0 when it is no number).
+		public readonly int UserId;
+		public bool Connected { get; internal set; }
+		// The actor number in the current room, 0 outside one.
+		public int ActorId { get; internal set; }
+
+		internal PhotonPeer(PhotonServer server, int port, string appId)
+		{
+			this.server = server;
+			this.port = port;
+			AppId = appId;
+			int.TryParse(appId, out UserId);
+			Connected = true;
+		}
+
+		internal void Send(string code, Hashtable data, int sender) { events.Enqueue(new PhotonEvent(code, data, sender)); }
+
+		public bool TryReceive(out PhotonEvent e)
+		{
+			if (Connected) server.Service();
+			if (events.Count > 0) { e = events.Dequeue(); return true; }
+			e = null;
+			return false;
+		}
+
+		public void Disconnect() { server.Drop(this); }
+
+		// ---- lobby and rooms ----
+
+		public void JoinLobby()
+		{
+			if (!Connected || room != null) return;
+			inLobby = true;
+			Send("JoinedLobby", null, 0);
+			Send("RoomList", server.RoomList(), 0);
+		}
+
+		public void CreateRoom(string name, bool visible, bool open, int maxPlayers, Hashtable props, string[] lobbyProps, Hashtable playerProps)
+		{
+			if (!Connected) return;
+			if (string.IsNullOrEmpty(name)) name = System.Guid.NewGuid().ToString();
+			if (room != null || server.FindRoom(name) != null) { Send("CreateRoomFailed", null, 0); return; }
+			var r = new ServerRoom { Name = name, Visible = visible, Open = open, MaxPlayers = maxPlayers, LobbyProps = lobbyProps };
+			if (props != null) PhotonServer.Merge(r.Props, props);
+			server.rooms.Add(r);
+			Enter(r, playerProps, true);
+		}
+
+		public void JoinRoom(string name, Hashtable playerProps)
+		{
+			if (!Connected) return;
+			var r = name == null ? null : server.FindRoom(name);
+			if (room != null || r == null || !r.Open || (r.MaxPlayers > 0 && r.actors.Count >= r.MaxPlayers)) { Send("JoinRoomFailed", null, 0); return; }
+			Enter(r, playerProps, false);
+		}
+
+		void Enter(ServerRoom r, Hashtable playerProps, bool created)
+		{
+			inLobby = false;
+			room = r;
+			ActorId = r.nextActor++;
+			Props = new Hashtable();
+			if (playerProps != null) PhotonServer.Merge(Props, playerProps);
+			foreach (var p in r.actors) p.Send("PlayerJoined", new Hashtable { { "Actor", ActorId }, { "Props", PhotonServer.Copy(Props) } }, 0);
+			r.actors.Add(this);
+			var players = new Hashtable();
+			foreach (var p in r.actors) players[p.ActorId] = PhotonServer.Copy(p.Props);
+			Send("JoinedRoom", new Hashtable {
+				{ "Name", r.Name }, { "Open", r.Open }, { "Visible", r.Visible }, { "MaxPlayers", r.MaxPlayers }, { "Props", PhotonServer.Copy(r.Props) },
+				{ "Actor", ActorId }, { "Master", r.Master }, { "Players", players }, { "Created", created } }, 0);
+			foreach (var c in r.cache) Send(c.Code, (Hashtable)PhotonServer.Copy(c.Data), c.Sender);
+			server.LobbyChanged();
+		}
+
+		public void LeaveRoom()
+		{
+			if (room == null) return;
+			server.Leave(this);
+			Send("LeftRoom", null, 0);
+		}
+
+		public void SetRoomProperties(Hashtable props)
+		{
+			if (room == null || props == null) return;
+			PhotonServer.Merge(room.Props, props);
+			foreach (var p in room.actors) if (p != this) p.Send("RoomProperties", new Hashtable { { "Props", PhotonServer.Copy(props) } }, ActorId);
+			server.LobbyChanged();
+		}
+
+		public void SetRoomState(bool open, int maxPlayers)
+		{
+			if (room == null) return;
+			room.Open = open;
+			room.MaxPlayers = maxPlayers;
+			foreach (var p in room.actors) if (p != this) p.Send("RoomState", new Hashtable { { "Open", open }, { "MaxPlayers", maxPlayers } }, ActorId);
+			server.LobbyChanged();
+		}
+
+		public void SetPlayerProperties(int actor, Hashtable props)
+		{
+			if (room == null || props == null) return;
+			var target = room.actors.Find(p => p.ActorId == actor);
+			if (target == null) return;
+			PhotonServer.Merge(target.Props, props);
+			foreach (var p in room.actors) if (p != this) p.Send("PlayerProperties", new Hashtable { { "Actor", actor }, { "Props", PhotonServer.Copy(props) } }, ActorId);
+		}
+
+		// ---- events inside the room (RPCs, instantiation): delivered by receivers, kept in the room's cache if asked ----
+
+		public void RaiseEvent(string code, Hashtable data, Receivers receivers, Caching caching)
+		{
+			if (room == null) return;
+			int master = room.Master;
+			foreach (var p in room.actors)
+				if (receivers == Receivers.All || (receivers == Receivers.Others && p != this) || (receivers == Receivers.MasterClient && p.ActorId == master))
+					p.Send(code, (Hashtable)PhotonServer.Copy(data), ActorId);
+			if (caching != Caching.None)
+				room.cache.Add(new CachedEvent { Code = code, Data = (Hashtable)PhotonServer.Copy(data), Sender = ActorId, Global = caching == Caching.AddToRoomCacheGlobal });
+		}
+
+		public void RaiseEvent(string code, Hashtable data, int targetActor)
+		{
+			if (room == null) return;
+			var target = room.actors.Find(p => p.ActorId == targetActor);
+			if (target != null) target.Send(code, (Hashtable)PhotonServer.Copy(data), ActorId);
+		}
+
+		// Removes cached events of this code; senderActor 0 means anyone's, a null key any data, else data[key] must equal value.
+		public void RemoveCachedEvents(string code, int senderActor, string key, object value)
+		{
+			if (room == null) return;
+			room.cache.RemoveAll(c => c.Code == code && (senderActor == 0 || c.Sender == senderActor) && (key == null || Equals(c.Data[key], value)));
+		}
+
+		// ---- the game's own operations ----
+
+		// channel as the client numbers them; target "0" is everyone, else a player id (the sender gets his copy).
+		public void Chat(int channel, string text, string target)
+		{
+			if (!Connected) return;
+			server.profiles.TryGetValue(UserId, out var profile);
+			var data = new Hashtable { { "Channel", channel }, { "Text", text }, { "Sender", UserId }, { "Profile", PhotonServer.Copy(profile ?? new Hashtable()) } };
+			int to = 0;
+			if (!string.IsNullOrEmpty(target) && target != "0" && !int.TryParse(target, out to)) return;
+			foreach (var p in server.PortPeers(port, null))
+				if (to == 0 || p.UserId == to || p.UserId == UserId) p.Send("Chat", (Hashtable)PhotonServer.Copy(data), 0);
+		}
+
+		public void Message(int type, string id, string name, string target)
+		{
+			if (!Connected || !int.TryParse(target, out int to)) return;
+			foreach (var p in server.PortPeers(port, null))
+				if (p.UserId == to) p.Send("Message", new Hashtable { { "ID", id }, { "Name", name }, { "Type", type } }, 0);
+		}
+
+		// Every player online on this port (with a known profile), as an "online" status each.
+		public void PlayerListRefresh()
+		{
+			if (!Connected) return;
+			var seen = new HashSet<int>();
+			foreach (var p in server.PortPeers(port, null))
+				if (server.profiles.ContainsKey(p.UserId) && seen.Add(p.UserId)) Send("PlayersStatus", server.Status(p.UserId, 1), 0);
+		}
+
+		// Hands data to every connection of a player, on any port (userId 0: to every other player).
+		public void Push(int userId, string code, Hashtable data)
+		{
+			if (!Connected) return;
+			foreach (var p in server.peers.ToArray())
+				if (p != this && (userId == 0 ? p.UserId != UserId : p.UserId == userId)) p.Send(code, (Hashtable)PhotonServer.Copy(data), 0);
+		}
+
+		// kind and flag are kept as sent; rooms are paired only with a waiting room of the same kind. players holds
+		// "PlayerCount" and "RobotCount" of the asking room.
+		public void RoomMatching(string roomName, int kind, int flag, Hashtable players, int averageLevel)
+		{
+			if (!Connected) return;
+			server.Match(new MatchRequest {
+				peer = this, roomName = roomName, kind = kind, flag = flag, averageLevel = averageLevel, players = (Hashtable)PhotonServer.Copy(players),
+				playerCount = Count(players, "PlayerCount"), robotCount = Count(players, "RobotCount") });
+		}
+
+		static int Count(Hashtable players, string key)
+		{
+			return players != null && players[key] != null ? int.Parse(players[key].ToString()) : 0;
+		}
+
+		public void TreasureHunt(int tier)
+		{
+			if (!Connected) return;
+			Send("TreasureHunt", new Hashtable { { "ID", server.Draw(tier) }, { "Tier", tier } }, 0);
+		}
+	}
+}

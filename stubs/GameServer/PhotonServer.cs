@@ -1,0 +1,289 @@
+// Stand-in for the game's own Photon server (not rebuilt), run in process. Plain: it holds what the clients sent
+// (rooms, properties, cached events, profiles, matching requests) and answers from it. It knows nothing of the
+// client's types: it deals in strings, ints, Hashtables and object[].
+//
+// A server listens on one or more "address:port" names; PhotonServer.Connect hands a client a PhotonPeer there.
+// Operations are the peer's methods; what the server sends back waits in the peer's queue (TryReceive) as
+// PhotonEvents. Codes and their data:
+//   Connected {}                 JoinedLobby {}          RoomList {Rooms: object[] of {Name, Open, MaxPlayers, PlayerCount, Props}}
+//   JoinedRoom {Name, Open, Visible, MaxPlayers, Props, Actor, Master, Players: {actor: props}, Created}
+//   CreateRoomFailed {}  JoinRoomFailed {}  LeftRoom {}  PlayerJoined {Actor, Props}  PlayerLeft {Actor, Master}
+//   RoomProperties {Props}  RoomState {Open, MaxPlayers}  PlayerProperties {Actor, Props}
+//   any code a client raises (RaiseEvent), with its own data, Sender = the raising actor
+//   Chat {Channel, Text, Sender, Profile}  Message {ID, Name, Type}  PlayersStatus {Type 1|0, ID, profile...}
+//   RoomMatching {RoomName, PlayerCount, RobotCount}  TreasureHunt {ID, Tier}  any code a client pushes (Push)
+//   Disconnected {}
+// Chat, messages and presence stay among the peers of the port they were sent on; a push reaches every connection
+// of its player. Presence is told only of players whose profile some connection sent.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text.Json;
+
+namespace LocalServers
+{
+	public enum Receivers { All, Others, MasterClient }
+	public enum Caching { None, AddToRoomCache, AddToRoomCacheGlobal }
+
+	public sealed class PhotonEvent
+	{
+		public readonly string Code;
+		public readonly Hashtable Data;
+		public readonly int Sender;
+		public PhotonEvent(string code, Hashtable data, int sender) { Code = code; Data = data ?? new Hashtable(); Sender = sender; }
+	}
+
+	public sealed class PhotonServer
+	{
+		static readonly Dictionary<string, PhotonServer> listening = new Dictionary<string, PhotonServer>(StringComparer.OrdinalIgnoreCase);
+
+		// Seconds; a matching request waits this long for another room before it is answered "0".
+		public double MatchWaitSeconds = 10;
+		public Func<double> Clock;
+		public Random Random = new Random();
+		readonly string drawTablePath;
+		List<Hashtable> drawTable;
+		internal readonly List<PhotonPeer> peers = new List<PhotonPeer>();
+		internal readonly List<ServerRoom> rooms = new List<ServerRoom>();
+		internal readonly Dictionary<int, Hashtable> profiles = new Dictionary<int, Hashtable>();
+		internal readonly List<MatchRequest> waiting = new List<MatchRequest>();
+		readonly List<string> names = new List<string>();
+
+		// drawTablePath: a JSON file whose "Draw" array holds the treasure rows ({ID, DrawKind, Percentage, ...}).
+		public PhotonServer(string drawTablePath = null)
+		{
+			this.drawTablePath = drawTablePath;
+			var watch = Stopwatch.StartNew();
+			Clock = () => watch.Elapsed.TotalSeconds;
+		}
+
+		public void Listen(string address, int port)
+		{
+			string key = address + ":" + port;
+			listening[key] = this;
+			names.Add(key);
+		}
+
+		// Stops listening and drops every connection.
+		public void Stop()
+		{
+			foreach (var n in names) if (listening.TryGetValue(n, out var s) && s == this) listening.Remove(n);
+			names.Clear();
+			foreach (var p in peers)
+			{
+				p.Send("Disconnected", null, 0);
+				p.Connected = false;
+				p.room = null;
+				p.inLobby = false;
+			}
+			peers.Clear();
+			rooms.Clear();
+			waiting.Clear();
+		}
+
+		// Null when no server listens there. appId is the player's id; profile is what the others see of him.
+		public static PhotonPeer Connect(string address, int port, string appId, Hashtable profile)
+		{
+			if (address == null || !listening.TryGetValue(address + ":" + port, out var server)) return null;
+			return server.Accept(port, appId, profile);
+		}
+
+		PhotonPeer Accept(int port, string appId, Hashtable profile)
+		{
+			var peer = new PhotonPeer(this, port, appId);
+			if (profile != null)
+			{
+				if (!profiles.TryGetValue(peer.UserId, out var known)) profiles[peer.UserId] = known = new Hashtable();
+				foreach (DictionaryEntry e in profile) known[e.Key] = e.Value;
+			}
+			bool first = !peers.Exists(p => p.port == port && p.UserId == peer.UserId);
+			peers.Add(peer);
+			peer.Send("Connected", null, 0);
+			if (first && profiles.ContainsKey(peer.UserId))
+				foreach (var p in PortPeers(port, peer)) p.Send("PlayersStatus", Status(peer.UserId, 1), 0);
+			return peer;
+		}
+
+		internal void Drop(PhotonPeer peer)
+		{
+			if (!peer.Connected) return;
+			if (peer.room != null) Leave(peer);
+			peer.Connected = false;
+			peer.inLobby = false;
+			peers.Remove(peer);
+			waiting.RemoveAll(w => w.peer == peer);
+			if (profiles.ContainsKey(peer.UserId) && !peers.Exists(p => p.port == peer.port && p.UserId == peer.UserId))
+				foreach (var p in PortPeers(peer.port, null)) p.Send("PlayersStatus", Status(peer.UserId, 0), 0);
+		}
+
+		internal IEnumerable<PhotonPeer> PortPeers(int port, PhotonPeer except)
+		{
+			return peers.FindAll(p => p.port == port && p != except);
+		}
+
+		internal Hashtable Status(int userId, int type)
+		{
+			var h = new Hashtable();
+			if (type == 1 && profiles.TryGetValue(userId, out var profile)) foreach (DictionaryEntry e in profile) h[e.Key] = Copy(e.Value);
+			h["Type"] = type;
+			h["ID"] = userId;
+			return h;
+		}
+
+		internal ServerRoom FindRoom(string name) { return rooms.Find(r => r.Name == name); }
+
+		internal void Leave(PhotonPeer peer)
+		{
+			var room = peer.room;
+			room.actors.Remove(peer);
+			room.cache.RemoveAll(c => c.Sender == peer.ActorId && !c.Global);
+			peer.room = null;
+			int left = peer.ActorId;
+			peer.ActorId = 0;
+			if (room.actors.Count == 0) rooms.Remove(room);
+			else foreach (var p in room.actors) p.Send("PlayerLeft", new Hashtable { { "Actor", left }, { "Master", room.Master } }, 0);
+			LobbyChanged();
+		}
+
+		internal void LobbyChanged()
+		{
+			foreach (var p in peers) if (p.inLobby) p.Send("RoomList", RoomList(), 0);
+		}
+
+		internal Hashtable RoomList()
+		{
+			var list = new List<object>();
+			foreach (var r in rooms)
+			{
+				if (!r.Visible) continue;
+				var props = new Hashtable();
+				if (r.LobbyProps != null)
+					foreach (var k in r.LobbyProps) if (r.Props.ContainsKey(k)) props[k] = Copy(r.Props[k]);
+				list.Add(new Hashtable { { "Name", r.Name }, { "Open", r.Open }, { "MaxPlayers", r.MaxPlayers }, { "PlayerCount", r.actors.Count }, { "Props", props } });
+			}
+			return new Hashtable { { "Rooms", list.ToArray() } };
+		}
+
+		// Answers the matching requests that waited long enough without a partner.
+		internal void Service()
+		{
+			double now = Clock();
+			foreach (var w in waiting.ToArray())
+				if (now - w.time >= MatchWaitSeconds)
+				{
+					waiting.Remove(w);
+					w.peer.Send("RoomMatching", new Hashtable { { "RoomName", "0" }, { "PlayerCount", 0 }, { "RobotCount", 0 } }, 0);
+				}
+		}
+
+		internal void Match(MatchRequest request)
+		{
+			waiting.RemoveAll(w => w.roomName == request.roomName);
+			var other = waiting.Find(w => w.kind == request.kind);
+			if (other == null)
+			{
+				request.time = Clock();
+				waiting.Add(request);
+				if (MatchWaitSeconds <= 0) Service();
+				return;
+			}
+			// The room that waited hosts the match; each side is told the other side's counts.
+			waiting.Remove(other);
+			other.peer.Send("RoomMatching", new Hashtable { { "RoomName", other.roomName }, { "PlayerCount", request.playerCount }, { "RobotCount", request.robotCount } }, 0);
+			request.peer.Send("RoomMatching", new Hashtable { { "RoomName", other.roomName }, { "PlayerCount", other.playerCount }, { "RobotCount", other.robotCount } }, 0);
+		}
+
+		// A row of the tier, drawn with its Percentage as weight; 0 when the tier has no rows.
+		internal int Draw(int tier)
+		{
+			if (drawTable == null) drawTable = LoadDrawTable(drawTablePath);
+			var rows = drawTable.FindAll(r => (int)r["DrawKind"] == tier);
+			int total = 0;
+			foreach (var r in rows) total += (int)r["Percentage"];
+			if (rows.Count == 0) return 0;
+			int roll = Random.Next(Math.Max(total, 1));
+			foreach (var r in rows)
+			{
+				roll -= (int)r["Percentage"];
+				if (roll < 0) return (int)r["ID"];
+			}
+			return (int)rows[rows.Count - 1]["ID"];
+		}
+
+		static List<Hashtable> LoadDrawTable(string path)
+		{
+			var rows = new List<Hashtable>();
+			if (string.IsNullOrEmpty(path) || !File.Exists(path)) return rows;
+			using (var doc = JsonDocument.Parse(File.ReadAllText(path)))
+			{
+				if (doc.RootElement.ValueKind != JsonValueKind.Object || !doc.RootElement.TryGetProperty("Draw", out var draw)) return rows;
+				foreach (var row in draw.EnumerateArray())
+					rows.Add(new Hashtable { { "ID", Number(row, "ID") }, { "DrawKind", Number(row, "DrawKind") }, { "Percentage", Number(row, "Percentage") } });
+			}
+			return rows;
+		}
+
+		static int Number(JsonElement row, string key)
+		{
+			if (!row.TryGetProperty(key, out var v)) return 0;
+			return v.ValueKind == JsonValueKind.Number ? v.GetInt32() : int.Parse(v.GetString());
+		}
+
+		// What goes over the wire is a copy: tables and arrays are copied, other values passed on.
+		internal static object Copy(object v)
+		{
+			if (v is Hashtable h)
+			{
+				var c = new Hashtable();
+				foreach (DictionaryEntry e in h) c[e.Key] = Copy(e.Value);
+				return c;
+			}
+			if (v is Array a)
+			{
+				var c = (Array)a.Clone();
+				for (int i = 0; i < c.Length; i++) c.SetValue(Copy(c.GetValue(i)), i);
+				return c;
+			}
+			return v;
+		}
+
+		internal static void Merge(Hashtable into, Hashtable props)
+		{
+			foreach (DictionaryEntry e in props)
+				if (e.Value == null) into.Remove(e.Key); else into[e.Key] = Copy(e.Value);
+		}
+	}
+
+	internal sealed class ServerRoom
+	{
+		public string Name;
+		public bool Visible, Open;
+		public int MaxPlayers;
+		public Hashtable Props = new Hashtable();
+		public string[] LobbyProps;
+		public readonly List<PhotonPeer> actors = new List<PhotonPeer>();
+		public readonly List<CachedEvent> cache = new List<CachedEvent>();
+		public int nextActor = 1;
+		// The master client is the actor with the lowest number.
+		public int Master { get { int m = 0; foreach (var a in actors) if (m == 0 || a.ActorId < m) m = a.ActorId; return m; } }
+	}
+
+	internal sealed class CachedEvent
+	{
+		public string Code;
+		public Hashtable Data;
+		public int Sender;
+		public bool Global;
+	}
+
+	internal sealed class MatchRequest
+	{
+		public PhotonPeer peer;
+		public string roomName;
+		public int kind, flag, averageLevel, playerCount, robotCount;
+		public Hashtable players;
+		public double time;
+	}
+}
