@@ -296,7 +296,7 @@ public class BackpackController : MonoBehaviour
         if (expShowController)
         {
             print(BaseAttributes.ExpProgress);
-            expShowController.SetEXPShow(BaseAttributes.ExpProgress);
+            expShowController.SetEXPShow((float)BaseAttributes.ExpProgress);
         }
 
         Transform t_doubleexp = StatusIcons.transform.FindChild("Icon_VIP");
