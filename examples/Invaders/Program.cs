@@ -10,12 +10,22 @@ using Object = UnityEngine.Object;
 public static class Program
 {
 	static string level = "";
+	static int camera;
 	static float timeScale = 1;
 	static int urls;
 	static readonly Dictionary<int, string> texts = new Dictionary<int, string>();
 
 	// Arguments: "--web SRC URL" runs as the web player with that srcValue and absoluteURL.
 	public static void Main(string[] args)
+	{
+		Begin(args);
+		string line;
+		while ((line = Console.ReadLine()) != null) Line(line);
+		UnityHost.Quit();
+	}
+
+	// Loads the saved preferences and runs the boot frame.
+	public static void Begin(string[] args)
 	{
 		UnityHost.Reset();
 		Scenes.Register();
@@ -26,9 +36,6 @@ public static class Program
 		UnityHost.LogHandler = (kind, text) => { if (kind == "error" || kind == "exception") Print(kind + ": " + text); };
 		UnityHost.Start("Boot");
 		Step();
-		string line;
-		while ((line = Console.ReadLine()) != null) Line(line);
-		UnityHost.Quit();
 	}
 
 	// One input line: the keys and buttons it names are held for its frame (or for the frames of "wait N").
@@ -63,14 +70,17 @@ public static class Program
 	}
 
 	static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
-	static string F(float v) { return v.ToString("0.##", CultureInfo.InvariantCulture); }
+	static string F(float v) { return (Math.Abs(v) < 0.005f ? 0 : v).ToString("0.##", CultureInfo.InvariantCulture); }
 	static string V(Vector3 v) { return "(" + F(v.x) + ", " + F(v.y) + ", " + F(v.z) + ")"; }
 	static void Print(string s) { Console.WriteLine("[" + Time.frameCount + "] " + s); }
 
 	static void Step()
 	{
 		UnityHost.Step();
-		if (Application.loadedLevelName != level) Print("level: " + (level = Application.loadedLevelName));
+		// A new main camera tells a scene load, also of the same level (Reset).
+		int cam = Camera.main ? Camera.main.GetInstanceID() : 0;
+		if (Application.loadedLevelName != level || cam != camera) Print("level: " + (level = Application.loadedLevelName));
+		camera = cam;
 		foreach (GUIText t in Object.FindObjectsOfType(typeof(GUIText)))
 			if (texts.TryGetValue(t.GetInstanceID(), out var old) ? old != t.text : t.text != "")
 				Print(t.name + ": " + (texts[t.GetInstanceID()] = t.text));
@@ -110,11 +120,11 @@ public static class Program
 			}
 			if (go.rigidbody) s += " velocity " + V(go.rigidbody.velocity) + (go.rigidbody.isKinematic ? " kinematic" : "");
 			if (go.constantForce) s += " force " + V(go.constantForce.force) + (go.constantForce.enabled ? "" : " (off)");
-			if (go.audio) s += " audio plays " + go.audio.playCount + " pitch " + F(go.audio.pitch) + " volume " + F(go.audio.volume);
+			if (go.audio) s += " audio " + (go.audio.clip ? go.audio.clip.name : "none") + " plays " + go.audio.playCount + " pitch " + F(go.audio.pitch) + " volume " + F(go.audio.volume);
 			if (go.light) s += " light " + F(go.light.color.r);
 			if (go.guiText) s += " text \"" + go.guiText.text + "\" " + (go.guiText.enabled ? "shown" : "hidden") + " alpha " + F(go.guiText.material.color.a);
 			if (go.guiTexture) s += " texture " + (go.guiTexture.texture ? go.guiTexture.texture.name : "none") + " color " + F(go.guiTexture.color.r) + "," + F(go.guiTexture.color.g) + "," + F(go.guiTexture.color.b);
-			if (go.camera) s += " rect " + go.camera.rect;
+			if (go.camera) s += " rect " + go.camera.rect + " fog " + (RenderSettings.fog ? "on" : "off");
 			Console.WriteLine(s);
 		}
 	}
@@ -131,7 +141,7 @@ public static class Program
 		{
 			if (!f.IsStatic && !target) continue;
 			object v = f.GetValue(f.IsStatic ? null : target);
-			if (v is Array || v is Object) continue;
+			if (v == null || v is Array || v is Object) continue;
 			s += " " + f.Name + "=" + (v is float x ? F(x) : v is Vector3 p ? V(p) : Convert.ToString(v, CultureInfo.InvariantCulture));
 		}
 		Console.WriteLine(s + " timeScale=" + F(Time.timeScale));

@@ -58,6 +58,8 @@ namespace UnityEngine
 					c.isAsset = true;
 					pendingAwake.Remove(c);
 					if (c is MonoBehaviour mb) behaviours.Remove(mb);
+					// A prefab's material is an asset too; renderer.material copies are not.
+					if (c is Renderer r && r.sharedMaterial != null) r.sharedMaterial.isAsset = true;
 				}
 			}
 		}
@@ -428,6 +430,7 @@ namespace UnityEngine
 		internal static void Destroy(Object obj, float t)
 		{
 			if (!obj) return;
+			if (obj.isAsset) { Debug.LogError("Destroying assets is not permitted to avoid data loss."); return; }
 			destroyQueue.Add(new KeyValuePair<Object, float>(obj, t > 0 ? Time.time + t : float.NegativeInfinity));
 		}
 
