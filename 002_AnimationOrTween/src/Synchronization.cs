@@ -177,13 +177,16 @@ public class Synchronization : Photon.MonoBehaviour
 	void ShowBlood()
 	{
 		PlayerBattleAbility _pba = playerController.playerBattleAbility;
-		if (isDeath || _pba == null || playerController.playerHeadShow == null || _pba.HitPoint == shownHP)
+		if (isDeath || _pba == null || _pba.HitPoint == shownHP)
 		{
 			return;
 		}
 		shownHP = _pba.HitPoint;
-		playerController.playerHeadShow.SetCurretHPValue(shownHP);
-		playerController.playerHeadIconShow.SetCurretHPValue(shownHP);
+		if (playerController.playerHeadShow)
+		{
+			playerController.playerHeadShow.SetCurretHPValue(shownHP);
+			playerController.playerHeadIconShow.SetCurretHPValue(shownHP);
+		}
 		if (shownHP <= 0)
 		{
 			OnDeath(false);
@@ -344,10 +347,18 @@ public class Synchronization : Photon.MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The number shown is the blood really given back: a heal near the most shows what was missing.
+	/// </summary>
 	void AddHP(int _hp)
 	{
-		gameManager.AddPlayerAblityHP(playerController.playerBattleAbility, _hp);
-		BloodLabelController.mInstance.Show(_hp, false, transform);
+		PlayerBattleAbility _pba = playerController.playerBattleAbility;
+		int _before = _pba.HitPoint;
+		gameManager.AddPlayerAblityHP(_pba, _hp);
+		if (_pba.HitPoint > _before)
+		{
+			BloodLabelController.mInstance.Show(_pba.HitPoint - _before, false, transform);
+		}
 		ShowBlood();
 	}
 
