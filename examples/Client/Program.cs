@@ -1,0 +1,153 @@
+// The host's part for the artillery game client: starts the web API and Photon server stand-ins on this machine (or
+// takes the web API from CLIENT_WEB_SERVER), boots the D channel's Android build at "LoginScene", steps frames of
+// 1/60 s and takes one command a line from standard input:
+//   login <id> <name>        the user signs in on the channel SDK's page
+//   click <object path>      a tap on the object (waits up to 10 s for it to appear)
+//   type <object path> <text> typing into the input field (waits alike)
+//   wait <seconds>           lets the game run
+//   show                     every active object and every label text
+// It prints the loaded level, tips, message boxes and label texts that change. At the end of the input the game
+// runs 5 s more.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Program
+{
+	static Device device;
+	static string level = "";
+	static bool tipShown, boxShown;
+	static readonly Dictionary<int, string> texts = new Dictionary<int, string>();
+
+	public static void Main(string[] args)
+	{
+		Servers servers = null;
+		string url = Environment.GetEnvironmentVariable("CLIENT_WEB_SERVER");
+		if (string.IsNullOrEmpty(url))
+		{
+			servers = new Servers();
+			// Roles leave the tutorial done, so a new role goes to the main scene.
+			servers.Web.NewRoleCourse = "30";
+			url = servers.Web.Url;
+			Console.WriteLine("web API at " + url + ", Photon at " + servers.Web.Address + " ports " + Servers.PortM + ", " + Servers.PortC);
+		}
+		UnityHost.LogHandler = (kind, text) => { if (kind == "error" || kind == "exception") Print(kind + ": " + text); };
+		device = Host.Boot(url);
+		Look();
+		string line;
+		while ((line = Console.ReadLine()) != null) Line(line);
+		Run(5);
+		UnityHost.Quit();
+		if (servers != null) servers.Dispose();
+	}
+
+	static void Line(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) { Step(); return; }
+		switch (words[0])
+		{
+			case "login":
+				if (words.Length < 3) { Console.WriteLine("login <id> <name>"); return; }
+				device.SignIn(words[1], words[2]);
+				Step();
+				break;
+			case "click":
+				var target = Find(line.Trim().Substring(5).Trim());
+				if (target == null) return;
+				target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				Step();
+				break;
+			case "type":
+				int space = line.Trim().LastIndexOf(' ');
+				var input = space > 5 ? Find(line.Trim().Substring(5, space - 5).Trim()) : null;
+				if (input == null) return;
+				input.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
+				input.SendMessage("OnInput", line.Trim().Substring(space + 1), SendMessageOptions.DontRequireReceiver);
+				input.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
+				Step();
+				break;
+			case "wait":
+				Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+				break;
+			case "show":
+				Show();
+				break;
+			default:
+				Console.WriteLine("commands: login <id> <name>, click <path>, type <path> <text>, wait <seconds>, show");
+				break;
+		}
+	}
+
+	// The object at the path once it is there and has run a frame, as a user waits for a button to show.
+	static GameObject Find(string path)
+	{
+		for (int i = 0; i < 600; i++)
+		{
+			var go = GameObject.Find(path);
+			if (go != null) { Step(); return go; }
+			Step();
+		}
+		Console.WriteLine("no object " + path);
+		return null;
+	}
+
+	static void Run(float seconds)
+	{
+		for (int i = (int)Math.Ceiling(seconds * 60 - 1e-3); i > 0; i--) Step();
+	}
+
+	static void Print(string s) { Console.WriteLine("[" + Time.frameCount + "] " + s); }
+
+	static void Step()
+	{
+		UnityHost.Step();
+		Look();
+	}
+
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+	// What changed on screen since the last frame.
+	static void Look()
+	{
+		if (Application.loadedLevelName != level) Print("level: " + (level = Application.loadedLevelName));
+		var tip = TextTip.mInstance;
+		bool tipNow = tip != null && tip.label.gameObject.activeInHierarchy;
+		if (tipNow && (!tipShown || texts.TryGetValue(tip.label.GetInstanceID(), out var old) && old != tip.label.text))
+			Print("tip: " + tip.label.text);
+		tipShown = tipNow;
+		var box = Manager.MassageBox as MassageController;
+		bool boxNow = box != null && box.GetComponent<UIPanel>().enabled;
+		if (boxNow && !boxShown)
+		{
+			string text = box.LabelGO.GetComponent<UILabel>().text;
+			Print("message box: " + (box.UILabel2.text == "" ? text : text == "" ? box.UILabel2.text : box.UILabel2.text + " / " + text));
+		}
+		boxShown = boxNow;
+		foreach (UILabel label in Object.FindObjectsOfType(typeof(UILabel)))
+		{
+			int id = label.GetInstanceID();
+			bool seen = texts.TryGetValue(id, out var was);
+			texts[id] = label.text;
+			if (seen ? was == label.text : label.text == "") continue;
+			if (box != null && label.transform.IsChildOf(box.transform) || tip != null && label == tip.label) continue;
+			Print(PathOf(label.transform) + ": " + label.text.TrimEnd('\n').Replace("\n", " / "));
+		}
+	}
+
+	// Every active object, and each label's text.
+	static void Show()
+	{
+		foreach (var go in UnityHost.SceneObjects())
+		{
+			if (!go.activeInHierarchy || go.hideFlags != HideFlags.None) continue;
+			var label = go.GetComponent<UILabel>();
+			Console.WriteLine("  " + PathOf(go.transform) + (label != null ? ": \"" + label.text + "\"" : ""));
+		}
+	}
+}

@@ -1,0 +1,318 @@
+// The client's boot scenes as the editor holds them: "LoginScene" (the first scene of the build), "CreateNewRoleScene"
+// and "MainScene", the DontDestroyUI prefab with the shared UI, the avatar prefabs Resources.Load finds, and blank
+// placeholder art. Each script's scene references point at children named after the field unless set here.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Scenes
+{
+	// Widget and engine component types a reference field can be filled with.
+	static readonly Type[] parts = { typeof(UIWidget), typeof(UIInput), typeof(UISlider), typeof(UIGrid), typeof(UIPanel), typeof(UITweener), typeof(UIButtonSound) };
+
+	public static GameObject dontDestroyUI, serverItem;
+
+	public static void Register()
+	{
+		UnityHost.Build(Prefabs);
+		UnityHost.RegisterScene("LoginScene", LoginScene);
+		UnityHost.RegisterScene("CreateNewRoleScene", CreateNewRoleScene);
+		UnityHost.RegisterScene("MainScene", MainScene);
+	}
+
+	// ---- building blocks ----
+
+	static GameObject Obj(string name, Transform parent)
+	{
+		var go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent;
+		return go;
+	}
+
+	static T Part<T>(Transform parent, string name) where T : Component
+	{
+		return Obj(name, parent).AddComponent<T>();
+	}
+
+	static GameObject Button(Transform parent, string name)
+	{
+		var go = Obj(name, parent);
+		go.AddComponent<BoxCollider>();
+		Part<UISprite>(go.transform, "Background");
+		return go;
+	}
+
+	// A script on a new object under parent. Its public (and serialized) GameObject fields still unset point at a
+	// child named after the field; widget and engine component fields at a child holding that component.
+	static T Script<T>(Transform parent, string name, Action<T> set = null) where T : MonoBehaviour
+	{
+		var script = Obj(name, parent).AddComponent<T>();
+		if (set != null) set(script);
+		for (Type t = typeof(T); t != typeof(MonoBehaviour) && t != typeof(Photon.MonoBehaviour); t = t.BaseType)
+			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+				if (f.GetValue(script) as Object != null) continue;
+				if (f.FieldType == typeof(GameObject)) f.SetValue(script, Obj(f.Name, script.transform));
+				else if (Array.Exists(parts, p => p.IsAssignableFrom(f.FieldType)) || f.FieldType == typeof(BoxCollider))
+					f.SetValue(script, Obj(f.Name, script.transform).AddComponent(f.FieldType));
+			}
+		return script;
+	}
+
+	static T Add<T>(this GameObject go) where T : Component { return go.AddComponent<T>(); }
+
+	// ---- prefabs and resources ----
+
+	static void Prefabs()
+	{
+		serverItem = Obj("ServerItem", null);
+		serverItem.Add<BoxCollider>();
+		var row = serverItem.Add<ServerController>();
+		row.labelgo = Part<UILabel>(serverItem.transform, "Label").gameObject;
+		Part<UISlicedSprite>(serverItem.transform, "Ico");
+		UnityHost.Prefab(serverItem);
+
+		dontDestroyUI = SharedUI();
+		UnityHost.Prefab(dontDestroyUI);
+
+		foreach (var body in new[] { "BaseMale", "BaseFemale" })
+		{
+			var go = Obj(body, null);
+			go.Add<PlayerStyleController>().playerstyle = go.Add<SmoothMoves.BoneAnimation>();
+			UnityHost.AddResource(body, go);
+		}
+	}
+
+	// The shared UI every scene keeps: message box, tip, spinner, progress, top bar, chat, contacts, tasks, the
+	// other player's profile, and the holders of the player's bag, timers and tutorial.
+	static GameObject SharedUI()
+	{
+		var root = Obj("DontDestroyUI", null);
+		root.Add<DontDestroyObject>();
+		var ui = root.transform;
+
+		Script<MassageController>(ui, "MassageBox", m =>
+		{
+			m.gameObject.Add<UIPanel>();
+			m.pop_Renew = Part<UICheckbox>(m.transform, "pop_Renew").gameObject;
+			m.LabelGO = Part<UILabel>(m.transform, "Label").gameObject;
+			m.SLabelGO = Part<UILabel>(m.transform, "SLabel").gameObject;
+			m.OKLabelGO = Part<UILabel>(m.transform, "OKLabel").gameObject;
+			m.CancelLabelGO = Part<UILabel>(m.transform, "CancelLabel").gameObject;
+			m.UILabel2 = Part<UILabel>(m.transform, "Label2");
+			m.OKGO = Button(m.transform, "OK");
+			m.CancelGO = Button(m.transform, "Cancel");
+		});
+		var tip = Script<TextTip>(ui, "TextTip");
+		tip.label.gameObject.name = "Label";
+		var wait = Obj("WaitPanel", ui);
+		wait.Add<BoxCollider>();
+		Script<WaitRota>(wait.transform, "WaitRota");
+		Script<ProgressInfo>(ui, "ProgressInfo");
+		Script<TipChatMessage>(ui, "TipChat");
+		Script<CannotClickCollider>(ui, "CannotClick");
+		Script<RotaSelfInte>(ui, "RotaSelfInte");
+		Script<RotaSelf>(ui, "RotaSelf");
+
+		var chat = Script<ChatController>(ui, "Chat", c =>
+		{
+			c.gameObject.Add<UIPanel>();
+			var input = Obj("InputGO", c.transform);
+			input.Add<UIInput>().label = Part<UILabel>(input.transform, "Label");
+			Part<UISprite>(input.transform, "Background");
+			c.InputGO = input;
+			c.Friendsbut = Button(c.transform, "Friendsbut");
+			Part<UILabel>(c.Friendsbut.transform, "Label");
+			var panel = Obj("Messages", c.transform);
+			panel.Add<UIPanel>();
+			c.MessageGO = Part<UILabel>(panel.transform, "MessageGO").gameObject;
+			c.MessageGO.Add<BoxCollider>();
+			c.MessageGO.Add<UIDragPanelContents>();
+			c.FriendsGrid = Part<UIGrid>(c.transform, "FriendsGrid").gameObject;
+			c.CopyFriend = Row(c.transform, "CopyFriend");
+		});
+		var contacts = Script<ContactController>(ui, "Contacts", c =>
+		{
+			c.gameObject.Add<UIPanel>();
+			c.ChatGO = chat.gameObject;
+			c.MyFriendsGO = Tab(c.transform, "MyFriendsGO");
+			c.MyBacksGO = Tab(c.transform, "MyBacksGO");
+			c.MySociatyGO = Tab(c.transform, "MySociatyGO");
+			c.FriendsGridGO = Part<UIGrid>(c.transform, "FriendsGridGO").gameObject;
+			c.NowFriendsGridGO = Part<UIGrid>(c.transform, "NowFriendsGridGO").gameObject;
+			c.MyBacksMainGridGO = Part<UIGrid>(c.transform, "MyBacksMainGridGO").gameObject;
+			c.MySociatyMainGridGO = Part<UIGrid>(c.transform, "MySociatyMainGridGO").gameObject;
+			c.CopyGO = Row(c.transform, "CopyGO");
+			c.FriendDialogGO = Script<FriendDialogController>(c.transform, "FriendDialog", d =>
+			{
+				d.Contactgo = c.gameObject;
+				d.ChatPanel = chat.gameObject;
+				d.chat = chat;
+			}).gameObject;
+		});
+		var tasks = Script<TaskLeftController>(ui, "TaskLeft", t =>
+		{
+			// Each category: a section, its opening tween, its grid.
+			t.GO1 = Obj("GO1", Obj("Section1", t.transform).transform);
+			t.GO3 = Obj("GO3", Obj("Section3", t.transform).transform);
+			t.GO4 = Obj("GO4", Obj("Section4", t.transform).transform);
+			t.GOGrid1 = Part<UIGrid>(t.GO1.transform, "GOGrid1").gameObject;
+			t.GOGrid3 = Part<UIGrid>(t.GO3.transform, "GOGrid3").gameObject;
+			t.GOGrid4 = Part<UIGrid>(t.GO4.transform, "GOGrid4").gameObject;
+			t.GO1.Add<TweenScale>();
+			t.GO3.Add<TweenScale>();
+			t.GO4.Add<TweenScale>();
+			t.NameGO = Row(t.transform, "NameGO");
+			Obj("EIco", t.NameGO.transform);
+			t.NameGO.SetActive(false);
+		});
+		Script<UpButtonsController>(ui, "UpButtons", u =>
+		{
+			u.d_BackButton = Button(u.transform, "Back");
+			u.d_BagButton = Button(u.transform, "Bag");
+			u.d_ChatButton = Button(u.transform, "Chat");
+			u.d_MailButton = Button(u.transform, "Mail");
+			u.d_PayButton = Button(u.transform, "Pay");
+			u.d_TaskButton = Button(u.transform, "Task");
+			u.d_TaskButton.Add<TweenScale>();
+			u.d_ShopButton = Button(u.transform, "Shop");
+			u.d_SocialButton = Button(u.transform, "Social");
+			u.chatPanel = chat.gameObject;
+			u.contactPanel = contacts.gameObject;
+			u.taskPanel = tasks.gameObject;
+		});
+		Script<TaskRightController>(ui, "TaskRight", t =>
+		{
+			t.LabelGO1 = Part<UILabel>(t.transform, "LabelGO1").gameObject;
+			t.LabelGO2 = Part<UILabel>(t.transform, "LabelGO2").gameObject;
+			t.LabelGO3 = Part<UILabel>(t.transform, "LabelGO3").gameObject;
+			t.LabelGO4 = Part<UILabel>(t.transform, "LabelGO4").gameObject;
+			t.LabelGO5 = Part<UILabel>(t.transform, "LabelGO5").gameObject;
+			t.LabelGO6 = Part<UILabel>(t.transform, "LabelGO6").gameObject;
+			t.RewardGO = Part<UILabel>(t.transform, "RewardGO").gameObject;
+			t.OKGO = Button(t.transform, "OK");
+			t.CloseGO = Button(t.transform, "Close");
+		});
+
+		var show = Script<PlayerShow>(ui, "PlayerShow", p =>
+		{
+			p.gameObject.Add<UIPanel>();
+			p.gameObject.Add<BoxCollider>();
+			p.storage_Wear = Obj("Wear", p.transform).Add<Storage>();
+		});
+		Script<GetPlayerInfos>(ui, "PlayerInfos", g =>
+		{
+			// The name colours by level: below 10, then 10 to 49 in steps of ten, 50 to 54, and 55 up.
+			foreach (var c in new[] { Color.white, Color.green, Color.cyan, Color.blue, Color.magenta, Color.yellow, Color.red })
+				g.colorList.Add(c);
+		});
+		Script<ItemsInfo>(ui, "ItemsInfo");
+		Script<GameTimer>(ui, "GameTimer");
+		Script<AvartarController>(ui, "Avartar");
+		Script<TutorialsController>(ui, "Tutorials");
+		return root;
+	}
+
+	// A list row: a button with a label.
+	static GameObject Row(Transform parent, string name)
+	{
+		var go = Button(parent, name);
+		Part<UILabel>(go.transform, "Label");
+		return go;
+	}
+
+	static GameObject Tab(Transform parent, string name)
+	{
+		var go = Obj(name, parent);
+		go.Add<BoxCollider>();
+		Part<UISlicedSprite>(go.transform, "Background");
+		return go;
+	}
+
+	static Transform UIRoot()
+	{
+		var root = Obj("UI Root", null);
+		root.Add<UIRoot>();
+		Obj("Camera", root.transform).Add<Camera>();
+		return root.transform;
+	}
+
+	// ---- scenes ----
+
+	// The boot scene: the persistent objects, the loading screen, the channel's sign-in callback and the server list.
+	static void LoginScene()
+	{
+		var keep = Obj("DontDestoryGameObject", null);
+		keep.Add<MainThread>();
+		keep.Add<DontDestroyObject>();
+		Obj("DontDestroyUIController", null).Add<DontDestroyUIController>().dontDestroyUI = dontDestroyUI;
+		var background = Obj("Background", null);
+		background.Add<BackgroundController>().background = Obj("Sprite", background.transform);
+		Obj("DLCallbackMessage", null).Add<DLCallbackMessage>();
+
+		var ui = UIRoot();
+		var loading = Obj("Loading", ui);
+		loading.Add<UIPanel>();
+		loading.Add<LoadingController>();
+
+		var list = Script<ServerListController>(ui, "ServerList", s =>
+		{
+			s.CopyGo = serverItem;
+			s.GridGo = Part<UIGrid>(s.transform, "Grid").gameObject;
+			s.MyServerGo = Obj("MyServer", s.transform);
+			s.MyServerGo.Add<BoxCollider>();
+			s.MyServerGo.Add<ServerController>().labelgo = Part<UILabel>(s.MyServerGo.transform, "Label").gameObject;
+			Part<UISlicedSprite>(s.MyServerGo.transform, "Ico");
+		});
+		list.transform.localPosition = new Vector3(0, 800, 0);
+		Script<LoginContriller>(ui, "Login", l =>
+		{
+			l.ServerList = list.gameObject;
+			l.NameInput = Obj("NameInput", l.transform);
+			l.NameInput.Add<UIInput>();
+			l.PwdInput = Obj("PwdInput", l.transform);
+			l.PwdInput.Add<UIInput>();
+			l.FastLogin = Button(l.transform, "FastLogin");
+		});
+	}
+
+	static void CreateNewRoleScene()
+	{
+		var ui = UIRoot();
+		Script<CreateNewRoleController>(ui, "CreateNewRole", c =>
+		{
+			c.male = Obj("Male", c.transform);
+			Part<UISprite>(c.male.transform, "Sprite");
+			c.female = Obj("Female", c.transform);
+			Part<UISprite>(c.female.transform, "Sprite");
+			c.male.Add<BoxCollider>();
+			c.female.Add<BoxCollider>();
+			var name = Obj("NameInput", c.transform);
+			name.Add<BoxCollider>();
+			c.input = name.Add<UIInput>();
+			c.input.label = Part<UILabel>(name.transform, "Label");
+			c.submit = Button(c.transform, "Submit");
+			c.submit.Add<UIButtonSound>();
+			c.btn_RandomName = Button(c.transform, "RandomName").Add<UIButtonSound>();
+			c.collider = Obj("Blocker", c.transform);
+			c.collider.Add<BoxCollider>();
+			c.collider.SetActive(false);
+		});
+	}
+
+	static void MainScene()
+	{
+		var ui = UIRoot();
+		Script<MainSceneController>(ui, "MainScene", m =>
+		{
+			foreach (var f in typeof(MainSceneController).GetFields())
+				if (f.FieldType == typeof(GameObject) && f.Name.StartsWith("button"))
+					f.SetValue(m, Button(m.transform, f.Name));
+			m.buttonMail.Add<TweenScale>();
+		});
+		Script<NoticePanel>(ui, "NoticePanel", n => n.panel = n.gameObject.Add<UIPanel>());
+	}
+}
