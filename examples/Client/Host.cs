@@ -10,21 +10,28 @@ public sealed class Servers : IDisposable
 	// The Photon ports the server list names: the game (master) connection and the chat connection.
 	public const int PortM = 5055, PortC = 5056;
 
+	// Null when the web API runs elsewhere (CLIENT_WEB_SERVER).
 	public readonly WebApiServer Web;
 	public readonly PhotonServer Photon = new PhotonServer();
+	public readonly string Url;
 
-	// The web API stand-in on a free port; the Photon stand-in at the host the server list gives (the web API's own).
-	public Servers()
+	public Servers() : this(null) { }
+
+	// The web API stand-in on a free port (or the one at webApiUrl), and the Photon stand-in at the host the server
+	// list names, the web API's own.
+	public Servers(string webApiUrl)
 	{
-		Web = WebApiServer.Start(PortC, PortM);
-		Photon.Listen(Web.Address, PortM);
-		Photon.Listen(Web.Address, PortC);
+		if (webApiUrl == null) Web = WebApiServer.Start(PortC, PortM);
+		Url = Web != null ? Web.Url : webApiUrl;
+		string host = new Uri(Url).Authority;
+		Photon.Listen(host, PortM);
+		Photon.Listen(host, PortC);
 	}
 
 	public void Dispose()
 	{
 		Photon.Stop();
-		Web.Stop();
+		if (Web != null) Web.Stop();
 	}
 }
 

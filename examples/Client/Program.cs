@@ -3,7 +3,7 @@
 // 1/60 s and takes one command a line from standard input:
 //   login <id> <name>        the user signs in on the channel SDK's page
 //   click <object path>      a tap on the object (waits up to 10 s for it to appear)
-//   type <object path> <text> typing into the input field (waits alike)
+//   type <object path> <text> typing into the input field, the text is the last word (waits alike)
 //   wait <seconds>           lets the game run
 //   show                     every active object and every label text
 // It prints the loaded level, tips, message boxes and label texts that change. At the end of the input the game
@@ -11,7 +11,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -24,24 +23,19 @@ public static class Program
 
 	public static void Main(string[] args)
 	{
-		Servers servers = null;
 		string url = Environment.GetEnvironmentVariable("CLIENT_WEB_SERVER");
-		if (string.IsNullOrEmpty(url))
-		{
-			servers = new Servers();
-			// Roles leave the tutorial done, so a new role goes to the main scene.
-			servers.Web.NewRoleCourse = "30";
-			url = servers.Web.Url;
-			Console.WriteLine("web API at " + url + ", Photon at " + servers.Web.Address + " ports " + Servers.PortM + ", " + Servers.PortC);
-		}
+		var servers = new Servers(string.IsNullOrEmpty(url) ? null : url);
+		// Roles start with the tutorial done, so a new role goes to the main scene.
+		if (servers.Web != null) servers.Web.NewRoleCourse = "30";
+		Console.WriteLine("web API at " + servers.Url + ", Photon at " + new Uri(servers.Url).Authority + " ports " + Servers.PortM + ", " + Servers.PortC);
 		UnityHost.LogHandler = (kind, text) => { if (kind == "error" || kind == "exception") Print(kind + ": " + text); };
-		device = Host.Boot(url);
+		device = Host.Boot(servers.Url);
 		Look();
 		string line;
 		while ((line = Console.ReadLine()) != null) Line(line);
 		Run(5);
 		UnityHost.Quit();
-		if (servers != null) servers.Dispose();
+		servers.Dispose();
 	}
 
 	static void Line(string line)

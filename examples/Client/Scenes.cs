@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 public static class Scenes
 {
 	// Widget and engine component types a reference field can be filled with.
-	static readonly Type[] parts = { typeof(UIWidget), typeof(UIInput), typeof(UISlider), typeof(UIGrid), typeof(UIPanel), typeof(UITweener), typeof(UIButtonSound) };
+	static readonly Type[] parts = { typeof(UIWidget), typeof(UIInput), typeof(UISlider), typeof(UIGrid), typeof(UIPanel), typeof(UITweener), typeof(UIButtonSound), typeof(Collider) };
 
 	public static GameObject dontDestroyUI, serverItem;
 
@@ -56,21 +56,19 @@ public static class Scenes
 				if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 				if (f.GetValue(script) as Object != null) continue;
 				if (f.FieldType == typeof(GameObject)) f.SetValue(script, Obj(f.Name, script.transform));
-				else if (Array.Exists(parts, p => p.IsAssignableFrom(f.FieldType)) || f.FieldType == typeof(BoxCollider))
+				else if (Array.Exists(parts, p => p.IsAssignableFrom(f.FieldType)))
 					f.SetValue(script, Obj(f.Name, script.transform).AddComponent(f.FieldType));
 			}
 		return script;
 	}
-
-	static T Add<T>(this GameObject go) where T : Component { return go.AddComponent<T>(); }
 
 	// ---- prefabs and resources ----
 
 	static void Prefabs()
 	{
 		serverItem = Obj("ServerItem", null);
-		serverItem.Add<BoxCollider>();
-		var row = serverItem.Add<ServerController>();
+		serverItem.AddComponent<BoxCollider>();
+		var row = serverItem.AddComponent<ServerController>();
 		row.labelgo = Part<UILabel>(serverItem.transform, "Label").gameObject;
 		Part<UISlicedSprite>(serverItem.transform, "Ico");
 		UnityHost.Prefab(serverItem);
@@ -81,7 +79,7 @@ public static class Scenes
 		foreach (var body in new[] { "BaseMale", "BaseFemale" })
 		{
 			var go = Obj(body, null);
-			go.Add<PlayerStyleController>().playerstyle = go.Add<SmoothMoves.BoneAnimation>();
+			go.AddComponent<PlayerStyleController>().playerstyle = go.AddComponent<SmoothMoves.BoneAnimation>();
 			UnityHost.AddResource(body, go);
 		}
 	}
@@ -91,12 +89,12 @@ public static class Scenes
 	static GameObject SharedUI()
 	{
 		var root = Obj("DontDestroyUI", null);
-		root.Add<DontDestroyObject>();
+		root.AddComponent<DontDestroyObject>();
 		var ui = root.transform;
 
 		Script<MassageController>(ui, "MassageBox", m =>
 		{
-			m.gameObject.Add<UIPanel>();
+			m.gameObject.AddComponent<UIPanel>();
 			m.pop_Renew = Part<UICheckbox>(m.transform, "pop_Renew").gameObject;
 			m.LabelGO = Part<UILabel>(m.transform, "Label").gameObject;
 			m.SLabelGO = Part<UILabel>(m.transform, "SLabel").gameObject;
@@ -109,7 +107,7 @@ public static class Scenes
 		var tip = Script<TextTip>(ui, "TextTip");
 		tip.label.gameObject.name = "Label";
 		var wait = Obj("WaitPanel", ui);
-		wait.Add<BoxCollider>();
+		wait.AddComponent<BoxCollider>();
 		Script<WaitRota>(wait.transform, "WaitRota");
 		Script<ProgressInfo>(ui, "ProgressInfo");
 		Script<TipChatMessage>(ui, "TipChat");
@@ -119,24 +117,24 @@ public static class Scenes
 
 		var chat = Script<ChatController>(ui, "Chat", c =>
 		{
-			c.gameObject.Add<UIPanel>();
+			c.gameObject.AddComponent<UIPanel>();
 			var input = Obj("InputGO", c.transform);
-			input.Add<UIInput>().label = Part<UILabel>(input.transform, "Label");
+			input.AddComponent<UIInput>().label = Part<UILabel>(input.transform, "Label");
 			Part<UISprite>(input.transform, "Background");
 			c.InputGO = input;
 			c.Friendsbut = Button(c.transform, "Friendsbut");
 			Part<UILabel>(c.Friendsbut.transform, "Label");
 			var panel = Obj("Messages", c.transform);
-			panel.Add<UIPanel>();
+			panel.AddComponent<UIPanel>();
 			c.MessageGO = Part<UILabel>(panel.transform, "MessageGO").gameObject;
-			c.MessageGO.Add<BoxCollider>();
-			c.MessageGO.Add<UIDragPanelContents>();
+			c.MessageGO.AddComponent<BoxCollider>();
+			c.MessageGO.AddComponent<UIDragPanelContents>();
 			c.FriendsGrid = Part<UIGrid>(c.transform, "FriendsGrid").gameObject;
 			c.CopyFriend = Row(c.transform, "CopyFriend");
 		});
 		var contacts = Script<ContactController>(ui, "Contacts", c =>
 		{
-			c.gameObject.Add<UIPanel>();
+			c.gameObject.AddComponent<UIPanel>();
 			c.ChatGO = chat.gameObject;
 			c.MyFriendsGO = Tab(c.transform, "MyFriendsGO");
 			c.MyBacksGO = Tab(c.transform, "MyBacksGO");
@@ -162,9 +160,9 @@ public static class Scenes
 			t.GOGrid1 = Part<UIGrid>(t.GO1.transform, "GOGrid1").gameObject;
 			t.GOGrid3 = Part<UIGrid>(t.GO3.transform, "GOGrid3").gameObject;
 			t.GOGrid4 = Part<UIGrid>(t.GO4.transform, "GOGrid4").gameObject;
-			t.GO1.Add<TweenScale>();
-			t.GO3.Add<TweenScale>();
-			t.GO4.Add<TweenScale>();
+			t.GO1.AddComponent<TweenScale>();
+			t.GO3.AddComponent<TweenScale>();
+			t.GO4.AddComponent<TweenScale>();
 			t.NameGO = Row(t.transform, "NameGO");
 			Obj("EIco", t.NameGO.transform);
 			t.NameGO.SetActive(false);
@@ -177,7 +175,7 @@ public static class Scenes
 			u.d_MailButton = Button(u.transform, "Mail");
 			u.d_PayButton = Button(u.transform, "Pay");
 			u.d_TaskButton = Button(u.transform, "Task");
-			u.d_TaskButton.Add<TweenScale>();
+			u.d_TaskButton.AddComponent<TweenScale>();
 			u.d_ShopButton = Button(u.transform, "Shop");
 			u.d_SocialButton = Button(u.transform, "Social");
 			u.chatPanel = chat.gameObject;
@@ -199,9 +197,9 @@ public static class Scenes
 
 		var show = Script<PlayerShow>(ui, "PlayerShow", p =>
 		{
-			p.gameObject.Add<UIPanel>();
-			p.gameObject.Add<BoxCollider>();
-			p.storage_Wear = Obj("Wear", p.transform).Add<Storage>();
+			p.gameObject.AddComponent<UIPanel>();
+			p.gameObject.AddComponent<BoxCollider>();
+			p.storage_Wear = Obj("Wear", p.transform).AddComponent<Storage>();
 		});
 		Script<GetPlayerInfos>(ui, "PlayerInfos", g =>
 		{
@@ -227,7 +225,7 @@ public static class Scenes
 	static GameObject Tab(Transform parent, string name)
 	{
 		var go = Obj(name, parent);
-		go.Add<BoxCollider>();
+		go.AddComponent<BoxCollider>();
 		Part<UISlicedSprite>(go.transform, "Background");
 		return go;
 	}
@@ -235,8 +233,8 @@ public static class Scenes
 	static Transform UIRoot()
 	{
 		var root = Obj("UI Root", null);
-		root.Add<UIRoot>();
-		Obj("Camera", root.transform).Add<Camera>();
+		root.AddComponent<UIRoot>();
+		Obj("Camera", root.transform).AddComponent<Camera>();
 		return root.transform;
 	}
 
@@ -246,25 +244,25 @@ public static class Scenes
 	static void LoginScene()
 	{
 		var keep = Obj("DontDestoryGameObject", null);
-		keep.Add<MainThread>();
-		keep.Add<DontDestroyObject>();
-		Obj("DontDestroyUIController", null).Add<DontDestroyUIController>().dontDestroyUI = dontDestroyUI;
+		keep.AddComponent<MainThread>();
+		keep.AddComponent<DontDestroyObject>();
+		Obj("DontDestroyUIController", null).AddComponent<DontDestroyUIController>().dontDestroyUI = dontDestroyUI;
 		var background = Obj("Background", null);
-		background.Add<BackgroundController>().background = Obj("Sprite", background.transform);
-		Obj("DLCallbackMessage", null).Add<DLCallbackMessage>();
+		background.AddComponent<BackgroundController>().background = Obj("Sprite", background.transform);
+		Obj("DLCallbackMessage", null).AddComponent<DLCallbackMessage>();
 
 		var ui = UIRoot();
 		var loading = Obj("Loading", ui);
-		loading.Add<UIPanel>();
-		loading.Add<LoadingController>();
+		loading.AddComponent<UIPanel>();
+		loading.AddComponent<LoadingController>();
 
 		var list = Script<ServerListController>(ui, "ServerList", s =>
 		{
 			s.CopyGo = serverItem;
 			s.GridGo = Part<UIGrid>(s.transform, "Grid").gameObject;
 			s.MyServerGo = Obj("MyServer", s.transform);
-			s.MyServerGo.Add<BoxCollider>();
-			s.MyServerGo.Add<ServerController>().labelgo = Part<UILabel>(s.MyServerGo.transform, "Label").gameObject;
+			s.MyServerGo.AddComponent<BoxCollider>();
+			s.MyServerGo.AddComponent<ServerController>().labelgo = Part<UILabel>(s.MyServerGo.transform, "Label").gameObject;
 			Part<UISlicedSprite>(s.MyServerGo.transform, "Ico");
 		});
 		list.transform.localPosition = new Vector3(0, 800, 0);
@@ -272,9 +270,9 @@ public static class Scenes
 		{
 			l.ServerList = list.gameObject;
 			l.NameInput = Obj("NameInput", l.transform);
-			l.NameInput.Add<UIInput>();
+			l.NameInput.AddComponent<UIInput>();
 			l.PwdInput = Obj("PwdInput", l.transform);
-			l.PwdInput.Add<UIInput>();
+			l.PwdInput.AddComponent<UIInput>();
 			l.FastLogin = Button(l.transform, "FastLogin");
 		});
 	}
@@ -288,17 +286,17 @@ public static class Scenes
 			Part<UISprite>(c.male.transform, "Sprite");
 			c.female = Obj("Female", c.transform);
 			Part<UISprite>(c.female.transform, "Sprite");
-			c.male.Add<BoxCollider>();
-			c.female.Add<BoxCollider>();
+			c.male.AddComponent<BoxCollider>();
+			c.female.AddComponent<BoxCollider>();
 			var name = Obj("NameInput", c.transform);
-			name.Add<BoxCollider>();
-			c.input = name.Add<UIInput>();
+			name.AddComponent<BoxCollider>();
+			c.input = name.AddComponent<UIInput>();
 			c.input.label = Part<UILabel>(name.transform, "Label");
 			c.submit = Button(c.transform, "Submit");
-			c.submit.Add<UIButtonSound>();
-			c.btn_RandomName = Button(c.transform, "RandomName").Add<UIButtonSound>();
+			c.submit.AddComponent<UIButtonSound>();
+			c.btn_RandomName = Button(c.transform, "RandomName").AddComponent<UIButtonSound>();
 			c.collider = Obj("Blocker", c.transform);
-			c.collider.Add<BoxCollider>();
+			c.collider.AddComponent<BoxCollider>();
 			c.collider.SetActive(false);
 		});
 	}
@@ -311,8 +309,8 @@ public static class Scenes
 			foreach (var f in typeof(MainSceneController).GetFields())
 				if (f.FieldType == typeof(GameObject) && f.Name.StartsWith("button"))
 					f.SetValue(m, Button(m.transform, f.Name));
-			m.buttonMail.Add<TweenScale>();
+			m.buttonMail.AddComponent<TweenScale>();
 		});
-		Script<NoticePanel>(ui, "NoticePanel", n => n.panel = n.gameObject.Add<UIPanel>());
+		Script<NoticePanel>(ui, "NoticePanel", n => n.panel = n.gameObject.AddComponent<UIPanel>());
 	}
 }
