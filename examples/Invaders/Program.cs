@@ -142,7 +142,7 @@ public static class Program
 			if (!f.IsStatic && !target) continue;
 			object v = f.GetValue(f.IsStatic ? null : target);
 			if (v == null || v is Array || v is Object) continue;
-			s += " " + f.Name + "=" + (v is float x ? F(x) : v is Vector3 p ? V(p) : Convert.ToString(v, CultureInfo.InvariantCulture));
+			s += " " + f.Name + "=" + (v is float x ? F(x) : v is Vector3 p ? V(p) : v is LayerMask m ? m.value.ToString() : Convert.ToString(v, CultureInfo.InvariantCulture));
 		}
 		Console.WriteLine(s + " timeScale=" + F(Time.timeScale));
 	}
