@@ -367,7 +367,7 @@ namespace UnityEngine
 
 		static bool Serialized(FieldInfo f)
 		{
-			if (f.IsNotSerialized || f.IsStatic) return false;
+			if (f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
 		}

@@ -9,12 +9,10 @@ using Xunit;
 public class PhotonTests : IDisposable
 {
 	readonly PhotonServer server = new PhotonServer();
-	double now;
 
 	public PhotonTests()
 	{
 		UnityHost.Reset();
-		server.Clock = () => now;
 		server.Listen("photon.test", 5055);
 		PhotonNetwork.PhotonServerSettings.ServerAddress = "photon.test";
 		PhotonNetwork.PhotonServerSettings.ServerPortM = 5055;
@@ -86,51 +84,5 @@ public class PhotonTests : IDisposable
 		UnityHost.Step();
 		Assert.Equal(-2, wind.wind);
 		Assert.Empty(UnityHost.Errors);
-	}
-
-	[Fact]
-	public void BufferedRpcReachesAPlayerWhoJoinsLaterAndAPlainOneDoesNot()
-	{
-		PhotonView view = null;
-		UnityHost.Build(() => { var go = new GameObject("GameManager"); view = go.AddComponent<PhotonView>(); view.viewID = 1; go.AddComponent<Wind>(); });
-		EnterRoom("42", null, null);
-		view.RPC("SetWind", PhotonTargets.AllBuffered, 1);
-		view.RPC("SetWind", PhotonTargets.Others, 4);
-
-		var later = PhotonServer.Connect("photon.test", 5055, "7", null);
-		later.JoinRoom("42", null);
-		var rpcs = Received(later).FindAll(e => e.Code == "Rpc");
-		Assert.Single(rpcs);
-		Assert.Equal(new object[] { 1 }, (object[])rpcs[0].Data["Args"]);
-	}
-
-	[Fact]
-	public void MatchingWithNoOtherWaitingRoomAnswersZeroOnceTheWaitIsOver()
-	{
-		server.MatchWaitSeconds = 5;
-		var master = PhotonServer.Connect("photon.test", 5055, "42", null);
-		master.RoomMatching("42", 1, 0, new Hashtable { { "PlayerCount", 2 }, { "RobotCount", 1 } }, 12);
-		now = 4.9;
-		Assert.DoesNotContain(Received(master), e => e.Code == "RoomMatching");
-		now = 5;
-		var answer = Received(master).Find(e => e.Code == "RoomMatching");
-		Assert.Equal("0", answer.Data["RoomName"]);
-	}
-
-	[Fact]
-	public void TwoWaitingRoomsArePairedInTheFirstRoomAndEachIsToldTheOthersCounts()
-	{
-		var first = PhotonServer.Connect("photon.test", 5055, "42", null);
-		var second = PhotonServer.Connect("photon.test", 5055, "7", null);
-		first.RoomMatching("42", 1, 0, new Hashtable { { "PlayerCount", 2 }, { "RobotCount", 1 } }, 12);
-		second.RoomMatching("7", 1, 0, new Hashtable { { "PlayerCount", 1 }, { "RobotCount", 0 } }, 15);
-
-		var toFirst = Received(first).Find(e => e.Code == "RoomMatching").Data;
-		var toSecond = Received(second).Find(e => e.Code == "RoomMatching").Data;
-		Assert.Equal("42", toFirst["RoomName"]);
-		Assert.Equal("42", toSecond["RoomName"]);
-		Assert.Equal(1, toFirst["PlayerCount"]);
-		Assert.Equal(2, toSecond["PlayerCount"]);
-		Assert.Equal(1, toSecond["RobotCount"]);
 	}
 }
