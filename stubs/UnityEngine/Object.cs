@@ -12,7 +12,7 @@ namespace UnityEngine
 	public class Object
 	{
 		static int nextId;
-		readonly int instanceId = ++nextId;
+		int instanceId = ++nextId;
 		string m_name = "";
 		internal bool destroyed;
 		// A prefab or other asset: outside every scene, never updated, copied by Instantiate.
@@ -34,7 +34,7 @@ namespace UnityEngine
 		public override int GetHashCode() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		internal virtual Object CloneAsset() { var c = (Object)MemberwiseClone(); c.destroyed = false; c.isAsset = false; return c; }
+		internal virtual Object CloneAsset() { var c = (Object)MemberwiseClone(); c.instanceId = ++nextId; c.destroyed = false; c.isAsset = false; return c; }
 
 		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }

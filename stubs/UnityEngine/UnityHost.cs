@@ -32,6 +32,7 @@ namespace UnityEngine
 			Application.platform = RuntimePlatform.WindowsPlayer;
 			Application.srcValue = Application.absoluteURL = Application.loadedLevelName = "";
 			Application.loadedLevel = -1;
+			Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-standin");
 			Application.openedURLs.Clear();
 			Application.quitRequested = false;
 			Screen.width = 1024; Screen.height = 768; Screen.showCursor = true;
