@@ -14,7 +14,6 @@ namespace LocalServers
 		internal bool inLobby;
 		internal Hashtable Props = new Hashtable();
 
-		public readonly string AppId;
 		// The player id the AppID carries (0 when it is no number).
 		public readonly int UserId;
 		public bool Connected { get; internal set; }
@@ -25,12 +24,11 @@ namespace LocalServers
 		{
 			this.server = server;
 			this.port = port;
-			AppId = appId;
 			int.TryParse(appId, out UserId);
 			Connected = true;
 		}
 
-		internal void Send(string code, Hashtable data, int sender) { events.Enqueue(new PhotonEvent(code, data, sender)); }
+		internal void Send(string code, Hashtable data) { events.Enqueue(new PhotonEvent(code, data)); }
 
 		public bool TryReceive(out PhotonEvent e)
 		{
@@ -48,15 +46,15 @@ namespace LocalServers
 		{
 			if (!Connected || room != null) return;
 			inLobby = true;
-			Send("JoinedLobby", null, 0);
-			Send("RoomList", server.RoomList(), 0);
+			Send("JoinedLobby", null);
+			Send("RoomList", server.RoomList());
 		}
 
 		public void CreateRoom(string name, bool visible, bool open, int maxPlayers, Hashtable props, string[] lobbyProps, Hashtable playerProps)
 		{
 			if (!Connected) return;
 			if (string.IsNullOrEmpty(name)) name = System.Guid.NewGuid().ToString();
-			if (room != null || server.FindRoom(name) != null) { Send("CreateRoomFailed", null, 0); return; }
+			if (room != null || server.FindRoom(name) != null) { Send("CreateRoomFailed", null); return; }
 			var r = new ServerRoom { Name = name, Visible = visible, Open = open, MaxPlayers = maxPlayers, LobbyProps = lobbyProps };
 			if (props != null) PhotonServer.Merge(r.Props, props);
 			server.rooms.Add(r);
@@ -67,7 +65,7 @@ namespace LocalServers
 		{
 			if (!Connected) return;
 			var r = name == null ? null : server.FindRoom(name);
-			if (room != null || r == null || !r.Open || (r.MaxPlayers > 0 && r.actors.Count >= r.MaxPlayers)) { Send("JoinRoomFailed", null, 0); return; }
+			if (room != null || r == null || !r.Open || (r.MaxPlayers > 0 && r.actors.Count >= r.MaxPlayers)) { Send("JoinRoomFailed", null); return; }
 			Enter(r, playerProps, false);
 		}
 
@@ -78,14 +76,14 @@ namespace LocalServers
 			ActorId = r.nextActor++;
 			Props = new Hashtable();
 			if (playerProps != null) PhotonServer.Merge(Props, playerProps);
-			foreach (var p in r.actors) p.Send("PlayerJoined", new Hashtable { { "Actor", ActorId }, { "Props", PhotonServer.Copy(Props) } }, 0);
+			foreach (var p in r.actors) p.Send("PlayerJoined", new Hashtable { { "Actor", ActorId }, { "Props", PhotonServer.Copy(Props) } });
 			r.actors.Add(this);
 			var players = new Hashtable();
 			foreach (var p in r.actors) players[p.ActorId] = PhotonServer.Copy(p.Props);
 			Send("JoinedRoom", new Hashtable {
-				{ "Name", r.Name }, { "Open", r.Open }, { "Visible", r.Visible }, { "MaxPlayers", r.MaxPlayers }, { "Props", PhotonServer.Copy(r.Props) },
-				{ "Actor", ActorId }, { "Master", r.Master }, { "Players", players }, { "Created", created } }, 0);
-			foreach (var c in r.cache) Send(c.Code, (Hashtable)PhotonServer.Copy(c.Data), c.Sender);
+				{ "Name", r.Name }, { "Open", r.Open }, { "MaxPlayers", r.MaxPlayers }, { "Props", PhotonServer.Copy(r.Props) },
+				{ "Actor", ActorId }, { "Master", r.Master }, { "Players", players }, { "Created", created } });
+			foreach (var c in r.cache) Send(c.Code, (Hashtable)PhotonServer.Copy(c.Data));
 			server.LobbyChanged();
 		}
 
@@ -93,14 +91,14 @@ namespace LocalServers
 		{
 			if (room == null) return;
 			server.Leave(this);
-			Send("LeftRoom", null, 0);
+			Send("LeftRoom", null);
 		}
 
 		public void SetRoomProperties(Hashtable props)
 		{
 			if (room == null || props == null) return;
 			PhotonServer.Merge(room.Props, props);
-			foreach (var p in room.actors) if (p != this) p.Send("RoomProperties", new Hashtable { { "Props", PhotonServer.Copy(props) } }, ActorId);
+			foreach (var p in room.actors) if (p != this) p.Send("RoomProperties", new Hashtable { { "Props", PhotonServer.Copy(props) } });
 			server.LobbyChanged();
 		}
 
@@ -109,7 +107,7 @@ namespace LocalServers
 			if (room == null) return;
 			room.Open = open;
 			room.MaxPlayers = maxPlayers;
-			foreach (var p in room.actors) if (p != this) p.Send("RoomState", new Hashtable { { "Open", open }, { "MaxPlayers", maxPlayers } }, ActorId);
+			foreach (var p in room.actors) if (p != this) p.Send("RoomState", new Hashtable { { "Open", open }, { "MaxPlayers", maxPlayers } });
 			server.LobbyChanged();
 		}
 
@@ -119,7 +117,7 @@ namespace LocalServers
 			var target = room.actors.Find(p => p.ActorId == actor);
 			if (target == null) return;
 			PhotonServer.Merge(target.Props, props);
-			foreach (var p in room.actors) if (p != this) p.Send("PlayerProperties", new Hashtable { { "Actor", actor }, { "Props", PhotonServer.Copy(props) } }, ActorId);
+			foreach (var p in room.actors) if (p != this) p.Send("PlayerProperties", new Hashtable { { "Actor", actor }, { "Props", PhotonServer.Copy(props) } });
 		}
 
 		// ---- events inside the room (RPCs, instantiation): delivered by receivers, kept in the room's cache if asked ----
@@ -130,7 +128,7 @@ namespace LocalServers
 			int master = room.Master;
 			foreach (var p in room.actors)
 				if (receivers == Receivers.All || (receivers == Receivers.Others && p != this) || (receivers == Receivers.MasterClient && p.ActorId == master))
-					p.Send(code, (Hashtable)PhotonServer.Copy(data), ActorId);
+					p.Send(code, (Hashtable)PhotonServer.Copy(data));
 			if (caching != Caching.None)
 				room.cache.Add(new CachedEvent { Code = code, Data = (Hashtable)PhotonServer.Copy(data), Sender = ActorId, Global = caching == Caching.AddToRoomCacheGlobal });
 		}
@@ -139,7 +137,7 @@ namespace LocalServers
 		{
 			if (room == null) return;
 			var target = room.actors.Find(p => p.ActorId == targetActor);
-			if (target != null) target.Send(code, (Hashtable)PhotonServer.Copy(data), ActorId);
+			if (target != null) target.Send(code, (Hashtable)PhotonServer.Copy(data));
 		}
 
 		// Removes cached events of this code; senderActor 0 means anyone's, a null key any data, else data[key] must equal value.
@@ -156,18 +154,18 @@ namespace LocalServers
 		{
 			if (!Connected) return;
 			server.profiles.TryGetValue(UserId, out var profile);
-			var data = new Hashtable { { "Channel", channel }, { "Text", text }, { "Sender", UserId }, { "Profile", PhotonServer.Copy(profile ?? new Hashtable()) } };
+			var data = new Hashtable { { "Channel", channel }, { "Text", text }, { "Profile", PhotonServer.Copy(profile ?? new Hashtable()) } };
 			int to = 0;
 			if (!string.IsNullOrEmpty(target) && target != "0" && !int.TryParse(target, out to)) return;
 			foreach (var p in server.PortPeers(port, null))
-				if (to == 0 || p.UserId == to || p.UserId == UserId) p.Send("Chat", (Hashtable)PhotonServer.Copy(data), 0);
+				if (to == 0 || p.UserId == to || p.UserId == UserId) p.Send("Chat", (Hashtable)PhotonServer.Copy(data));
 		}
 
 		public void Message(int type, string id, string name, string target)
 		{
 			if (!Connected || !int.TryParse(target, out int to)) return;
 			foreach (var p in server.PortPeers(port, null))
-				if (p.UserId == to) p.Send("Message", new Hashtable { { "ID", id }, { "Name", name }, { "Type", type } }, 0);
+				if (p.UserId == to) p.Send("Message", new Hashtable { { "ID", id }, { "Name", name }, { "Type", type } });
 		}
 
 		// Every player online on this port (with a known profile), as an "online" status each.
@@ -176,7 +174,7 @@ namespace LocalServers
 			if (!Connected) return;
 			var seen = new HashSet<int>();
 			foreach (var p in server.PortPeers(port, null))
-				if (server.profiles.ContainsKey(p.UserId) && seen.Add(p.UserId)) Send("PlayersStatus", server.Status(p.UserId, 1), 0);
+				if (server.profiles.ContainsKey(p.UserId) && seen.Add(p.UserId)) Send("PlayersStatus", server.Status(p.UserId, 1));
 		}
 
 		// Hands data to every connection of a player, on any port (userId 0: to every other player).
@@ -184,17 +182,16 @@ namespace LocalServers
 		{
 			if (!Connected) return;
 			foreach (var p in server.peers.ToArray())
-				if (p != this && (userId == 0 ? p.UserId != UserId : p.UserId == userId)) p.Send(code, (Hashtable)PhotonServer.Copy(data), 0);
+				if (p != this && (userId == 0 ? p.UserId != UserId : p.UserId == userId)) p.Send(code, (Hashtable)PhotonServer.Copy(data));
 		}
 
-		// kind and flag are kept as sent; rooms are paired only with a waiting room of the same kind. players holds
-		// "PlayerCount" and "RobotCount" of the asking room.
+		// Rooms are paired only with a waiting room of the same kind (flag and averageLevel are not used). players
+		// holds "PlayerCount" and "RobotCount" of the asking room.
 		public void RoomMatching(string roomName, int kind, int flag, Hashtable players, int averageLevel)
 		{
 			if (!Connected) return;
 			server.Match(new MatchRequest {
-				peer = this, roomName = roomName, kind = kind, flag = flag, averageLevel = averageLevel, players = (Hashtable)PhotonServer.Copy(players),
-				playerCount = Count(players, "PlayerCount"), robotCount = Count(players, "RobotCount") });
+				peer = this, roomName = roomName, kind = kind, playerCount = Count(players, "PlayerCount"), robotCount = Count(players, "RobotCount") });
 		}
 
 		static int Count(Hashtable players, string key)
@@ -205,7 +202,7 @@ namespace LocalServers
 		public void TreasureHunt(int tier)
 		{
 			if (!Connected) return;
-			Send("TreasureHunt", new Hashtable { { "ID", server.Draw(tier) }, { "Tier", tier } }, 0);
+			Send("TreasureHunt", new Hashtable { { "ID", server.Draw(tier) } });
 		}
 	}
 }

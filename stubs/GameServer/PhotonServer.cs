@@ -6,12 +6,12 @@
 // Operations are the peer's methods; what the server sends back waits in the peer's queue (TryReceive) as
 // PhotonEvents. Codes and their data:
 //   Connected {}                 JoinedLobby {}          RoomList {Rooms: object[] of {Name, Open, MaxPlayers, PlayerCount, Props}}
-//   JoinedRoom {Name, Open, Visible, MaxPlayers, Props, Actor, Master, Players: {actor: props}, Created}
+//   JoinedRoom {Name, Open, MaxPlayers, Props, Actor, Master, Players: {actor: props}, Created}
 //   CreateRoomFailed {}  JoinRoomFailed {}  LeftRoom {}  PlayerJoined {Actor, Props}  PlayerLeft {Actor, Master}
 //   RoomProperties {Props}  RoomState {Open, MaxPlayers}  PlayerProperties {Actor, Props}
-//   any code a client raises (RaiseEvent), with its own data, Sender = the raising actor
-//   Chat {Channel, Text, Sender, Profile}  Message {ID, Name, Type}  PlayersStatus {Type 1|0, ID, profile...}
-//   RoomMatching {RoomName, PlayerCount, RobotCount}  TreasureHunt {ID, Tier}  any code a client pushes (Push)
+//   any code a client raises (RaiseEvent), with its own data
+//   Chat {Channel, Text, Profile}  Message {ID, Name, Type}  PlayersStatus {Type 1|0, ID, profile...}
+//   RoomMatching {RoomName, PlayerCount, RobotCount}  TreasureHunt {ID}  any code a client pushes (Push)
 //   Disconnected {}
 // Chat, messages and presence stay among the peers of the port they were sent on; a push reaches every connection
 // of its player. Presence is told only of players whose profile some connection sent.
@@ -31,8 +31,7 @@ namespace LocalServers
 	{
 		public readonly string Code;
 		public readonly Hashtable Data;
-		public readonly int Sender;
-		public PhotonEvent(string code, Hashtable data, int sender) { Code = code; Data = data ?? new Hashtable(); Sender = sender; }
+		public PhotonEvent(string code, Hashtable data) { Code = code; Data = data ?? new Hashtable(); }
 	}
 
 	public sealed class PhotonServer
@@ -73,7 +72,7 @@ namespace LocalServers
 			names.Clear();
 			foreach (var p in peers)
 			{
-				p.Send("Disconnected", null, 0);
+				p.Send("Disconnected", null);
 				p.Connected = false;
 				p.room = null;
 				p.inLobby = false;
@@ -100,9 +99,9 @@ namespace LocalServers
 			}
 			bool first = !peers.Exists(p => p.port == port && p.UserId == peer.UserId);
 			peers.Add(peer);
-			peer.Send("Connected", null, 0);
+			peer.Send("Connected", null);
 			if (first && profiles.ContainsKey(peer.UserId))
-				foreach (var p in PortPeers(port, peer)) p.Send("PlayersStatus", Status(peer.UserId, 1), 0);
+				foreach (var p in PortPeers(port, peer)) p.Send("PlayersStatus", Status(peer.UserId, 1));
 			return peer;
 		}
 
@@ -115,7 +114,7 @@ namespace LocalServers
 			peers.Remove(peer);
 			waiting.RemoveAll(w => w.peer == peer);
 			if (profiles.ContainsKey(peer.UserId) && !peers.Exists(p => p.port == peer.port && p.UserId == peer.UserId))
-				foreach (var p in PortPeers(peer.port, null)) p.Send("PlayersStatus", Status(peer.UserId, 0), 0);
+				foreach (var p in PortPeers(peer.port, null)) p.Send("PlayersStatus", Status(peer.UserId, 0));
 		}
 
 		internal IEnumerable<PhotonPeer> PortPeers(int port, PhotonPeer except)
@@ -143,13 +142,13 @@ namespace LocalServers
 			int left = peer.ActorId;
 			peer.ActorId = 0;
 			if (room.actors.Count == 0) rooms.Remove(room);
-			else foreach (var p in room.actors) p.Send("PlayerLeft", new Hashtable { { "Actor", left }, { "Master", room.Master } }, 0);
+			else foreach (var p in room.actors) p.Send("PlayerLeft", new Hashtable { { "Actor", left }, { "Master", room.Master } });
 			LobbyChanged();
 		}
 
 		internal void LobbyChanged()
 		{
-			foreach (var p in peers) if (p.inLobby) p.Send("RoomList", RoomList(), 0);
+			foreach (var p in peers) if (p.inLobby) p.Send("RoomList", RoomList());
 		}
 
 		internal Hashtable RoomList()
@@ -174,7 +173,7 @@ namespace LocalServers
 				if (now - w.time >= MatchWaitSeconds)
 				{
 					waiting.Remove(w);
-					w.peer.Send("RoomMatching", new Hashtable { { "RoomName", "0" }, { "PlayerCount", 0 }, { "RobotCount", 0 } }, 0);
+					w.peer.Send("RoomMatching", new Hashtable { { "RoomName", "0" }, { "PlayerCount", 0 }, { "RobotCount", 0 } });
 				}
 		}
 
@@ -186,13 +185,12 @@ namespace LocalServers
 			{
 				request.time = Clock();
 				waiting.Add(request);
-				if (MatchWaitSeconds <= 0) Service();
 				return;
 			}
 			// The room that waited hosts the match; each side is told the other side's counts.
 			waiting.Remove(other);
-			other.peer.Send("RoomMatching", new Hashtable { { "RoomName", other.roomName }, { "PlayerCount", request.playerCount }, { "RobotCount", request.robotCount } }, 0);
-			request.peer.Send("RoomMatching", new Hashtable { { "RoomName", other.roomName }, { "PlayerCount", other.playerCount }, { "RobotCount", other.robotCount } }, 0);
+			other.peer.Send("RoomMatching", new Hashtable { { "RoomName", other.roomName }, { "PlayerCount", request.playerCount }, { "RobotCount", request.robotCount } });
+			request.peer.Send("RoomMatching", new Hashtable { { "RoomName", other.roomName }, { "PlayerCount", other.playerCount }, { "RobotCount", other.robotCount } });
 		}
 
 		// A row of the tier, drawn with its Percentage as weight; 0 when the tier has no rows.
@@ -282,8 +280,7 @@ namespace LocalServers
 	{
 		public PhotonPeer peer;
 		public string roomName;
-		public int kind, flag, averageLevel, playerCount, robotCount;
-		public Hashtable players;
+		public int kind, playerCount, robotCount;
 		public double time;
 	}
 }

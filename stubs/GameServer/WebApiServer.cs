@@ -120,28 +120,6 @@ namespace LocalServers
 			}
 		}
 
-		// An item in the role's bag group kind ("WI", "EI", "GSI", ...) with the item table ID type.
-		public BagItem AddItem(Role role, string kind, int type)
-		{
-			lock (gate)
-			{
-				var item = new BagItem { ID = ++lastId, Kind = kind, Type = type };
-				role.Bag.Add(item);
-				return item;
-			}
-		}
-
-		// type 0 is a friend, any other a blocked player.
-		public Friend AddFriend(Role role, Role other, int type)
-		{
-			lock (gate)
-			{
-				var friend = new Friend { ID = ++lastId, Role = other, Type = type };
-				role.Friends.Add(friend);
-				return friend;
-			}
-		}
-
 		void Serve()
 		{
 			while (true)

@@ -521,9 +521,6 @@ public static partial class PhotonNetwork
 			case "PlayersStatus":
 				SendMonoMessage("OnPlayersStatus", d);
 				break;
-			case "RoomMatching":
-				SendMonoMessage("OnRoomMatching", d);
-				break;
 			case "TreasureHunt":
 				TreasureHuntID = (int)d["ID"];
 				SendMonoMessage("OnTreasureHunt", null);
