@@ -70,7 +70,6 @@ public class Synchronization : Photon.MonoBehaviour
 				effects.WeaponChargerReleaseEffectUrl = _w.WeaponChargerReleaseEffectUrl;
 				effects.WeaponChargerReleaseSoundUrl = _w.WeaponChargerReleaseSoundUrl;
 				effects.WeaponCastEffectUrl = _w.WeaponCastEffectUrl;
-				effects.WeaponCastSoundUrl = _w.WeaponCastSoundUrl;
 				effects.WeaponHitEffectUrl = _w.WeaponHitEffectUrl;
 				effects.WeaponHitSoundUrl = _w.WeaponHitSoundUrl;
 				effects.WeaponUrberChargeEffectUrl = _w.WeaponUrberChargeEffectUrl;
@@ -78,11 +77,8 @@ public class Synchronization : Photon.MonoBehaviour
 				effects.WeaponUrberChargeReleaseEffectUrl = _w.WeaponUrberChargeReleaseEffectUrl;
 				effects.WeaponUrberChargeReleaseSoundUrl = _w.WeaponUrberChargeReleaseSoundUrl;
 				effects.WeaponUrberCastEffectUrl = _w.WeaponUrberCastEffectUrl;
-				effects.WeaponUrberCastSoundUrl = _w.WeaponUrberCastSoundUrl;
 				effects.WeaponUrberHitEffectUrl = _w.WeaponUrberHitEffectUrl;
 				effects.WeaponUrberHitSoundUrl = _w.WeaponUrberHitSoundUrl;
-				effects.WeaponEffectsUrl = _w.WeaponEffectsUrl;
-				effects.CraterTexUrl = _w.CraterTexUrl;
 				break;
 			}
 		}

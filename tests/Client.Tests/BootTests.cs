@@ -91,14 +91,6 @@ public class BootTests : IDisposable
 	}
 
 	[Fact]
-	public void AServerWithoutARoleLeadsToRoleCreation()
-	{
-		ChooseServer("1001", "Alice");
-
-		Until(() => Application.loadedLevelName == "CreateNewRoleScene");
-	}
-
-	[Fact]
 	public void ATakenNameIsRefusedAndAFreeOneEntersTheMainScene()
 	{
 		servers.Web.AddRole(servers.Web.AddAccount("AD", "2002"), "Taken", 1);

@@ -1,20 +1,11 @@
 // The static game tables and the profanity list, read from the data files shipped under 002_AnimationOrTween
 // through the game's WebServer.
-using System.IO;
 using DB.Model;
 using UnityEngine;
 using Xunit;
 
 public class GameDataTests
 {
-	// The folder of the client's data files, found upwards from the test's output folder.
-	static string DataFolder()
-	{
-		DirectoryInfo dir = new DirectoryInfo(System.AppContext.BaseDirectory);
-		while (!File.Exists(Path.Combine(dir.FullName, "002_AnimationOrTween", "InitInfo.json"))) dir = dir.Parent;
-		return Path.Combine(dir.FullName, "002_AnimationOrTween");
-	}
-
 	// A fresh player with the kept objects the first scene holds: MainThread (which makes the WebServer),
 	// the wait spinner and the inventory.
 	static void StartClient()
@@ -26,7 +17,7 @@ public class GameDataTests
 			new GameObject("WaitRota").AddComponent<WaitRota>();
 			new GameObject("ItemsInfo").AddComponent<ItemsInfo>();
 		});
-		WebServer.LocalhostUrl = DataFolder();
+		WebServer.LocalhostUrl = Host.DataFolder();
 		UnityHost.Step();
 	}
 
