@@ -24,11 +24,9 @@ public class TBDragOrbit : MonoBehaviour
 	public static GameObject Weapon;
 	// True while the player drags the camera.
 	public static bool isCamera;
-	// The strength of the last shake asked for.
-	public int shake;
 
 	void Awake() { MySelf = this; }
-	public void Shake(int strength) { shake = strength; }
+	public void Shake(int strength) { }
 }
 
 // The pinch-rotate camera sample; the game added the flags that stop it at the map's left and right edges.

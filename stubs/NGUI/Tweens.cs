@@ -1,33 +1,22 @@
 // Stand-in for the NGUI 2.x UI plug-in (not the plug-in itself): tweens. An enabled tween moves its value
-// from `from` to `to` over `duration` seconds of game time, once, looping or back and forth.
+// from `from` to `to` over `duration` seconds of game time, once or back and forth.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, PingPong }
 
-	public Method method = Method.Linear;
 	public Style style = Style.Once;
-	public float delay;
 	public float duration = 1f;
 
 	float mFactor;
 	bool mForward = true;
-	bool mStarted;
-	float mStartTime;
 
 	void Update()
 	{
-		if (!mStarted) { mStarted = true; mStartTime = Time.time + delay; }
-		if (Time.time < mStartTime) return;
 		float step = duration > 0f ? 1f / duration : 1000f;
 		mFactor += (mForward ? step : -step) * Time.deltaTime;
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
+		if (style == Style.PingPong)
 		{
 			if (mFactor > 1f) { mFactor = 1f - (mFactor - Mathf.Floor(mFactor)); mForward = !mForward; }
 			else if (mFactor < 0f) { mFactor = -mFactor - Mathf.Floor(-mFactor); mForward = !mForward; }
@@ -35,21 +24,13 @@ public abstract class UITweener : MonoBehaviour
 		if (style == Style.Once && (mFactor > 1f || mFactor < 0f))
 		{
 			mFactor = Mathf.Clamp01(mFactor);
-			Sample(mFactor);
+			OnUpdate(mFactor);
 			enabled = false;
 		}
-		else Sample(mFactor);
+		else OnUpdate(mFactor);
 	}
 
-	public void Sample(float factor)
-	{
-		float val = Mathf.Clamp01(factor);
-		if (method == Method.EaseIn) val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-		else if (method == Method.EaseOut) val = Mathf.Sin(0.5f * Mathf.PI * val);
-		else if (method == Method.EaseInOut) val = val - Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI);
-		OnUpdate(val);
-	}
-
+	// Sets the value at the factor (0: from, 1: to) along the way.
 	protected abstract void OnUpdate(float factor);
 
 	// Plays from where the tween stands towards `to` (forward) or `from`.
@@ -62,16 +43,14 @@ public abstract class UITweener : MonoBehaviour
 	// Puts the value back at the start of the current direction.
 	public void Reset()
 	{
-		mStarted = false;
 		mFactor = mForward ? 0f : 1f;
-		Sample(mFactor);
+		OnUpdate(mFactor);
 	}
 
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
-		comp.mStarted = false;
 		comp.mFactor = 0f;
 		comp.mForward = true;
 		comp.duration = duration;
@@ -112,7 +91,7 @@ public class TweenAlpha : UITweener
 		TweenAlpha comp = Begin<TweenAlpha>(go, duration);
 		comp.from = comp.alpha;
 		comp.to = alpha;
-		if (duration <= 0f) { comp.Sample(1f); comp.enabled = false; }
+		if (duration <= 0f) { comp.OnUpdate(1f); comp.enabled = false; }
 		return comp;
 	}
 }
@@ -129,19 +108,12 @@ public class TweenScale : UITweener
 		TweenScale comp = Begin<TweenScale>(go, duration);
 		comp.from = go.transform.localScale;
 		comp.to = scale;
-		if (duration <= 0f) { comp.Sample(1f); comp.enabled = false; }
+		if (duration <= 0f) { comp.OnUpdate(1f); comp.enabled = false; }
 		return comp;
 	}
 }
 
-public class TweenColor : UITweener
+// The game only switches it on and off; no scene gives it colours to move between.
+public class TweenColor : MonoBehaviour
 {
-	public Color from = Color.white;
-	public Color to = Color.white;
-
-	protected override void OnUpdate(float factor)
-	{
-		UIWidget w = GetComponent<UIWidget>();
-		if (w != null) w.color = from * (1f - factor) + to * factor;
-	}
 }

@@ -27,7 +27,7 @@ public class UIWidget : MonoBehaviour
 
 public class UILabel : UIWidget
 {
-	public enum Effect { None, Shadow, Outline }
+	public enum Effect { None, Outline }
 
 	[SerializeField] string mText = "";
 	public int lineWidth;

@@ -1,5 +1,5 @@
 // Stand-in for the SmoothMoves 2D bone animation plug-in (with the game's mMeshColor on BoneAnimation): nothing is
-// drawn; the animation keeps which clip plays since when, and which bone textures and materials are swapped.
+// drawn, so texture and material swaps do nothing; the animation keeps which clip plays since when.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,10 +11,6 @@ namespace SmoothMoves
 		public AnimationClip[] clips = new AnimationClip[0];
 		public string[] loopedClips = new string[0];
 		public Color mMeshColor = Color.white;
-		// Bone name -> texture name now shown in place of the bone's own.
-		public readonly Dictionary<string, string> swappedTextures = new Dictionary<string, string>();
-		// Material in the animation -> material shown instead.
-		public readonly Dictionary<Material, Material> swappedMaterials = new Dictionary<Material, Material>();
 		string playing;
 		float playStart;
 
@@ -42,12 +38,9 @@ namespace SmoothMoves
 			return System.Array.IndexOf(loopedClips, animationName) >= 0 || Time.time - playStart < c.length;
 		}
 
-		public void SwapBoneTexture(string boneName, string originalAtlasName, string originalTextureName, string newAtlasName, string newTextureName)
-		{
-			swappedTextures[boneName] = newTextureName;
-		}
-		public void RestoreBoneTexture(string boneName) { swappedTextures.Remove(boneName); }
-		public void SwapMaterial(Material fromMaterial, Material toMaterial) { swappedMaterials[fromMaterial] = toMaterial; }
+		public void SwapBoneTexture(string boneName, string originalAtlasName, string originalTextureName, string newAtlasName, string newTextureName) { }
+		public void RestoreBoneTexture(string boneName) { }
+		public void SwapMaterial(Material fromMaterial, Material toMaterial) { }
 	}
 
 	// A SmoothMoves atlas: its textures by name and GUID.
@@ -63,13 +56,11 @@ namespace SmoothMoves
 		}
 	}
 
-	// A single sprite drawn from an atlas texture.
+	// A single sprite drawn from an atlas texture; nothing is drawn.
 	public class Sprite : MonoBehaviour
 	{
-		public TextureAtlas atlas;
-		public string textureGUID = "";
-		public void SetAtlas(TextureAtlas textureAtlas) { atlas = textureAtlas; }
-		public void SetTextureGUID(string guid) { textureGUID = guid; }
+		public void SetAtlas(TextureAtlas textureAtlas) { }
+		public void SetTextureGUID(string guid) { }
 	}
 
 	// Base of the scripts that receive an animation's texture function events.

@@ -1,6 +1,6 @@
 // Stand-in for the iTween tweening library: MoveTo/MoveFrom, ScaleTo/ScaleFrom, RotateTo and ValueTo really change
 // their value frame by frame with the easing named, then send "oncomplete" as iTween does. Only the arguments the
-// game passes are read (time, delay, easetype, islocal, position/scale/rotation or x/y/z, from/to, onupdate,
+// game passes are read (time, delay, easetype, islocal, position/scale or x/y/z, from/to as numbers, onupdate,
 // oncomplete, oncompletetarget, oncompleteparams, looptype, looktarget); a new tween of a kind replaces a running one.
 using System;
 using System.Collections;
@@ -22,7 +22,7 @@ public class iTween : MonoBehaviour
 	LoopType loop;
 	bool local;
 	Vector3 start, end;
-	object valueFrom, valueTo;
+	float valueFrom, valueTo;
 
 	public static Hashtable Hash(params object[] args)
 	{
@@ -64,37 +64,34 @@ public class iTween : MonoBehaviour
 		{
 			case Kind.Move:
 				start = local ? transform.localPosition : transform.position;
-				end = Target(start, "position", tr => tr.position);
+				end = Target(start, args["position"] is Transform tr ? tr.position : args["position"]);
 				break;
 			case Kind.Scale:
 				start = transform.localScale;
-				end = Target(start, "scale", tr => tr.localScale);
+				end = Target(start, args["scale"]);
 				break;
 			case Kind.Rotate:
 				start = local ? transform.localEulerAngles : transform.eulerAngles;
-				end = Target(start, "rotation", tr => tr.eulerAngles);
+				end = Target(start, null); // the game gives the angles as x, y and z
 				for (int i = 0; i < 3; i++) end[i] = start[i] + (((end[i] - start[i] + 180f) % 360f + 360f) % 360f - 180f);
 				break;
 			case Kind.Value:
-				valueFrom = Numeric(args["from"]);
-				valueTo = Numeric(args["to"]);
+				valueFrom = Convert.ToSingle(args["from"]);
+				valueTo = Convert.ToSingle(args["to"]);
 				break;
 		}
 		if (reverse) { var s = start; start = end; end = s; }
 	}
 
-	Vector3 Target(Vector3 current, string key, Func<Transform, Vector3> of)
+	// The end: the vector given (else the current one), with the x, y and z given put in.
+	Vector3 Target(Vector3 current, object given)
 	{
-		Vector3 v = current;
-		if (args[key] is Transform tr) v = of(tr);
-		else if (args[key] is Vector3 given) v = given;
+		Vector3 v = given is Vector3 g ? g : current;
 		if (args.Contains("x")) v.x = Convert.ToSingle(args["x"]);
 		if (args.Contains("y")) v.y = Convert.ToSingle(args["y"]);
 		if (args.Contains("z")) v.z = Convert.ToSingle(args["z"]);
 		return v;
 	}
-
-	static object Numeric(object v) { return v is int || v is double ? Convert.ToSingle(v) : v; }
 
 	void Update()
 	{
@@ -126,7 +123,6 @@ public class iTween : MonoBehaviour
 	void Apply(float t)
 	{
 		if (args["looktarget"] is Transform look) transform.LookAt(look);
-		else if (args["looktarget"] is Vector3 point) transform.LookAt(point);
 		Vector3 v = start + (end - start) * t;
 		switch (kind)
 		{
@@ -140,18 +136,10 @@ public class iTween : MonoBehaviour
 				if (local) transform.localEulerAngles = v; else transform.eulerAngles = v;
 				break;
 			case Kind.Value:
-				object value;
-				if (valueFrom is float a && valueTo is float b) value = a + (b - a) * t;
-				else if (valueFrom is Color ca && valueTo is Color cb) value = ca + (cb - ca) * t;
-				else if (valueFrom is Vector3 va && valueTo is Vector3 vb) value = va + (vb - va) * t;
-				else if (valueFrom is Vector2 wa && valueTo is Vector2 wb) value = wa + (wb - wa) * t;
-				else return;
-				if (args["onupdate"] is string method) Target("onupdatetarget").SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
+				if (args["onupdate"] is string method) SendMessage(method, valueFrom + (valueTo - valueFrom) * t, SendMessageOptions.DontRequireReceiver);
 				break;
 		}
 	}
-
-	GameObject Target(string key) { return args[key] as GameObject ?? gameObject; }
 
 	static float Ease(EaseType type, float t)
 	{
