@@ -5,11 +5,10 @@ using UnityEngine;
 public static class Scenes
 {
 	// Prefabs and art: assets outside every scene, made once when the scenes are registered.
-	public static GameObject[] invaders, wrecks;
-	public static GameObject ufo, bunker, playerBase, missile, bomb, asteroid, explosion, sparks, playerLife, lifeFlare;
+	public static GameObject[] invaders;
+	public static GameObject ufo, bunker, playerBase, missile, bomb, asteroid, playerLife, lifeFlare;
 	public static GUIText ufoPoints;
 	public static AudioSource slotSound;
-	public static Texture2D hole;
 	public static Texture2D[] shadows;
 	public static Texture2D openHand, closedHand;
 
@@ -24,9 +23,6 @@ public static class Scenes
 		UnityHost.RegisterScene("Title", Title);
 		UnityHost.RegisterScene("MainGame", MainGame);
 	}
-
-	// Screen pixel of a point on the title's table, as the coin camera sees it.
-	public static Vector2 TitleScreenPoint(Vector3 p) { return new Vector2(768 + p.x * 192, 384 + p.z * 192); }
 
 	// ---- building blocks ----
 
@@ -99,12 +95,12 @@ public static class Scenes
 
 	static void Prefabs()
 	{
-		explosion = Explosion("explosion");
-		sparks = Explosion("smallSparks");
+		var explosion = Explosion("explosion");
+		var sparks = Explosion("smallSparks");
 		var bombExplosion = Explosion("bombExplosion");
 
 		invaders = new GameObject[3];
-		wrecks = new GameObject[3];
+		var wrecks = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 		{
 			int points = 10 + 10 * i;
@@ -128,7 +124,7 @@ public static class Scenes
 		Sound(u, true, true);
 		ufo = UnityHost.Prefab(u);
 
-		hole = new Texture2D(6, 6) { name = "hole" };
+		var hole = new Texture2D(6, 6) { name = "hole" };
 		for (int y = 0; y < 6; y++)
 			for (int x = 0; x < 6; x++)
 				hole.SetPixel(x, y, new Color(1, 1, 1, (x - 2.5f) * (x - 2.5f) + (y - 2.5f) * (y - 2.5f) < 7 ? 0 : 1));

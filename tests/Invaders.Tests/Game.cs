@@ -87,8 +87,7 @@ static class Game
 	// Title: the screen pixel over a point of the table, and a mouse button pressed or released for a frame.
 	public static void Mouse(Vector3 tablePoint)
 	{
-		var p = Scenes.TitleScreenPoint(tablePoint);
-		UnityHost.SetMousePosition(p.x, p.y);
+		UnityHost.SetMousePosition(768 + tablePoint.x * 192, 384 + tablePoint.z * 192);
 		UnityHost.Step();
 	}
 	public static void Button(bool down) { UnityHost.SetMouseButton(0, down); UnityHost.Step(); }

@@ -72,7 +72,6 @@ public class GameTests
 	{
 		var ic = Game.Play();
 		var formation = Game.Get<GameObject[]>(ic, "invaderDummy")[0].transform;
-		var material = Scenes.invaders[0];
 		float x = formation.position.x, y = formation.position.y;
 		var offsets = new System.Collections.Generic.HashSet<float>();
 		Assert.True(UnityHost.RunUntil(() =>
@@ -344,7 +343,6 @@ public class GameTests
 			Game.Shoot(Game.Invaders().OrderBy(g => g.transform.position.y).First());
 			wreck = UnityHost.SceneObjects().FirstOrDefault(g => g.name.StartsWith("wreck"));
 		}
-		float y = wreck.transform.position.y;
 		Assert.Equal(3, wreck.transform.position.z, 1);
 		Assert.True(UnityHost.RunUntil(() => wreck.transform.position.y > 500, 300));
 		Assert.True(wreck.rigidbody.IsSleeping());

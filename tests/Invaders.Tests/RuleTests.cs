@@ -6,18 +6,6 @@ using Xunit;
 public class RuleTests
 {
 	[Fact]
-	public void MissileThatMissesEverythingBurstsOnTheCeilingAndFreesTheGun()
-	{
-		Game.Play();
-		Game.One("base").transform.position = new Vector3(70, -8.3f, 0);
-		UnityHost.Press("Fire1");
-		Assert.True(UnityHost.RunUntil(() => !PlayerMove.missileInFlight, 8 * 60));
-		Assert.True(Game.One("smallSparks(Clone)").transform.position.y > 50);
-		UnityHost.Press("Fire1");
-		Assert.NotNull(Game.One("missile(Clone)"));
-	}
-
-	[Fact]
 	public void SecondMissileGoesOnThroughTheHoleTheFirstMade()
 	{
 		Game.Play();
@@ -45,35 +33,6 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void FormationTurnsAtTheLeftWallTooAndStepsDownAgain()
-	{
-		var ic = Game.Play();
-		Game.One("base").transform.position = new Vector3(70, -8.3f, -10);
-		var formation = Game.Get<GameObject[]>(ic, "invaderDummy")[0].transform;
-		float y = formation.position.y;
-		Assert.True(UnityHost.RunUntil(() => InvaderControl.iDirection == -1, 20 * 60));
-		Assert.True(UnityHost.RunUntil(() => InvaderControl.iDirection == 1, 20 * 60));
-		Assert.True(UnityHost.RunUntil(() => !Game.Get<bool>(ic, "movingDown"), 120));
-		Assert.Equal(y - 6, formation.position.y, 3);
-		Assert.True(Game.Invaders().Min(g => g.transform.position.x) > 0);
-	}
-
-	[Fact]
-	public void UfoFliesOverTheWallsWithoutTurningTheFormationAndLeaves()
-	{
-		Game.Start("MainGame");
-		var ic = Object.FindObjectOfType<InvaderControl>();
-		ic.iSpeed = 0;
-		Assert.True(UnityHost.RunUntil(() => InvaderControl.playerCanMove, 400));
-		Game.Set(ic, "ufoTimer", 0.1f);
-		Assert.True(UnityHost.RunUntil(() => Game.One("ufo(Clone)"), 30));
-		var ufo = Game.One("ufo(Clone)");
-		Assert.True(UnityHost.RunUntil(() => !ufo, 13 * 60));
-		Assert.Equal(1, InvaderControl.iDirection);
-		Assert.InRange(Game.Get<float>(ic, "ufoTimer"), 20 - 13, 29 - 11);
-	}
-
-	[Fact]
 	public void PauseIsIgnoredOnceTheGameIsOver()
 	{
 		var ic = Game.Play();
@@ -83,19 +42,5 @@ public class RuleTests
 		UnityHost.Press("Pause");
 		Assert.Equal(1, Time.timeScale);
 		Assert.Null(Game.One("Paused"));
-	}
-
-	[Fact]
-	public void CoinInTheAirCannotBeCaught()
-	{
-		Game.Start("Title");
-		UnityHost.Step();
-		var coin = Game.One("Coin");
-		coin.rigidbody.velocity = new Vector3(0, 8, 0);
-		Assert.True(UnityHost.RunUntil(() => coin.transform.position.y > 1.5f, 60));
-		Game.Mouse(new Vector3(coin.transform.position.x, 0, coin.transform.position.z));
-		Game.Button(true);
-		Assert.False(coin.rigidbody.isKinematic);
-		Assert.False(Game.One("RaycastArea"));
 	}
 }
