@@ -12,29 +12,11 @@ namespace UnityEngine
 		public float volume = 1;
 		public float pitch = 1;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
-		bool playing;
-		float startTime;
 		public int playCount { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
 
-		public bool isPlaying
-		{
-			get { return playing && (loop || clip == null || clip.length <= 0 || (Time.time - startTime) * Mathf.Abs(pitch) < clip.length); }
-		}
-		public void Play() { playing = true; startTime = Time.time; playCount++; }
-		public void Play(ulong delay) { Play(); }
-		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; playCount++; }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
+		public void Play() { playCount++; }
+		public void PlayOneShot(AudioClip clip) { playCount++; }
 		internal override void EngineAwake() { if (playOnAwake && enabled) Play(); }
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1;
-		public static bool pause { get; set; }
 	}
 }

@@ -69,8 +69,7 @@ namespace UnityEngine
 		internal static Component AddComponent(GameObject go, Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && go.GetComponent(t) == null) AddComponent(go, t);
+				if (go.GetComponent(r.m_Type0) == null) AddComponent(go, r.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_go = go;
 			go.components.Add(c);
@@ -115,7 +114,7 @@ namespace UnityEngine
 					else if (c is MonoBehaviour mb && c.awoken)
 					{
 						if (mb.enabledFlag) Message(mb, "OnDisable", null, false);
-						StopCoroutines(mb, co => true);
+						StopCoroutines(mb);
 					}
 				}
 			}
@@ -132,17 +131,16 @@ namespace UnityEngine
 		internal static List<Object> FindObjects(Type type, bool firstOnly)
 		{
 			var result = new List<Object>();
-			if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) || type == typeof(Object))
+			if (typeof(Component).IsAssignableFrom(type))
 			{
 				foreach (var g in gameObjects.ToArray())
 				{
 					if (g.destroyed || !g.activeInHierarchy) continue;
-					if (type.IsInstanceOfType(g)) { result.Add(g); if (firstOnly) return result; }
 					foreach (var c in g.components)
 						if (type.IsInstanceOfType(c) && !c.destroyed) { result.Add(c); if (firstOnly) return result; }
 				}
 			}
-			if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+			else
 				foreach (var a in assets) if (type.IsInstanceOfType(a) && !a.destroyed) result.Add(a);
 			return result;
 		}
@@ -215,7 +213,7 @@ namespace UnityEngine
 			var m = FindMethod(b.GetType(), name, hasArg);
 			if (m == null) return false;
 			var r = Call(b, m, value);
-			if (r is IEnumerator e && !b.destroyed && b.gameObject.activeInHierarchy) StartCoroutine(b, e, name);
+			if (r is IEnumerator e && !b.destroyed && b.gameObject.activeInHierarchy) StartCoroutine(b, e);
 			return true;
 		}
 
@@ -230,9 +228,9 @@ namespace UnityEngine
 
 		// ---- coroutines and invokes ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine { owner = owner, root = routine, methodName = methodName };
+			var co = new Coroutine { owner = owner };
 			if (routine == null || !owner || !owner.gameObject.activeInHierarchy)
 			{
 				if (routine != null) Debug.LogError("Coroutine couldn't be started because the game object '" + (owner ? owner.name : "") + "' is inactive!");
@@ -245,9 +243,9 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> which)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
-			foreach (var co in coroutines) if (co.owner == (object)owner && which(co)) co.done = true;
+			foreach (var co in coroutines) if (co.owner == (object)owner) co.done = true;
 		}
 
 		static void RunCoroutines(bool endOfFrame)
@@ -268,10 +266,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour b, string method)
 		{
 			invokes.RemoveAll(i => i.b == (object)b && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour b, string method)
-		{
-			return invokes.Exists(i => i.b == (object)b && (method == null || i.method == method));
 		}
 
 		static void RunInvokes()
@@ -481,7 +475,7 @@ namespace UnityEngine
 			if (c is MonoBehaviour mb)
 			{
 				behaviours.Remove(mb);
-				StopCoroutines(mb, co => true);
+				StopCoroutines(mb);
 				CancelInvoke(mb, null);
 			}
 			if (c is Collider col) Physics.Forget(col);
@@ -533,7 +527,6 @@ namespace UnityEngine
 		internal static void Step(float seconds)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = seconds;
 			Time.realtimeSinceStartup += seconds;
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.time += Time.deltaTime;

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (not the engine itself): WWW and WWWForm do real HTTP through HttpClient and
 // read file:// URLs. A request started in one frame is complete by the next frame.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -13,10 +12,9 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
 	}
 
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		static readonly List<WWW> pending = new List<WWW>();
@@ -27,8 +25,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public WWW(string url) : this(url, (HttpContent)null) { }
 		public WWW(string url, WWWForm form) : this(url, form == null ? null : new FormUrlEncodedContent(form.fields)) { }
-		public WWW(string url, byte[] postData) : this(url, postData == null ? null : new ByteArrayContent(postData)) { }
-		public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData) { }
 
 		WWW(string url, HttpContent content)
 		{
@@ -66,10 +62,6 @@ namespace UnityEngine
 		public bool isDone { get { return task.IsCompleted; } }
 		public float progress { get { return isDone ? 1 : 0; } }
 		public string error { get { return isDone ? m_error : null; } }
-		public byte[] bytes { get { return isDone ? m_bytes : null; } }
 		public string text { get { return isDone && m_bytes != null ? System.Text.Encoding.UTF8.GetString(m_bytes) : ""; } }
-		public void Dispose() { }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
 	}
 }

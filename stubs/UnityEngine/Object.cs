@@ -5,9 +5,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+	public enum HideFlags { None = 0, HideInHierarchy = 1 }
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-	public enum Space { World = 0, Self = 1 }
+	public enum Space { Self = 1 }
 
 	public class Object
 	{
@@ -42,9 +42,7 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
 		public static void DestroyObject(Object obj) { Engine.Destroy(obj, 0); }
-		public static void DestroyObject(Object obj, float t) { Engine.Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -53,7 +51,6 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type) { var all = Engine.FindObjects(type, true); return all.Count > 0 ? all[0] : null; }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjects(type, false).ToArray(); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjects(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
 	}
 
 	public sealed class GameObject : Object
@@ -74,10 +71,6 @@ namespace UnityEngine
 			components.Add(t);
 			Engine.Register(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (var c in components) AddComponent(c);
-		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
@@ -92,7 +85,6 @@ namespace UnityEngine
 			}
 		}
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -114,12 +106,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
-		public Component GetComponent(string type)
-		{
-			foreach (var c in components) if (c.GetType().Name == type && !c.destroyed) return c;
-			return null;
-		}
-		public Component[] GetComponents(Type type) { return components.FindAll(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
 		public T[] GetComponents<T>() where T : class { return components.FindAll(c => c is T && !c.destroyed).ConvertAll(c => c as T).ToArray(); }
 		public Component GetComponentInChildren(Type type)
 		{
@@ -127,7 +113,6 @@ namespace UnityEngine
 			return l.Length > 0 ? l[0] : null;
 		}
 		public T GetComponentInChildren<T>() where T : class { return GetComponentInChildren(typeof(T)) as T; }
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
 			var result = new List<Component>();
@@ -156,18 +141,6 @@ namespace UnityEngine
 		{
 			for (Transform t = transform; t != null; t = t.m_parent) Engine.Send(t.gameObject, methodName, value, value != null);
 		}
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.DontRequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.DontRequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			var all = new List<GameObject>();
-			Engine.Collect(this, all);
-			foreach (var g in all) Engine.Send(g, methodName, value, value != null);
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.DontRequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -179,19 +152,12 @@ namespace UnityEngine
 		public Light light { get { return GetComponent<Light>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ConstantForce constantForce { get { return GetComponent<ConstantForce>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		public static GameObject Find(string name) { return Engine.FindGameObject(name); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Engine.SceneObjects().FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			var l = FindGameObjectsWithTag(tag);
-			return l.Length > 0 ? l[0] : null;
-		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 
 	public class Component : Object
@@ -202,34 +168,18 @@ namespace UnityEngine
 		public Transform transform { get { return m_go == null ? null : m_go.transform; } }
 		public override string name { get { return m_go == null ? base.name : m_go.name; } set { if (m_go != null) m_go.name = value; } }
 		public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
-		public bool CompareTag(string t) { return m_go.tag == t; }
 
 		// Called once, when the component first becomes active in the scene (engine components play on awake and so on).
 		internal virtual void EngineAwake() { }
 
 		public Component GetComponent(Type type) { return m_go.GetComponent(type); }
 		public T GetComponent<T>() where T : class { return m_go.GetComponent<T>(); }
-		public Component GetComponent(string type) { return m_go.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return m_go.GetComponents(type); }
 		public T[] GetComponents<T>() where T : class { return m_go.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return m_go.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() where T : class { return m_go.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type) { return m_go.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return m_go.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() where T : class { return m_go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return m_go.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName) { m_go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_go.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_go.SendMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName) { m_go.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value) { m_go.SendMessageUpwards(methodName, value); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { m_go.SendMessageUpwards(methodName, options); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { m_go.SendMessageUpwards(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value) { m_go.BroadcastMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_go.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { m_go.BroadcastMessage(methodName, value, options); }
 
 		public Renderer renderer { get { return m_go.renderer; } }
 		public Rigidbody rigidbody { get { return m_go.rigidbody; } }
@@ -239,9 +189,7 @@ namespace UnityEngine
 		public GUIText guiText { get { return m_go.guiText; } }
 		public GUITexture guiTexture { get { return m_go.guiTexture; } }
 		public Light light { get { return m_go.light; } }
-		public Camera camera { get { return m_go.camera; } }
 		public ConstantForce constantForce { get { return m_go.constantForce; } }
-		public Animation animation { get { return m_go.animation; } }
 	}
 
 	public class Behaviour : Component
@@ -257,7 +205,6 @@ namespace UnityEngine
 				Engine.EnabledChanged(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledFlag && m_go != null && m_go.activeInHierarchy; } }
 	}
 
 	public class YieldInstruction { }
@@ -268,14 +215,11 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal IEnumerator root;
-		internal string methodName;
 		internal object wait;
 		internal float resumeTime;
 		internal int yieldFrame;
@@ -323,29 +267,20 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started;
-		public bool useGUILayout = true;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			var m = Engine.FindMethod(GetType(), methodName, value != null);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			var routine = (IEnumerator)Engine.Call(this, m, value);
-			return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
+			return routine == null ? null : Engine.StartCoroutine(this, routine);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.root == routine); }
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
@@ -20,35 +18,22 @@ namespace UnityEngine
 		public bool freezeRotation;
 		internal bool sleeping;
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 p) { transform.position = p; }
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode)
+		public void AddForce(Vector3 force)
 		{
 			if (isKinematic) return;
 			sleeping = false;
-			switch (mode)
-			{
-				case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-				case ForceMode.Impulse: velocity += force / mass; break;
-				default: velocity += force; break;
-			}
+			velocity += force / mass * Time.fixedDeltaTime;
 		}
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force, ForceMode.Force); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.rotation * force, mode); }
-		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
-		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
-		public void AddTorque(Vector3 torque, ForceMode mode)
+		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+		public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force); }
+		public void AddTorque(Vector3 torque)
 		{
 			if (isKinematic) return;
 			sleeping = false;
-			angularVelocity += mode == ForceMode.Force ? torque / mass * Time.fixedDeltaTime : mode == ForceMode.Impulse ? torque / mass : torque;
+			angularVelocity += torque / mass * Time.fixedDeltaTime;
 		}
-		public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.rotation * torque); }
+		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
 		public void Sleep() { velocity = angularVelocity = Vector3.zero; sleeping = true; }
 		public void WakeUp() { sleeping = false; }
 		public bool IsSleeping() { return sleeping; }
@@ -120,36 +105,23 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		public bool convex;
 		internal override Bounds LocalBox() { return sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one); }
-	}
-
-	public struct ContactPoint
-	{
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
 	}
 
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
 		public Rigidbody rigidbody { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
-		public ContactPoint[] contacts { get; internal set; }
 		// The other body's GameObject: its rigidbody's when it has one, as in Unity.
 		public GameObject gameObject { get { return rigidbody ? rigidbody.gameObject : collider.gameObject; } }
-		public Transform transform { get { return gameObject.transform; } }
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
 		public Vector2 textureCoord { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public static class Physics
@@ -157,7 +129,6 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
 		static readonly HashSet<long> ignored = new HashSet<long>();
 		static readonly HashSet<long> triggerContacts = new HashSet<long>();
 		static readonly HashSet<long> collisionContacts = new HashSet<long>();
@@ -271,12 +242,11 @@ namespace UnityEngine
 					{
 						seen.Add(k);
 						pairs[k] = new KeyValuePair<Collider, Collider>(a, b);
-						Vector3 rel = (ra ? ra.velocity : Vector3.zero) - (rb ? rb.velocity : Vector3.zero);
 						if (depth > 0.01f) Resolve(a, ra, da, b, rb, db, ba, bb, axis, depth - 0.01f, bounds);
 						if (collisionContacts.Add(k))
 						{
-							var ca = new Collision { collider = b, rigidbody = rb, relativeVelocity = rel, contacts = new[] { new ContactPoint { point = ba.ClosestPoint(bb.center) } } };
-							var cb = new Collision { collider = a, rigidbody = ra, relativeVelocity = -rel, contacts = new[] { new ContactPoint { point = bb.ClosestPoint(ba.center) } } };
+							var ca = new Collision { collider = b, rigidbody = rb };
+							var cb = new Collision { collider = a, rigidbody = ra };
 							SendBoth("OnCollisionEnter", a, ra, b, rb, ca, cb);
 						}
 					}
@@ -393,22 +363,13 @@ namespace UnityEngine
 				best = t;
 				found = true;
 				Vector3 point = ray.GetPoint(t);
-				Vector3 normal = Vector3.zero;
-				normal[axis] = -Math.Sign(ray.direction[axis]);
-				hitInfo = new RaycastHit { point = point, normal = normal, distance = t, collider = c, textureCoord = TextureCoord(c, point, axis) };
+				hitInfo = new RaycastHit { point = point, collider = c, textureCoord = TextureCoord(c, point, axis) };
 			}
 			return found;
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, float distance) { return Raycast(ray, out _, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(new Ray(origin, direction), out hitInfo, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return Raycast(new Ray(origin, direction), out _, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(new Ray(origin, direction), out _, float.PositiveInfinity, DefaultRaycastLayers); }
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
 			return LiveColliders().FindAll(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();

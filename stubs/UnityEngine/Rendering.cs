@@ -7,22 +7,16 @@ namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
 		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-		public FilterMode filterMode = FilterMode.Bilinear;
 	}
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
 		public Texture2D(int width, int height) { Resize(width, height); Engine.RegisterAsset(this); }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-		public override int width { get; set; }
-		public override int height { get; set; }
+		public int width { get; set; }
+		public int height { get; set; }
 		public bool Resize(int w, int h)
 		{
 			width = w; height = h;
@@ -38,51 +32,34 @@ namespace UnityEngine
 		}
 		public Color GetPixel(int x, int y) { return pixels[Index(x, y)]; }
 		public void SetPixel(int x, int y, Color c) { pixels[Index(x, y)] = c; }
-		public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * width), (int)(v * height)); }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 		public int appliedCount { get; private set; }
 		public void Apply() { appliedCount++; }
-		public void Apply(bool updateMipmaps) { Apply(); }
 		internal override Object CloneAsset() { var t = (Texture2D)base.CloneAsset(); t.pixels = (Color[])pixels.Clone(); return t; }
-	}
-
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public class Material : Object
 	{
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		public Shader shader;
 
 		public Material() { colors["_Color"] = Color.white; Engine.RegisterAsset(this); }
-		public Material(Shader shader) : this() { this.shader = shader; }
 		public Material(Material source) : this()
 		{
 			name = source.name;
-			shader = source.shader;
 			foreach (var kv in source.textures) textures[kv.Key] = kv.Value;
 			foreach (var kv in source.offsets) offsets[kv.Key] = kv.Value;
-			foreach (var kv in source.scales) scales[kv.Key] = kv.Value;
 			foreach (var kv in source.colors) colors[kv.Key] = kv.Value;
-			foreach (var kv in source.floats) floats[kv.Key] = kv.Value;
 		}
 		internal override Object CloneAsset() { return new Material(this); }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return scales.TryGetValue("_MainTex", out var v) ? v : Vector2.one; } set { scales["_MainTex"] = value; } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } }
 		public Color GetColor(string n) { return colors.TryGetValue(n, out var c) ? c : Color.clear; }
 		public void SetColor(string n, Color c) { colors[n] = c; }
-		public float GetFloat(string n) { return floats.TryGetValue(n, out var f) ? f : 0; }
-		public void SetFloat(string n, float f) { floats[n] = f; }
 		public Texture GetTexture(string n) { return textures.TryGetValue(n, out var t) ? t : null; }
 		public void SetTexture(string n, Texture t) { textures[n] = t; }
 		public Vector2 GetTextureOffset(string n) { return offsets.TryGetValue(n, out var v) ? v : Vector2.zero; }
@@ -97,13 +74,7 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh sharedMesh;
-		bool ownsMaterial;
-		public Mesh mesh
-		{
-			get { if (sharedMesh != null && !ownsMaterial) { sharedMesh = (Mesh)sharedMesh.CloneAsset(); ownsMaterial = true; } return sharedMesh; }
-			set { sharedMesh = value; ownsMaterial = false; }
-		}
+		public Mesh mesh;
 	}
 
 	public class Renderer : Component
@@ -127,10 +98,6 @@ namespace UnityEngine
 			}
 			set { m_shared = value; ownsMaterial = true; }
 		}
-		public Material[] materials { get { return material == null ? new Material[0] : new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-		public Material[] sharedMaterials { get { return m_shared == null ? new Material[0] : new[] { m_shared }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class MeshRenderer : Renderer { }
 
@@ -142,20 +109,16 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public Color color = Color.white;
-		public float intensity = 1;
-		public float range = 10;
 	}
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000;
 		public bool orthographic;
 		public float orthographicSize = 5;
 		public float depth;
 		public int cullingMask = -1;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public static Camera main
@@ -179,17 +142,14 @@ namespace UnityEngine
 		public Rect pixelRect
 		{
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
-			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
 		public float aspect { get { Rect p = pixelRect; return p.height > 0 ? p.width / p.height : 1; } }
 		float HalfHeight(float depth) { return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * depth; }
 
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{
 			Vector3 l = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float hh = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * (l.z == 0 ? 1e-6f : l.z);
+			float hh = HalfHeight(l.z == 0 ? 1e-6f : l.z);
 			return new Vector3(0.5f + l.x / (hh * aspect) * 0.5f, 0.5f + l.y / hh * 0.5f, l.z);
 		}
 		public Vector3 ViewportToWorldPoint(Vector3 v)
@@ -220,51 +180,33 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 s) { return ViewportPointToRay(ScreenToViewportPoint(s)); }
 	}
 
-	public class GUIElement : Behaviour
-	{
-		public bool HitTest(Vector3 screenPosition) { return false; }
-	}
+	public class GUIElement : Behaviour { }
 
 	public class GUIText : GUIElement
 	{
 		public string text = "";
-		public Color color = Color.white;
-		public int fontSize;
-		public Vector2 pixelOffset;
 		Material m_material;
-		public Material material { get { return m_material ?? (m_material = new Material { name = "Font Material" }); } set { m_material = value; } }
+		public Material material { get { return m_material ?? (m_material = new Material { name = "Font Material" }); } }
 	}
 
 	public class GUITexture : GUIElement
 	{
 		public Texture texture;
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-		public Rect pixelInset;
 	}
 
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
-		public bool enabled = true;
-		public float minSize = 0.1f, maxSize = 0.1f;
-		public float minEnergy = 3, maxEnergy = 3;
-		public float minEmission = 50, maxEmission = 50;
-		public int particleCount { get; internal set; }
-		public void Emit() { particleCount += (int)maxEmission; }
-		public void Emit(int count) { particleCount += count; }
-		public void ClearParticles() { particleCount = 0; }
+		public float maxSize = 0.1f;
+		public float maxEnergy = 3;
+		public float maxEmission = 50;
 	}
 
 	public class AnimationClip : Object { public float length; }
 
 	public class Animation : Behaviour
 	{
-		public AnimationClip clip;
-		public bool playAutomatically = true;
-		public bool isPlaying { get; private set; }
-		public string lastPlayed { get; private set; }
-		public bool Play() { isPlaying = true; lastPlayed = clip != null ? clip.name : ""; return true; }
-		public bool Play(string animation) { isPlaying = true; lastPlayed = animation; return true; }
-		public void Stop() { isPlaying = false; }
+		public bool Play(string animation) { return true; }
 	}
 }

@@ -21,7 +21,7 @@ namespace UnityEngine
 		{
 			Engine.Reset();
 			Physics.Reset();
-			Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;
+			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
 			Time.frameCount = 0;
 			Time.timeScale = 1;
 			ClearInput();
@@ -34,7 +34,6 @@ namespace UnityEngine
 			Application.loadedLevel = -1;
 			Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-standin");
 			Application.openedURLs.Clear();
-			Application.quitRequested = false;
 			Screen.width = 1024; Screen.height = 768; Screen.showCursor = true;
 			Random.seed = 0;
 			Errors.Clear(); Logs.Clear();
@@ -72,8 +71,6 @@ namespace UnityEngine
 			for (int i = 0; i < maxFrames; i++) { if (condition()) return true; Step(); }
 			return condition();
 		}
-		public static int Frame { get { return Time.frameCount; } }
-		public static bool QuitRequested { get { return Application.quitRequested; } }
 		// The player quits: OnApplicationQuit reaches every behaviour.
 		public static void Quit()
 		{
@@ -107,7 +104,6 @@ namespace UnityEngine
 			Application.srcValue = srcValue ?? "";
 			Application.absoluteURL = absoluteURL ?? "";
 		}
-		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 		public static void SetPersistentDataPath(string path) { Application.persistentDataPath = path; }
 		public static void Seed(int seed) { Random.seed = seed; }
 		public static IReadOnlyList<string> OpenedURLs { get { return Application.openedURLs; } }
@@ -119,7 +115,7 @@ namespace UnityEngine
 			var sb = new StringBuilder();
 			foreach (var kv in PlayerPrefs.values)
 			{
-				string type = kv.Value is int ? "int" : kv.Value is float ? "float" : "string";
+				string type = kv.Value is int ? "int" : "string";
 				string value = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
 				sb.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(value)).Append('\n');
 			}
@@ -134,7 +130,6 @@ namespace UnityEngine
 				if (parts.Length != 3) continue;
 				string key = Unescape(parts[1]), value = Unescape(parts[2]);
 				if (parts[0] == "int") PlayerPrefs.values[key] = int.Parse(value, CultureInfo.InvariantCulture);
-				else if (parts[0] == "float") PlayerPrefs.values[key] = float.Parse(value, CultureInfo.InvariantCulture);
 				else PlayerPrefs.values[key] = value;
 			}
 		}
