@@ -7,7 +7,7 @@ using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-public static class Scenes
+public static partial class Scenes
 {
 	// Widget and engine component types a reference field can be filled with.
 	static readonly Type[] parts = { typeof(UIWidget), typeof(UIInput), typeof(UISlider), typeof(UIGrid), typeof(UIPanel), typeof(UITweener), typeof(UIButtonSound), typeof(Collider) };

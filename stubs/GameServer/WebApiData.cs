@@ -15,7 +15,7 @@ namespace LocalServers
 	}
 
 	// A role on the server; the fields start as a new role's. The reply key of each is in its comment.
-	public sealed class Role
+	public sealed partial class Role
 	{
 		public int ID;
 		public Account Account;

@@ -2,51 +2,36 @@
 // the version check, the channel's sign-in, the server list, role creation and the way into the main scene.
 using System;
 using System.Linq;
+using LocalServers;
 using UnityEngine;
 using Xunit;
 
 public class BootTests : IDisposable
 {
-	readonly Servers servers = new Servers();
-	Device device;
+	readonly Session session = new Session();
+	readonly WebApiServer web;
 
 	public BootTests()
 	{
-		servers.Web.NewRoleCourse = "30";
+		web = session.Web;
+		web.NewRoleCourse = "30";
 	}
 
-	public void Dispose() { servers.Dispose(); }
+	public void Dispose() { session.Dispose(); }
 
-	static MassageController Box { get { return (MassageController)Manager.MassageBox; } }
+	static MassageController Box { get { return Session.Box; } }
 
-	static void Until(Func<bool> condition) { Assert.True(UnityHost.RunUntil(condition, 600)); }
+	static void Until(Func<bool> condition) { Session.Until(condition); }
 
-	static void Click(string path) { GameObject.Find(path).SendMessage("OnClick"); }
-
-	static void Type(string path, string text)
-	{
-		var input = GameObject.Find(path);
-		input.SendMessage("OnSelect", true);
-		input.SendMessage("OnInput", text);
-	}
+	static void Click(string path) { Session.Click(path); }
 
 	static bool SignInOpened() { return UnityHost.AndroidCalls.Exists(c => c.Member == "login_D"); }
-
-	// Boots, signs in with the account and taps the server of the list.
-	void ChooseServer(string id, string name)
-	{
-		device = Host.Boot(servers.Web.Url);
-		device.SignIn(id, name);
-		Until(() => GameObject.Find("UI Root/ServerList/Grid/ServerItem(Clone)") != null);
-		UnityHost.Step();
-		Click("UI Root/ServerList/Grid/ServerItem(Clone)");
-	}
 
 	[Fact]
 	public void AMatchingVersionLoadsTheTablesAndOpensTheChannelsSignIn()
 	{
 		GetInfosFromWebServer.loaded = false;
-		device = Host.Boot(servers.Web.Url);
+		session.Boot();
 
 		Until(() => GetInfosFromWebServer.loaded && SignInOpened());
 		Assert.False(Box.GetComponent<UIPanel>().enabled);
@@ -55,8 +40,8 @@ public class BootTests : IDisposable
 	[Fact]
 	public void MaintenanceShowsTheBoxAndGoesNoFurther()
 	{
-		servers.Web.ServiceFlag = 1;
-		device = Host.Boot(servers.Web.Url);
+		web.ServiceFlag = 1;
+		session.Boot();
 
 		Until(() => Box != null && Box.GetComponent<UIPanel>().enabled);
 		UnityHost.Run(2);
@@ -67,8 +52,8 @@ public class BootTests : IDisposable
 	[Fact]
 	public void AnotherClientVersionShowsTheUpdatePromptWhoseOkCallsTheActivitysUpdate()
 	{
-		servers.Web.ClientVersion = "1.1.3";
-		device = Host.Boot(servers.Web.Url);
+		web.ClientVersion = "1.1.3";
+		session.Boot();
 
 		Until(() => Box != null && Box.GetComponent<UIPanel>().enabled);
 		Assert.Equal("当前版本过低,请去当乐官网下载最新版本！", Box.UILabel2.text);
@@ -80,47 +65,41 @@ public class BootTests : IDisposable
 	[Fact]
 	public void SigningInOnTheChannelListsTheServers()
 	{
-		device = Host.Boot(servers.Web.Url);
-		device.SignIn("1001", "Alice");
+		session.Boot();
+		session.Device.SignIn("1001", "Alice");
 
 		Until(() => GameObject.Find("UI Root/ServerList/Grid/ServerItem(Clone)/Label") != null);
 		UnityHost.Step();
 		Assert.Equal("Server 1", GameObject.Find("UI Root/ServerList/Grid/ServerItem(Clone)/Label").GetComponent<UILabel>().text);
 		Assert.Equal("1001", Manager.Player.AccountOfDL);
-		Assert.Equal("Alice", servers.Web.Accounts.Single().NickName);
+		Assert.Equal("Alice", web.Accounts.Single().NickName);
 	}
 
 	[Fact]
 	public void ATakenNameIsRefusedAndAFreeOneEntersTheMainScene()
 	{
-		servers.Web.AddRole(servers.Web.AddAccount("AD", "2002"), "Taken", 1);
-		ChooseServer("1001", "Alice");
+		web.AddRole(web.AddAccount("AD", "2002"), "Taken", 1);
+		session.ChooseServer("1001", "Alice");
 		Until(() => Application.loadedLevelName == "CreateNewRoleScene");
 		UnityHost.Step();
 
-		Type("UI Root/CreateNewRole/NameInput", "Taken");
+		Session.Type("UI Root/CreateNewRole/NameInput", "Taken");
 		Click("UI Root/CreateNewRole/Submit");
 		Until(() => TextTip.mInstance.label.gameObject.activeSelf);
 		Assert.Equal("用户名已经存在", TextTip.mInstance.label.text);
 
-		Type("UI Root/CreateNewRole/NameInput", "\b\b\b\b\bHero");
+		Session.Type("UI Root/CreateNewRole/NameInput", "\b\b\b\b\bHero");
 		Click("UI Root/CreateNewRole/Submit");
 		Until(() => Application.loadedLevelName == "MainScene");
 		Assert.Equal("Hero", Manager.Player.NeckName);
-		Assert.Equal("Hero", servers.Web.Accounts.Single(a => a.Name == "1001").Role.Name);
+		Assert.Equal("Hero", web.Accounts.Single(a => a.Name == "1001").Role.Name);
 		Assert.Empty(UnityHost.Errors);
 	}
 
 	[Fact]
 	public void AServerWithARoleEntersTheMainSceneWithTheProfile()
 	{
-		var role = servers.Web.AddRole(servers.Web.AddAccount("AD", "2002"), "Veteran", 0);
-		role.Gold = 1234;
-		role.Diamonds = 56;
-		ChooseServer("2002", "Bob");
-
-		Until(() => Application.loadedLevelName == "MainScene");
-		UnityHost.Step();
+		session.EnterMainScene("Veteran", r => { r.Gender = 0; r.Gold = 1234; r.Diamonds = 56; });
 		Assert.Equal("Veteran", Manager.Player.NeckName);
 		Assert.Equal(1234, BaseAttributes.Gold);
 		Assert.Equal(56, BaseAttributes.Diamond);
