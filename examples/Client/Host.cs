@@ -7,30 +7,31 @@ using UnityEngine;
 
 public sealed class Servers : IDisposable
 {
-	// The Photon ports the server list names: the game (master) connection and the chat connection.
-	public const int PortM = 5055, PortC = 5056;
-
-	// Null when the web API runs elsewhere (CLIENT_WEB_SERVER).
+	// Both null when the servers run elsewhere (the web API at CLIENT_WEB_SERVER names its Photon server).
 	public readonly WebApiServer Web;
-	public readonly PhotonServer Photon = new PhotonServer();
+	public readonly PhotonServer Photon;
 	public readonly string Url;
 
 	public Servers() : this(null) { }
 
-	// The web API stand-in on a free port (or the one at webApiUrl), and the Photon stand-in at the host the server
-	// list names, the web API's own.
+	// The Photon stand-in on two free ports of this machine (the game connection and the chat connection) and the web
+	// API stand-in on a third, whose server list names them at its own host; or none, and the web API at webApiUrl.
 	public Servers(string webApiUrl)
 	{
-		if (webApiUrl == null) Web = WebApiServer.Start(PortC, PortM);
-		Url = Web != null ? Web.Url : webApiUrl;
-		string host = new Uri(Url).Authority;
-		Photon.Listen(host, PortM);
-		Photon.Listen(host, PortC);
+		Url = webApiUrl;
+		if (webApiUrl != null) return;
+		Photon = new PhotonServer();
+		int portM = Photon.Serve(), portC = Photon.Serve();
+		Web = WebApiServer.Start(portC, portM);
+		Url = Web.Url;
+		// This process's own client reaches the Photon server in process.
+		Photon.Listen(new Uri(Url).Authority, portM);
+		Photon.Listen(new Uri(Url).Authority, portC);
 	}
 
 	public void Dispose()
 	{
-		Photon.Stop();
+		if (Photon != null) Photon.Stop();
 		if (Web != null) Web.Stop();
 	}
 }

@@ -1,6 +1,7 @@
-// The host's part for the artillery game client: starts the web API and Photon server stand-ins on this machine (or
-// takes the web API from CLIENT_WEB_SERVER), boots the D channel's Android build at "LoginScene", steps frames of
-// 1/60 s and takes one command a line from standard input:
+// The host's part for the artillery game client: starts the web API and Photon server stand-ins on this machine (or,
+// with CLIENT_WEB_SERVER set, uses that web API and the Photon server its server list names), boots the D channel's
+// Android build at "LoginScene" and steps frames of 1/60 s at the pace of real time, so that two runs share one
+// clock. Between frames it takes one command a line from standard input:
 //   login <id> <name>        the user signs in on the channel SDK's page
 //   click <object path>      a tap on the object (waits up to 10 s for it to appear)
 //   type <object path> <text> typing into the input field, the text is the last word (waits alike)
@@ -9,8 +10,11 @@
 // It prints the loaded level, tips, message boxes and label texts that change. At the end of the input the game
 // runs 5 s more.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
+using System.Threading;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -20,6 +24,8 @@ public static class Program
 	static string level = "";
 	static bool tipShown, boxShown;
 	static readonly Dictionary<int, string> texts = new Dictionary<int, string>();
+	static readonly Stopwatch clock = Stopwatch.StartNew();
+	static double nextFrame;
 
 	public static void Main(string[] args)
 	{
@@ -27,12 +33,24 @@ public static class Program
 		var servers = new Servers(string.IsNullOrEmpty(url) ? null : url);
 		// Roles start with the tutorial done, so a new role goes to the main scene.
 		if (servers.Web != null) servers.Web.NewRoleCourse = "30";
-		Console.WriteLine("web API at " + servers.Url + ", Photon at " + new Uri(servers.Url).Authority + " ports " + Servers.PortM + ", " + Servers.PortC);
+		Console.WriteLine("web API at " + servers.Url + (servers.Web == null ? "" :
+			", Photon at 127.0.0.1 ports " + servers.Web.PhotonPortM + ", " + servers.Web.PhotonPortC));
 		UnityHost.LogHandler = (kind, text) => { if (kind == "error" || kind == "exception") Print(kind + ": " + text); };
 		device = Host.Boot(servers.Url);
 		Look();
-		string line;
-		while ((line = Console.ReadLine()) != null) Line(line);
+		// The game runs on while no command has come.
+		var lines = new BlockingCollection<string>();
+		new Thread(() =>
+		{
+			string read;
+			while ((read = Console.ReadLine()) != null) lines.Add(read);
+			lines.CompleteAdding();
+		}) { IsBackground = true }.Start();
+		while (!lines.IsCompleted)
+		{
+			if (lines.TryTake(out string line)) Line(line);
+			else Step();
+		}
 		Run(5);
 		UnityHost.Quit();
 		servers.Dispose();
@@ -98,10 +116,15 @@ public static class Program
 
 	static void Print(string s) { Console.WriteLine("[" + Time.frameCount + "] " + s); }
 
+	// One frame, then the wait until the next one is due; a frame that ran late moves the schedule on.
 	static void Step()
 	{
 		UnityHost.Step();
 		Look();
+		nextFrame += 1.0 / 60;
+		double now = clock.Elapsed.TotalSeconds;
+		if (nextFrame > now) Thread.Sleep(TimeSpan.FromSeconds(nextFrame - now));
+		else if (now - nextFrame > 0.25) nextFrame = now;
 	}
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }

@@ -1,8 +1,11 @@
-// Stand-in for the game's own Photon server (not rebuilt), run in process. Plain: it holds what the clients sent
-// (rooms, properties, cached events, profiles, matching requests) and answers from it. It knows nothing of the
-// client's types: it deals in strings, ints, Hashtables and object[].
+// Stand-in for the game's own Photon server (not rebuilt), run in process and served over loopback TCP to clients
+// in other processes. Plain: it holds what the clients sent (rooms, properties, cached events, profiles, matching
+// requests) and answers from it. It knows nothing of the client's types: it deals in strings, numbers, bools,
+// Hashtables, arrays and CustomValues.
 //
-// A server listens on one or more "address:port" names; PhotonServer.Connect hands a client a PhotonPeer there.
+// A server listens in process on one or more "address:port" names (Listen), and over TCP on free ports of 127.0.0.1
+// (Serve); PhotonServer.Connect hands a client a PhotonPeer, in process where this process holds the name, else over
+// TCP to the address's host and the port.
 // Operations are the peer's methods; what the server sends back waits in the peer's queue (TryReceive) as
 // PhotonEvents. Codes and their data:
 //   Connected {}                 JoinedLobby {}          RoomList {Rooms: object[] of {Name, Open, MaxPlayers, PlayerCount, Props}}
@@ -20,7 +23,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.Json;
+using System.Threading;
 
 namespace LocalServers
 {
@@ -49,6 +55,11 @@ namespace LocalServers
 		internal readonly Dictionary<int, Hashtable> profiles = new Dictionary<int, Hashtable>();
 		internal readonly List<MatchRequest> waiting = new List<MatchRequest>();
 		readonly List<string> names = new List<string>();
+		// Every operation and event is handled under this lock: TCP clients are served on threads of their own.
+		internal readonly object gate = new object();
+		readonly List<TcpListener> tcpListeners = new List<TcpListener>();
+		readonly List<TcpClient> tcpClients = new List<TcpClient>();
+		Timer serviceTimer;
 
 		// drawTablePath: a JSON file whose "Draw" array holds the treasure rows ({ID, DrawKind, Percentage, ...}).
 		public PhotonServer(string drawTablePath = null)
@@ -65,33 +76,132 @@ namespace LocalServers
 			names.Add(key);
 		}
 
+		// Listens on a free port of 127.0.0.1 for clients in other processes; returns the port.
+		public int Serve()
+		{
+			var tcp = new TcpListener(IPAddress.Loopback, 0);
+			tcp.Start();
+			int port = ((IPEndPoint)tcp.LocalEndpoint).Port;
+			lock (gate)
+			{
+				tcpListeners.Add(tcp);
+				if (serviceTimer == null) serviceTimer = new Timer(_ => { lock (gate) Service(); }, null, 100, 100);
+			}
+			new Thread(() => AcceptClients(tcp, port)) { IsBackground = true, Name = "PhotonServer:" + port }.Start();
+			return port;
+		}
+
 		// Stops listening and drops every connection.
 		public void Stop()
 		{
-			foreach (var n in names) if (listening.TryGetValue(n, out var s) && s == this) listening.Remove(n);
-			names.Clear();
-			foreach (var p in peers)
+			lock (gate)
 			{
-				p.Send("Disconnected", null);
-				p.Connected = false;
-				p.room = null;
-				p.inLobby = false;
+				foreach (var n in names) if (listening.TryGetValue(n, out var s) && s == this) listening.Remove(n);
+				names.Clear();
+				foreach (var p in peers)
+				{
+					p.Send("Disconnected", null);
+					p.Connected = false;
+					p.room = null;
+					p.inLobby = false;
+				}
+				peers.Clear();
+				rooms.Clear();
+				waiting.Clear();
+				foreach (var l in tcpListeners) l.Stop();
+				foreach (var c in tcpClients) c.Close();
+				tcpListeners.Clear();
+				tcpClients.Clear();
+				if (serviceTimer != null) serviceTimer.Dispose();
+				serviceTimer = null;
 			}
-			peers.Clear();
-			rooms.Clear();
-			waiting.Clear();
 		}
 
 		// Null when no server listens there. appId is the player's id; profile is what the others see of him.
 		public static PhotonPeer Connect(string address, int port, string appId, Hashtable profile)
 		{
-			if (address == null || !listening.TryGetValue(address + ":" + port, out var server)) return null;
-			return server.Accept(port, appId, profile);
+			if (address == null) return null;
+			if (listening.TryGetValue(address + ":" + port, out var server))
+				lock (server.gate) return server.Accept(port, appId, profile, null);
+			var client = new TcpClient();
+			try
+			{
+				if (client.ConnectAsync(new Uri("tcp://" + address).Host, port).Wait(2000)) return new PhotonPeer(client, appId, profile);
+			}
+			catch (Exception e) when (e is AggregateException || e is SocketException || e is UriFormatException || e is IOException)
+			{
+			}
+			client.Close();
+			return null;
 		}
 
-		PhotonPeer Accept(int port, string appId, Hashtable profile)
+		void AcceptClients(TcpListener tcp, int port)
 		{
-			var peer = new PhotonPeer(this, port, appId);
+			while (true)
+			{
+				TcpClient client;
+				try
+				{
+					client = tcp.AcceptTcpClient();
+				}
+				catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException)
+				{
+					return;
+				}
+				lock (gate) tcpClients.Add(client);
+				new Thread(() => ServeClient(client, port)) { IsBackground = true, Name = "PhotonServer client" }.Start();
+			}
+		}
+
+		// A client in another process: its hello makes its peer here, then each operation it sends is that peer's call.
+		void ServeClient(TcpClient client, int port)
+		{
+			var stream = client.GetStream();
+			PhotonPeer peer = null;
+			try
+			{
+				var hello = (object[])PhotonWire.Read(stream);
+				lock (gate) peer = Accept(port, (string)hello[1], (Hashtable)hello[2], e => Write(stream, e));
+				while (true) Invoke(peer, (object[])PhotonWire.Read(stream));
+			}
+			catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+			{
+			}
+			if (peer != null) peer.Disconnect();
+			lock (gate) tcpClients.Remove(client);
+			client.Close();
+		}
+
+		static void Write(Stream stream, PhotonEvent e)
+		{
+			try
+			{
+				PhotonWire.Write(stream, new object[] { e.Code, e.Data });
+			}
+			catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
+			{
+			}
+		}
+
+		// {operation, arguments...}: the PhotonPeer method of that name and argument count; enums came as numbers.
+		static void Invoke(PhotonPeer peer, object[] call)
+		{
+			var args = new object[call.Length - 1];
+			Array.Copy(call, 1, args, 0, args.Length);
+			foreach (var m in typeof(PhotonPeer).GetMethods())
+			{
+				var ps = m.GetParameters();
+				if (m.Name != (string)call[0] || ps.Length != args.Length) continue;
+				for (int i = 0; i < ps.Length; i++)
+					if (ps[i].ParameterType.IsEnum) args[i] = Enum.ToObject(ps[i].ParameterType, args[i]);
+				m.Invoke(peer, args);
+				return;
+			}
+		}
+
+		PhotonPeer Accept(int port, string appId, Hashtable profile, Action<PhotonEvent> sink)
+		{
+			var peer = new PhotonPeer(this, port, appId, sink);
 			if (profile != null)
 			{
 				if (!profiles.TryGetValue(peer.UserId, out var known)) profiles[peer.UserId] = known = new Hashtable();

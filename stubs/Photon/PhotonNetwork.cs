@@ -170,7 +170,7 @@ public static partial class PhotonNetwork
 		if (count == 0) { Debug.LogError("PhotonNetwork.Instantiate() can only instantiate objects with a PhotonView component. This prefab does not have one: " + prefabName); return null; }
 		var ids = new int[count];
 		for (int i = 0; i < count; i++) ids[i] = AllocateViewID(scene ? 0 : localPlayer.ID);
-		var ev = new Hashtable { { "Prefab", prefabName }, { "Position", position }, { "Rotation", rotation }, { "Group", group }, { "Data", Encode(data) }, { "Views", ids }, { "Id", ids[0] } };
+		var ev = new Hashtable { { "Prefab", prefabName }, { "Position", Encode(position) }, { "Rotation", Encode(rotation) }, { "Group", group }, { "Data", Encode(data) }, { "Views", ids }, { "Id", ids[0] } };
 		peer.RaiseEvent("Instantiate", ev, Receivers.Others, scene ? Caching.AddToRoomCacheGlobal : Caching.AddToRoomCache);
 		return DoInstantiate(prefabName, position, rotation, data, ids);
 	}
@@ -376,22 +376,29 @@ public static partial class PhotonNetwork
 		return true;
 	}
 
-	// A PhotonPlayer travels as its actor number and comes back as that player of the room.
-	sealed class PlayerRef { public int ID; }
-
+	// The engine's Vector3 and Quaternion travel as their numbers, a PhotonPlayer as its actor number (and comes back
+	// as that player of the room).
 	static object Encode(object v)
 	{
-		if (v is PhotonPlayer p) return new PlayerRef { ID = p.ID };
+		if (v is PhotonPlayer p) return new CustomValue('P', p.ID);
+		if (v is Vector3 a) return new CustomValue('V', a.x, a.y, a.z);
+		if (v is Quaternion q) return new CustomValue('Q', q.x, q.y, q.z, q.w);
 		if (v is Hashtable h) { var c = new Hashtable(); foreach (DictionaryEntry e in h) c[e.Key] = Encode(e.Value); return c; }
-		if (v is object[] a) return Array.ConvertAll(a, Encode);
+		if (v is object[] list) return Array.ConvertAll(list, Encode);
 		return v;
 	}
 
 	static object Decode(object v)
 	{
-		if (v is PlayerRef r) return Find(r.ID);
-		if (v is Hashtable h) { var c = new Hashtable(); foreach (DictionaryEntry e in h) c[e.Key] = Decode(e.Value); return c; }
-		if (v is object[] a) return Array.ConvertAll(a, Decode);
+		if (v is CustomValue c)
+		{
+			var n = c.Parts;
+			if (c.Type == 'P') return Find((int)n[0]);
+			if (c.Type == 'V') return new Vector3((float)n[0], (float)n[1], (float)n[2]);
+			return new Quaternion((float)n[0], (float)n[1], (float)n[2], (float)n[3]);
+		}
+		if (v is Hashtable h) { var t = new Hashtable(); foreach (DictionaryEntry e in h) t[e.Key] = Decode(e.Value); return t; }
+		if (v is object[] list) return Array.ConvertAll(list, Decode);
 		return v;
 	}
 
@@ -496,7 +503,7 @@ public static partial class PhotonNetwork
 				break;
 			}
 			case "Instantiate":
-				DoInstantiate((string)d["Prefab"], (Vector3)d["Position"], (Quaternion)d["Rotation"], (object[])Decode(d["Data"]), (int[])d["Views"]);
+				DoInstantiate((string)d["Prefab"], (Vector3)Decode(d["Position"]), (Quaternion)Decode(d["Rotation"]), (object[])Decode(d["Data"]), (int[])d["Views"]);
 				break;
 			case "Destroy":
 				DestroyLocal((int)d["Id"]);
