@@ -3,17 +3,19 @@
 // Android build at "LoginScene" and steps frames of 1/60 s at the pace of real time, so that two runs share one
 // clock. Between frames it takes one command a line from standard input:
 //   login <id> <name>        the user signs in on the channel SDK's page
-//   click <object path>      a tap on the object (waits up to 10 s for it to appear)
+//   click <object path>      a tap on the object (waits up to 10 s for it to appear); a part Name#N of the path is
+//                            the N-th child of that name, e.g. of rows cloned from one template
 //   type <object path> <text> typing into the input field, the text is the last word (waits alike)
 //   wait <seconds>           lets the game run
 //   show                     every active object and every label text
-// It prints the loaded level, tips, message boxes and label texts that change. At the end of the input the game
-// runs 5 s more.
+// It prints the loaded level, tips, message boxes, label texts that change and the calls the game makes on the
+// phone's activity. At the end of the input the game runs 5 s more.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -23,6 +25,7 @@ public static class Program
 	static Device device;
 	static string level = "";
 	static bool tipShown, boxShown;
+	static int deviceCalls;
 	static readonly Dictionary<int, string> texts = new Dictionary<int, string>();
 	static readonly Stopwatch clock = Stopwatch.StartNew();
 	static double nextFrame;
@@ -31,8 +34,13 @@ public static class Program
 	{
 		string url = Environment.GetEnvironmentVariable("CLIENT_WEB_SERVER");
 		var servers = new Servers(string.IsNullOrEmpty(url) ? null : url);
-		// Roles start with the tutorial done, so a new role goes to the main scene.
-		if (servers.Web != null) servers.Web.NewRoleCourse = "30";
+		// Roles start with the tutorial done, so a new role goes to the main scene, and with money to spend.
+		if (servers.Web != null)
+		{
+			servers.Web.NewRoleCourse = "30";
+			servers.Web.NewRoleGold = 1000;
+			servers.Web.NewRoleDiamonds = 300;
+		}
 		Console.WriteLine("web API at " + servers.Url + (servers.Web == null ? "" :
 			", Photon at 127.0.0.1 ports " + servers.Web.PhotonPortM + ", " + servers.Web.PhotonPortC));
 		UnityHost.LogHandler = (kind, text) => { if (kind == "error" || kind == "exception") Print(kind + ": " + text); };
@@ -101,12 +109,28 @@ public static class Program
 	{
 		for (int i = 0; i < 600; i++)
 		{
-			var go = GameObject.Find(path);
+			var go = path.Contains("#") ? At(path) : GameObject.Find(path);
 			if (go != null) { Step(); return go; }
 			Step();
 		}
 		Console.WriteLine("no object " + path);
 		return null;
+	}
+
+	// The active object at a path whose parts may be Name#N, the N-th child of that name.
+	static GameObject At(string path)
+	{
+		Transform at = null;
+		foreach (string part in path.Split('/'))
+		{
+			int hash = part.LastIndexOf('#');
+			string name = hash < 0 ? part : part.Substring(0, hash);
+			int n = hash < 0 ? 1 : int.Parse(part.Substring(hash + 1));
+			var among = at == null ? UnityHost.SceneObjects().FindAll(g => g.transform.parent == null).ConvertAll(g => g.transform) : new List<Transform>(at.Cast<Transform>());
+			at = among.FindAll(t => t.name == name).ElementAtOrDefault(n - 1);
+			if (at == null) return null;
+		}
+		return at.gameObject.activeInHierarchy ? at.gameObject : null;
 	}
 
 	static void Run(float seconds)
@@ -133,6 +157,11 @@ public static class Program
 	static void Look()
 	{
 		if (Application.loadedLevelName != level) Print("level: " + (level = Application.loadedLevelName));
+		for (; deviceCalls < UnityHost.AndroidCalls.Count; deviceCalls++)
+		{
+			var call = UnityHost.AndroidCalls[deviceCalls];
+			if (call.Target.EndsWith(".currentActivity")) Print("device: " + call.Member + "(" + string.Join(", ", call.Args) + ")");
+		}
 		var tip = TextTip.mInstance;
 		bool tipNow = tip != null && tip.label.gameObject.activeInHierarchy;
 		if (tipNow && (!tipShown || texts.TryGetValue(tip.label.GetInstanceID(), out var old) && old != tip.label.text))

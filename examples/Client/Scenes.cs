@@ -20,6 +20,9 @@ public static partial class Scenes
 		UnityHost.RegisterScene("LoginScene", LoginScene);
 		UnityHost.RegisterScene("CreateNewRoleScene", CreateNewRoleScene);
 		UnityHost.RegisterScene("MainScene", MainScene);
+		UnityHost.RegisterScene("StoreScene", StoreScene);
+		UnityHost.RegisterScene("VIPScene", VIPScene);
+		UnityHost.RegisterScene("SmithyScene", SmithyScene);
 	}
 
 	// ---- building blocks ----
@@ -164,7 +167,8 @@ public static partial class Scenes
 			t.GO3.AddComponent<TweenScale>();
 			t.GO4.AddComponent<TweenScale>();
 			t.NameGO = Row(t.transform, "NameGO");
-			Obj("EIco", t.NameGO.transform);
+			Part<UIFilledSprite>(t.NameGO.transform, "EIco");
+			Obj("LIco", t.NameGO.transform);
 			t.NameGO.SetActive(false);
 		});
 		Script<UpButtonsController>(ui, "UpButtons", u =>
@@ -192,6 +196,7 @@ public static partial class Scenes
 			t.LabelGO6 = Part<UILabel>(t.transform, "LabelGO6").gameObject;
 			t.RewardGO = Part<UILabel>(t.transform, "RewardGO").gameObject;
 			t.OKGO = Button(t.transform, "OK");
+			t.OKGO.AddComponent<UIButtonSound>();
 			t.CloseGO = Button(t.transform, "Close");
 		});
 
@@ -200,6 +205,7 @@ public static partial class Scenes
 			p.gameObject.AddComponent<UIPanel>();
 			p.gameObject.AddComponent<BoxCollider>();
 			p.storage_Wear = Obj("Wear", p.transform).AddComponent<Storage>();
+			p.storage_Wear.solts = new List<StorageSlot>();
 		});
 		Script<GetPlayerInfos>(ui, "PlayerInfos", g =>
 		{
@@ -211,6 +217,7 @@ public static partial class Scenes
 		Script<GameTimer>(ui, "GameTimer");
 		Script<AvartarController>(ui, "Avartar");
 		Script<TutorialsController>(ui, "Tutorials");
+		PayPanel(ui);
 		return root;
 	}
 
