@@ -49,7 +49,8 @@ public class WebServer : IWebServer
 				form.AddField(de.Key.ToString(), de.Value == null ? string.Empty : de.Value.ToString());
 			}
 		}
-		Manager.MainThread.StartCoroutine(Request(url, form, false, (WWW www) => result(www.text)));
+		// A null result: the reply is not read (Player/ReadEmail).
+		Manager.MainThread.StartCoroutine(Request(url, form, false, (WWW www) => { if (result != null) result(www.text); }));
 	}
 
 	public void LoadResourcesJson(string reletivePath, bool showProccess, Action<string> handler)

@@ -25,6 +25,7 @@ public sealed class Servers : IDisposable
 		int portM = Photon.Serve(), portC = Photon.Serve();
 		Web = WebApiServer.Start(portC, portM);
 		Web.TablesFile = Path.Combine(Host.DataFolder(), "InitInfo.json");
+		Web.Photon = Photon;
 		Url = Web.Url;
 		// This process's own client reaches the Photon server in process.
 		Photon.Listen(new Uri(Url).Authority, portM);

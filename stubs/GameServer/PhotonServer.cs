@@ -17,7 +17,8 @@
 //   RoomMatching {RoomName, PlayerCount, RobotCount}  TreasureHunt {ID}  any code a client pushes (Push)
 //   Disconnected {}
 // Chat, messages and presence stay among the peers of the port they were sent on; a push reaches every connection
-// of its player. Presence is told only of players whose profile some connection sent.
+// of its player, and what the web API tells a player (Tell) his connections on one port. Presence is told only of
+// players whose profile some connection sent.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -133,6 +134,14 @@ namespace LocalServers
 			}
 			client.Close();
 			return null;
+		}
+
+		// How the game's other servers reach a player: the event goes to each of his connections on that port.
+		public void Tell(int port, int userId, string code, Hashtable data)
+		{
+			lock (gate)
+				foreach (var p in peers)
+					if (p.port == port && p.UserId == userId) p.Send(code, (Hashtable)Copy(data));
 		}
 
 		void AcceptClients(TcpListener tcp, int port)

@@ -138,9 +138,9 @@ namespace LocalServers
 				{ "VMPR", role.VipMeltingRate }, { "ENG", role.Energy }, { "ECT", role.EnergyAddTime },
 				{ "LD", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "C", role.Course }, { "T", role.Tasks },
 				{ "ST", role.TaskSubsets }, { "HT", role.TaskHistory }, { "CT", role.CurrentTasks },
-				// Guilds, marriage, mail and timed boosts are not held yet: a role has none of them.
+				// PAT the partner's ID; HNE 1 while a mail is unread. Guilds and timed boosts are not held yet: a role has none.
 				{ "GUI", 0 }, { "SN", "" }, { "SM", "" }, { "SPG", 0 }, { "SPE", 0 }, { "SPM", 0 }, { "SPS", 0 },
-				{ "PRE", 0 }, { "PAT", 0 }, { "HNE", 0 }, { "DETR", "00:00:00" }, { "EM", 0 }, { "EMII", 0 }, { "EMTR", "00:00:00" },
+				{ "PRE", 0 }, { "PAT", role.Partner == null ? 0 : role.Partner.ID }, { "HNE", role.Mails.Exists(m => !m.Read) ? 1 : 0 }, { "DETR", "00:00:00" }, { "EM", 0 }, { "EMII", 0 }, { "EMTR", "00:00:00" },
 			};
 			return Json(new[] { p });
 		}

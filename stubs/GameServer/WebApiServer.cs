@@ -67,6 +67,17 @@ namespace LocalServers
 				{ "Store/Buy", Buy },
 				{ "Player/BuyVIP", BuyVIP },
 				{ "Player/GetUCOrder", GetUCOrder },
+				{ "Player/SendEmail", SendEmail },
+				{ "Player/GetEmail", GetEmail },
+				{ "Player/ReadEmail", ReadEmail },
+				{ "Player/RecieveEmailAttachment", RecieveEmailAttachment },
+				{ "Player/ReturnEmail", ReturnEmail },
+				{ "Player/DeleteEmail", DeleteEmail },
+				{ "Player/Marry", Marry },
+				{ "Player/AddFriend", AddFriend },
+				{ "Player/UpdateBackFriend", UpdateBackFriend },
+				{ "Player/DeleteFriend", DeleteFriend },
+				{ "Player/UpdateHorn", UpdateHorn },
 			};
 		}
 

@@ -57,8 +57,7 @@ namespace LocalServers
 			{
 				var good = goods[g];
 				int type = Number(row, "ID");
-				// The bag's reader takes functional props 1 and 2 as an explosion stone and a combine water.
-				int itemType = good.Kind == "FPI" && type == 1 ? 5 : good.Kind == "FPI" && type == 2 ? 2 : good.ItemType;
+				int itemType = ItemType(good.Kind, type);
 				if (good.Kind == "WI" || good.Kind == "EI")
 					for (int i = 0; i < count; i++)
 						bought.Add(itemType + "&" + PutInBag(role, good.Kind, type, 1, Number(row, "ET")).ID + "&" + type + "&1");
@@ -91,6 +90,14 @@ namespace LocalServers
 			var role = RoleOf(form["PI"]);
 			if (role == null) return "0";
 			return Json(new[] { new Dictionary<string, object> { { "G", role.Gold }, { "D", role.Diamonds }, { "S", role.Shells }, { "EXP", role.Exp } } });
+		}
+
+		// The item type the client adds an item of that bag group and table ID as. The bag's reader takes functional
+		// props 1 and 2 as an explosion stone and a combine water.
+		static int ItemType(string kind, int type)
+		{
+			if (kind == "FPI" && (type == 1 || type == 2)) return type == 1 ? 5 : 2;
+			return goods.First(g => g.Kind == kind).ItemType;
 		}
 
 		// Puts an item of the tables into the role's bag: group kind ("WI", "EI", "LCI", ... as GetBaggage names them),
