@@ -62,6 +62,7 @@ public class UpButtonsController : MonoBehaviour {
         UIEventListener.Get ( this.d_BackButton ).onClick += this.BackButtonClick;
         UIEventListener.Get ( this.d_BagButton ).onClick += this.BagButtonClick;
         UIEventListener.Get ( this.d_ChatButton ).onClick += this.ChatButtonClick;
+        UIEventListener.Get ( this.d_MailButton ).onClick += this.MailButtonClick;
         UIEventListener.Get ( this.d_PayButton ).onClick += this.PayButtonClick;
         UIEventListener.Get ( this.d_TaskButton ).onClick += this.TaskButtonClick;
         UIEventListener.Get ( this.d_ShopButton ).onClick += this.ShopButtonClick;

@@ -23,6 +23,8 @@ public static partial class Scenes
 		UnityHost.RegisterScene("StoreScene", StoreScene);
 		UnityHost.RegisterScene("VIPScene", VIPScene);
 		UnityHost.RegisterScene("SmithyScene", SmithyScene);
+		UnityHost.RegisterScene("EmailScene", EmailScene);
+		UnityHost.RegisterScene("MarryScene", MarryScene);
 	}
 
 	// ---- building blocks ----
@@ -127,12 +129,22 @@ public static partial class Scenes
 			c.InputGO = input;
 			c.Friendsbut = Button(c.transform, "Friendsbut");
 			Part<UILabel>(c.Friendsbut.transform, "Label");
+			c.SendGO = Button(c.transform, "SendGO");
+			c.SendGO.AddComponent<UIButtonSound>();
+			// The channels' tabs: all, world, guild or room, system, private.
+			c.ComprehensiveGO = Tab(c.transform, "ComprehensiveGO");
+			c.WroldGO = Tab(c.transform, "WroldGO");
+			c.SociatyGO = Tab(c.transform, "SociatyGO");
+			c.SystemGO = Tab(c.transform, "SystemGO");
+			c.PrivateGO = Tab(c.transform, "PrivateGO");
 			var panel = Obj("Messages", c.transform);
 			panel.AddComponent<UIPanel>();
 			c.MessageGO = Part<UILabel>(panel.transform, "MessageGO").gameObject;
 			c.MessageGO.AddComponent<BoxCollider>();
 			c.MessageGO.AddComponent<UIDragPanelContents>();
-			c.FriendsGrid = Part<UIGrid>(c.transform, "FriendsGrid").gameObject;
+			// The private channel's friend picker.
+			c.FriendsPanel = Obj("FriendsPanel", c.transform);
+			c.FriendsGrid = Part<UIGrid>(c.FriendsPanel.transform, "FriendsGrid").gameObject;
 			c.CopyFriend = Row(c.transform, "CopyFriend");
 		});
 		var contacts = Script<ContactController>(ui, "Contacts", c =>
@@ -142,11 +154,20 @@ public static partial class Scenes
 			c.MyFriendsGO = Tab(c.transform, "MyFriendsGO");
 			c.MyBacksGO = Tab(c.transform, "MyBacksGO");
 			c.MySociatyGO = Tab(c.transform, "MySociatyGO");
-			c.FriendsGridGO = Part<UIGrid>(c.transform, "FriendsGridGO").gameObject;
-			c.NowFriendsGridGO = Part<UIGrid>(c.transform, "NowFriendsGridGO").gameObject;
-			c.MyBacksMainGridGO = Part<UIGrid>(c.transform, "MyBacksMainGridGO").gameObject;
-			c.MySociatyMainGridGO = Part<UIGrid>(c.transform, "MySociatyMainGridGO").gameObject;
+			// The three pages: friends (the friend list, which opens with a tween, and the recent contacts), blacklist
+			// and guild.
+			c.MyFriendsMainGO = Obj("MyFriendsMainGO", c.transform);
+			var friends = Obj("Friends", c.MyFriendsMainGO.transform);
+			friends.AddComponent<TweenScale>();
+			c.FriendsGridGO = Part<UIGrid>(friends.transform, "FriendsGridGO").gameObject;
+			c.NowFriendsGridGO = Part<UIGrid>(c.MyFriendsMainGO.transform, "NowFriendsGridGO").gameObject;
+			c.MyBacksMainGO = Obj("MyBacksMainGO", c.transform);
+			c.MyBacksMainDragGO = Part<UIDraggablePanel>(c.MyBacksMainGO.transform, "MyBacksMainDragGO").gameObject;
+			c.MyBacksMainGridGO = Part<UIGrid>(c.MyBacksMainDragGO.transform, "MyBacksMainGridGO").gameObject;
+			c.MySociatyMainGO = Obj("MySociatyMainGO", c.transform);
+			c.MySociatyMainGridGO = Part<UIGrid>(c.MySociatyMainGO.transform, "MySociatyMainGridGO").gameObject;
 			c.CopyGO = Row(c.transform, "CopyGO");
+			c.CopyGO.AddComponent<UIDragPanelContents>();
 			c.FriendDialogGO = Script<FriendDialogController>(c.transform, "FriendDialog", d =>
 			{
 				d.Contactgo = c.gameObject;
@@ -218,6 +239,7 @@ public static partial class Scenes
 		Script<AvartarController>(ui, "Avartar");
 		Script<TutorialsController>(ui, "Tutorials");
 		PayPanel(ui);
+		Tips(ui);
 		return root;
 	}
 
