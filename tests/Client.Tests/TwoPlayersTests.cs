@@ -13,7 +13,7 @@ public class TwoPlayersTests : System.IDisposable
 	public void Dispose() { session.Dispose(); }
 
 	// Steps frames until the other client has received an event that fits, for at most ten seconds.
-	static PhotonEvent Await(PhotonPeer other, System.Predicate<PhotonEvent> fits)
+	internal static PhotonEvent Await(PhotonPeer other, System.Predicate<PhotonEvent> fits)
 	{
 		for (int i = 0; i < 600; i++)
 		{
