@@ -85,8 +85,8 @@ namespace LocalServers
 				var worn = role.Bag.Where(i => i.Kind == kind && i.Equipped).Select(i => new object[] { i.Type, i.Level, i.Gems, i.Rune, i.DaysLeft }).ToList();
 				if (worn.Count > 0) detail[kind == "EI" ? "E" : "W"] = Pack(wornKeys, worn);
 			}
-			// G is the guild's name: none are held yet.
-			detail["D"] = Pack(new[] { "NN", "UL", "UG", "RN", "G" }, new[] { new object[] { role.Name, role.Level, role.Gender, RankOf(role), "" } });
+			// G is the guild's name.
+			detail["D"] = Pack(new[] { "NN", "UL", "UG", "RN", "G" }, new[] { new object[] { role.Name, role.Level, role.Gender, RankOf(role), role.Guild == null ? "" : role.Guild.Name } });
 			return Json(detail);
 		}
 
@@ -138,10 +138,10 @@ namespace LocalServers
 				{ "VMPR", role.VipMeltingRate }, { "ENG", role.Energy }, { "ECT", role.EnergyAddTime },
 				{ "LD", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "C", role.Course }, { "T", role.Tasks },
 				{ "ST", role.TaskSubsets }, { "HT", role.TaskHistory }, { "CT", role.CurrentTasks },
-				// Guilds, marriage, mail and timed boosts are not held yet: a role has none of them.
-				{ "GUI", 0 }, { "SN", "" }, { "SM", "" }, { "SPG", 0 }, { "SPE", 0 }, { "SPM", 0 }, { "SPS", 0 },
-				{ "PRE", 0 }, { "PAT", 0 }, { "HNE", 0 }, { "DETR", "00:00:00" }, { "EM", 0 }, { "EMII", 0 }, { "EMTR", "00:00:00" },
+				// Marriage, mail and timed boosts are not held yet: a role has none of them. The guild's fields: GuildFields.
+				{ "PAT", 0 }, { "HNE", 0 }, { "DETR", "00:00:00" }, { "EM", 0 }, { "EMII", 0 }, { "EMTR", "00:00:00" },
 			};
+			GuildFields(p, role.Guild);
 			return Json(new[] { p });
 		}
 

@@ -32,6 +32,8 @@ namespace LocalServers
 		public string Notice = string.Empty;
 		// The tutorial step a new role starts at: 0 is the tutorial's start; above 25 it is done.
 		public string NewRoleCourse = "0";
+		// The level, gold and diamonds a new role starts with.
+		public int NewRoleLevel = 1, NewRoleGold, NewRoleDiamonds;
 
 		public readonly List<Account> Accounts = new List<Account>();
 		public readonly List<Role> Roles = new List<Role>();
@@ -62,6 +64,15 @@ namespace LocalServers
 				{ "Player/GetBaggage", GetBaggage },
 				{ "Player/Friends", Friends },
 				{ "Object/Notice", GetNotice },
+				{ "Sociaty/SociatyList", SociatyList },
+				{ "Sociaty/CreateSociaty", CreateSociaty },
+				{ "Sociaty/ApplyFor", ApplyFor },
+				{ "Sociaty/HandleApplication", HandleApplication },
+				{ "Sociaty/MemberList", MemberList },
+				{ "Sociaty/ModifySociatyMessage", ModifySociatyMessage },
+				{ "Sociaty/Promote", Promote },
+				{ "Sociaty/QuitSociaty", QuitSociaty },
+				{ "Player/SendEmail", SendEmail },
 			};
 		}
 
@@ -113,7 +124,8 @@ namespace LocalServers
 		{
 			lock (gate)
 			{
-				var role = new Role { ID = ++lastId, Account = account, Name = name, Gender = gender, Course = NewRoleCourse };
+				var role = new Role { ID = ++lastId, Account = account, Name = name, Gender = gender, Course = NewRoleCourse,
+					Level = NewRoleLevel, Gold = NewRoleGold, Diamonds = NewRoleDiamonds };
 				account.Role = role;
 				Roles.Add(role);
 				return role;
