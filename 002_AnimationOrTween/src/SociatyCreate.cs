@@ -91,9 +91,8 @@ public class SociatyCreate : GameComponent
                                                        // list.
                                                        Manager.Player.SociatySkillPlus.GoldPlus = 0.05f;
                                                        // The deduction is applied locally after the server
-                                                       // reports success; the call is made with -50000 gold
-                                                       // and 100.
-                                                       BaseAttributes.UpdateAttributes(-50000, 100, 0, 0, false);
+                                                       // reports success.
+                                                       BaseAttributes.UpdateAttributes(-50000, -100, 0, 0, false);
                                                        SociatyScene.mIns.mySociaty.SetSociatyInfo(info);
                                                        SociatyScene.mIns.mySociaty.sociatyAdminInfo.Init();
                                                        print("Sociaty Create");
