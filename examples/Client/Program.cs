@@ -3,7 +3,7 @@
 // Android build at "LoginScene" and steps frames of 1/60 s at the pace of real time, so that two runs share one
 // clock. Between frames it takes one command a line from standard input:
 //   login <id> <name>        the user signs in on the channel SDK's page
-//   click <object path>      a tap on the object (waits up to 10 s for it to appear)
+//   click <object path>      a tap on the object (waits up to 10 s for it to appear); <path>#n: the n-th row of that name
 //   type <object path> <text> typing into the input field, the text is the last word (waits alike)
 //   wait <seconds>           lets the game run
 //   show                     every active object and every label text
@@ -31,8 +31,15 @@ public static class Program
 	{
 		string url = Environment.GetEnvironmentVariable("CLIENT_WEB_SERVER");
 		var servers = new Servers(string.IsNullOrEmpty(url) ? null : url);
-		// Roles start with the tutorial done, so a new role goes to the main scene.
-		if (servers.Web != null) servers.Web.NewRoleCourse = "30";
+		// Roles start with the tutorial done, so a new role goes to the main scene, and with the level and money that
+		// founding a guild asks for.
+		if (servers.Web != null)
+		{
+			servers.Web.NewRoleCourse = "30";
+			servers.Web.NewRoleLevel = 20;
+			servers.Web.NewRoleGold = 50000;
+			servers.Web.NewRoleDiamonds = 100;
+		}
 		Console.WriteLine("web API at " + servers.Url + (servers.Web == null ? "" :
 			", Photon at 127.0.0.1 ports " + servers.Web.PhotonPortM + ", " + servers.Web.PhotonPortC));
 		UnityHost.LogHandler = (kind, text) => { if (kind == "error" || kind == "exception") Print(kind + ": " + text); };
@@ -96,12 +103,22 @@ public static class Program
 		}
 	}
 
-	// The object at the path once it is there and has run a frame, as a user waits for a button to show.
+	// The object at the path once it is there and has run a frame, as a user waits for a button to show. The rows of a
+	// list share their name: "path#n" is the n-th of them.
 	static GameObject Find(string path)
 	{
+		int hash = path.LastIndexOf('#'), n;
+		if (hash < 0 || !int.TryParse(path.Substring(hash + 1), out n)) n = 1;
+		else path = path.Substring(0, hash);
 		for (int i = 0; i < 600; i++)
 		{
 			var go = GameObject.Find(path);
+			if (go != null && n > 1)
+			{
+				var rows = new List<GameObject>();
+				foreach (Transform t in go.transform.parent) if (t.name == go.name && t.gameObject.activeInHierarchy) rows.Add(t.gameObject);
+				go = rows.Count >= n ? rows[n - 1] : null;
+			}
 			if (go != null) { Step(); return go; }
 			Step();
 		}

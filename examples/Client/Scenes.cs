@@ -20,6 +20,7 @@ public static partial class Scenes
 		UnityHost.RegisterScene("LoginScene", LoginScene);
 		UnityHost.RegisterScene("CreateNewRoleScene", CreateNewRoleScene);
 		UnityHost.RegisterScene("MainScene", MainScene);
+		UnityHost.RegisterScene("SociatyScene", GuildScene);
 	}
 
 	// ---- building blocks ----
@@ -200,6 +201,8 @@ public static partial class Scenes
 			p.gameObject.AddComponent<UIPanel>();
 			p.gameObject.AddComponent<BoxCollider>();
 			p.storage_Wear = Obj("Wear", p.transform).AddComponent<Storage>();
+			// No slots for the worn gear are laid out: clearing the card (the top bar's back button does) fills none.
+			p.storage_Wear.solts = new List<StorageSlot>();
 		});
 		Script<GetPlayerInfos>(ui, "PlayerInfos", g =>
 		{
