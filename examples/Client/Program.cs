@@ -34,11 +34,13 @@ public static class Program
 	{
 		string url = Environment.GetEnvironmentVariable("CLIENT_WEB_SERVER");
 		var servers = new Servers(string.IsNullOrEmpty(url) ? null : url);
-		// Roles start with the tutorial done, so a new role goes to the main scene, and with money to spend.
+		// Roles start with the tutorial done, so a new role goes to the main scene, and with the level and money that
+		// founding a guild asks for, and diamonds to spend in the store.
 		if (servers.Web != null)
 		{
 			servers.Web.NewRoleCourse = "30";
-			servers.Web.NewRoleGold = 1000;
+			servers.Web.NewRoleLevel = 20;
+			servers.Web.NewRoleGold = 50000;
 			servers.Web.NewRoleDiamonds = 300;
 		}
 		Console.WriteLine("web API at " + servers.Url + (servers.Web == null ? "" :

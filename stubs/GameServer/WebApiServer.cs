@@ -32,8 +32,8 @@ namespace LocalServers
 		public string Notice = string.Empty;
 		// The tutorial step a new role starts at: 0 is the tutorial's start; above 25 it is done.
 		public string NewRoleCourse = "0";
-		// The gold and diamonds a new role starts with.
-		public int NewRoleGold, NewRoleDiamonds;
+		// The level, gold and diamonds a new role starts with.
+		public int NewRoleLevel = 1, NewRoleGold, NewRoleDiamonds;
 
 		public readonly List<Account> Accounts = new List<Account>();
 		public readonly List<Role> Roles = new List<Role>();
@@ -67,6 +67,15 @@ namespace LocalServers
 				{ "Store/Buy", Buy },
 				{ "Player/BuyVIP", BuyVIP },
 				{ "Player/GetUCOrder", GetUCOrder },
+				{ "Sociaty/SociatyList", SociatyList },
+				{ "Sociaty/CreateSociaty", CreateSociaty },
+				{ "Sociaty/ApplyFor", ApplyFor },
+				{ "Sociaty/HandleApplication", HandleApplication },
+				{ "Sociaty/MemberList", MemberList },
+				{ "Sociaty/ModifySociatyMessage", ModifySociatyMessage },
+				{ "Sociaty/Promote", Promote },
+				{ "Sociaty/QuitSociaty", QuitSociaty },
+				{ "Player/SendEmail", SendEmail },
 			};
 		}
 
@@ -118,7 +127,8 @@ namespace LocalServers
 		{
 			lock (gate)
 			{
-				var role = new Role { ID = ++lastId, Account = account, Name = name, Gender = gender, Course = NewRoleCourse, Gold = NewRoleGold, Diamonds = NewRoleDiamonds };
+				var role = new Role { ID = ++lastId, Account = account, Name = name, Gender = gender, Course = NewRoleCourse,
+					Level = NewRoleLevel, Gold = NewRoleGold, Diamonds = NewRoleDiamonds };
 				account.Role = role;
 				Roles.Add(role);
 				return role;
