@@ -2,6 +2,7 @@
 // (UnityHost.AndroidDevice). "login_D" opens the SDK's sign-in; the account the user signs in with (SignIn) comes back
 // to the game as the Java side does it, a UnitySendMessage to the callback object's GetInfo with the JSON array
 // [{"mid": id, "username": name}], delivered on the next frame. Payment ("pay_D") is never completed: no callback.
+// When the game quits (Application.Quit) the phone closes the app.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,7 +18,11 @@ public sealed class Device
 	public Device()
 	{
 		UnityHost.AndroidDevice = Answer;
+		UnityHost.AppClosed = () => Closed = true;
 	}
+
+	// The app was closed by the game's quit.
+	public bool Closed { get; private set; }
 
 	// The user signs in on the SDK's page: now if it is open, else as soon as the game opens it.
 	public void SignIn(string id, string name)

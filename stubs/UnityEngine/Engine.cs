@@ -21,6 +21,7 @@ namespace UnityEngine
 		internal static bool loading;
 		static string pendingLevel;
 		static bool pendingAdditive;
+		static int pendingFrame;
 		static readonly List<AsyncOperation> pendingOps = new List<AsyncOperation>();
 		static GameObject mouseOver, mouseDownTarget;
 
@@ -490,9 +491,12 @@ namespace UnityEngine
 
 		// ---- scenes ----
 
+		// LoadLevel loads at the end of this frame; an async load, which streams in the background, at the end of the
+		// next one, so what this frame made has started by then.
 		internal static void RequestLoad(string name, bool additive, AsyncOperation op)
 		{
 			pendingLevel = name;
+			pendingFrame = Time.frameCount + (op != null ? 1 : 0);
 			pendingAdditive = additive;
 			if (op != null) pendingOps.Add(op);
 		}
@@ -526,6 +530,9 @@ namespace UnityEngine
 
 		internal static void Step(float seconds)
 		{
+			// What the host's input (a click between two steps) destroyed goes at the end of that input's frame, as
+			// in Unity, where input is handled inside the frame: before the next frame starts anything.
+			RunDestroyQueue();
 			Time.frameCount++;
 			Time.realtimeSinceStartup += seconds;
 			Time.deltaTime = seconds * Time.timeScale;
@@ -557,7 +564,7 @@ namespace UnityEngine
 			}
 			RunCoroutines(true);
 			RunDestroyQueue();
-			if (pendingLevel != null)
+			if (pendingLevel != null && Time.frameCount >= pendingFrame)
 			{
 				string level = pendingLevel;
 				pendingLevel = null;

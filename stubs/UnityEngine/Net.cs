@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not the engine itself): WWW and WWWForm do real HTTP through HttpClient and
-// read file:// URLs. A request started in one frame is complete by the next frame.
+// read file:// URLs. A request started in one frame is complete by the next frame, and not before.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -19,6 +19,7 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		static readonly List<WWW> pending = new List<WWW>();
 		readonly Task task;
+		readonly int frame = Time.frameCount;
 		byte[] m_bytes;
 		string m_error;
 
@@ -59,7 +60,7 @@ namespace UnityEngine
 			foreach (var w in list) w.task.Wait(TimeSpan.FromSeconds(30));
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
+		public bool isDone { get { return task.IsCompleted && Time.frameCount > frame; } }
 		public float progress { get { return isDone ? 1 : 0; } }
 		public string error { get { return isDone ? m_error : null; } }
 		public string text { get { return isDone && m_bytes != null ? System.Text.Encoding.UTF8.GetString(m_bytes) : ""; } }

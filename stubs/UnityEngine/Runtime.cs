@@ -79,8 +79,12 @@ namespace UnityEngine
 		internal static readonly List<string> openedURLs = new List<string>();
 
 		public static void OpenURL(string url) { openedURLs.Add(url); }
-		// The player quits: OnApplicationQuit reaches every behaviour and PlayerPrefs are saved.
-		public static void Quit() { UnityHost.Quit(); }
+		// The player quits: OnApplicationQuit reaches every behaviour, PlayerPrefs are saved and the device closes the app.
+		public static void Quit()
+		{
+			UnityHost.Quit();
+			UnityHost.AppClosed?.Invoke();
+		}
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, false, null); }
 		public static AsyncOperation LoadLevelAsync(string name) { var op = new AsyncOperation(); Engine.RequestLoad(name, false, op); return op; }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { var op = new AsyncOperation(); Engine.RequestLoad(name, true, op); return op; }

@@ -10,6 +10,8 @@ namespace UnityEngine
 		public static readonly List<AndroidJavaCall> AndroidCalls = new List<AndroidJavaCall>();
 		// The device behind those calls: gets each call, returns its result. Null: calls do nothing.
 		public static Func<AndroidJavaCall, object> AndroidDevice;
+		// The device's side of the game's own Application.Quit: the app closes. Null: nothing more happens.
+		public static Action AppClosed;
 
 		// Puts an asset where Resources.Load(path) finds it; a game object becomes a prefab.
 		public static void AddResource(string path, Object asset)
@@ -23,6 +25,7 @@ namespace UnityEngine
 		{
 			AndroidCalls.Clear();
 			AndroidDevice = null;
+			AppClosed = null;
 			Resources.assets.Clear();
 		}
 	}
