@@ -62,6 +62,9 @@ namespace LocalServers
 				{ "Player/GetBaggage", GetBaggage },
 				{ "Player/Friends", Friends },
 				{ "Object/Notice", GetNotice },
+				{ "Object/CourseProgress", CourseProgress },
+				{ "Player/JumpTutorials", JumpTutorials },
+				{ "Player/PlayerCurrentProps", PlayerCurrentProps },
 			};
 		}
 
