@@ -4,10 +4,11 @@
 //   login <id> <name>        the user signs in on the channel SDK's page
 //   click <object path>      a tap on the object (waits up to 10 s for it to appear)
 //   type <object path> <text> typing into the input field, the text is the last word (waits alike)
+//   press <object path>      a finger down on the object, held (waits alike); release <object path> lifts it
 //   wait <seconds>           lets the game run
 //   show                     every active object and every label text
-// It prints the loaded level, tips, message boxes and label texts that change. At the end of the input the game
-// runs 5 s more.
+// It prints the loaded level, tips, message boxes, label texts, panels and checkboxes that change. At the end of
+// the input the game runs 5 s more; when the game quits, the app closes and the run ends.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,21 +21,27 @@ public static class Program
 	static string level = "";
 	static bool tipShown, boxShown;
 	static readonly Dictionary<int, string> texts = new Dictionary<int, string>();
+	static readonly Dictionary<int, (string now, int frames, string shown)> panels = new Dictionary<int, (string now, int frames, string shown)>();
+	static readonly Dictionary<int, bool> checks = new Dictionary<int, bool>();
 
 	public static void Main(string[] args)
 	{
 		string url = Environment.GetEnvironmentVariable("CLIENT_WEB_SERVER");
 		var servers = new Servers(string.IsNullOrEmpty(url) ? null : url);
-		// Roles start with the tutorial done, so a new role goes to the main scene.
-		if (servers.Web != null) servers.Web.NewRoleCourse = "30";
+		// The notice board's text (Object/Notice), as the servers' operator posts it.
+		if (servers.Web != null) servers.Web.Notice = "欢迎来到 " + servers.Web.ServerName + "!";
 		Console.WriteLine("web API at " + servers.Url + ", Photon at " + new Uri(servers.Url).Authority + " ports " + Servers.PortM + ", " + Servers.PortC);
 		UnityHost.LogHandler = (kind, text) => { if (kind == "error" || kind == "exception") Print(kind + ": " + text); };
 		device = Host.Boot(servers.Url);
 		Look();
 		string line;
-		while ((line = Console.ReadLine()) != null) Line(line);
-		Run(5);
-		UnityHost.Quit();
+		while (!device.Closed && (line = Console.ReadLine()) != null) Line(line);
+		if (device.Closed) Print("the game quit: the app is closed");
+		else
+		{
+			Run(5);
+			UnityHost.Quit();
+		}
 		servers.Dispose();
 	}
 
@@ -51,7 +58,7 @@ public static class Program
 				break;
 			case "click":
 				var target = Find(line.Trim().Substring(5).Trim());
-				if (target == null) return;
+				if (target == null || Untouchable(target)) return;
 				target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 				target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -66,6 +73,13 @@ public static class Program
 				input.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
 				Step();
 				break;
+			case "press":
+			case "release":
+				var held = Find(line.Trim().Substring(words[0].Length).Trim());
+				if (held == null || Untouchable(held)) return;
+				held.SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
+				Step();
+				break;
 			case "wait":
 				Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 				break;
@@ -73,7 +87,7 @@ public static class Program
 				Show();
 				break;
 			default:
-				Console.WriteLine("commands: login <id> <name>, click <path>, type <path> <text>, wait <seconds>, show");
+				Console.WriteLine("commands: login <id> <name>, click <path>, type <path> <text>, press <path>, release <path>, wait <seconds>, show");
 				break;
 		}
 	}
@@ -89,6 +103,14 @@ public static class Program
 		}
 		Console.WriteLine("no object " + path);
 		return null;
+	}
+
+	// A tap misses an object whose collider is off.
+	static bool Untouchable(GameObject go)
+	{
+		if (go.collider == null || go.collider.enabled) return false;
+		Console.WriteLine(PathOf(go.transform) + " takes no taps now");
+		return true;
 	}
 
 	static void Run(float seconds)
@@ -131,6 +153,31 @@ public static class Program
 			if (seen ? was == label.text : label.text == "") continue;
 			if (box != null && label.transform.IsChildOf(box.transform) || tip != null && label == tip.label) continue;
 			Print(PathOf(label.transform) + ": " + label.text.TrimEnd('\n').Replace("\n", " / "));
+		}
+		Panels();
+	}
+
+	// Panels that turn on or off or come to another place or size, once they have stayed so for 10 frames (the
+	// first such state of each is where it starts), and checkboxes that are checked or cleared.
+	static void Panels()
+	{
+		foreach (UIPanel panel in Object.FindObjectsOfType(typeof(UIPanel)))
+		{
+			var t = panel.transform;
+			string now = (panel.enabled ? "on" : "off") + " at " + t.localPosition + (t.localScale == Vector3.one ? "" : " scaled " + t.localScale);
+			panels.TryGetValue(panel.GetInstanceID(), out var seen);
+			seen = now == seen.now ? (now, seen.frames + 1, seen.shown) : (now, 0, seen.shown);
+			if (seen.frames == 10 && now != seen.shown)
+			{
+				if (seen.shown != null) Print(PathOf(t) + ": panel " + now);
+				seen.shown = now;
+			}
+			panels[panel.GetInstanceID()] = seen;
+		}
+		foreach (UICheckbox box in Object.FindObjectsOfType(typeof(UICheckbox)))
+		{
+			if (checks.TryGetValue(box.GetInstanceID(), out var was) && was != box.isChecked) Print(PathOf(box.transform) + (box.isChecked ? ": [x]" : ": [ ]"));
+			checks[box.GetInstanceID()] = box.isChecked;
 		}
 	}
 

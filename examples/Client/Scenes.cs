@@ -20,6 +20,7 @@ public static partial class Scenes
 		UnityHost.RegisterScene("LoginScene", LoginScene);
 		UnityHost.RegisterScene("CreateNewRoleScene", CreateNewRoleScene);
 		UnityHost.RegisterScene("MainScene", MainScene);
+		UnityHost.RegisterScene("Tutorials", Tutorials);
 	}
 
 	// ---- building blocks ----
@@ -82,10 +83,13 @@ public static partial class Scenes
 			go.AddComponent<PlayerStyleController>().playerstyle = go.AddComponent<SmoothMoves.BoneAnimation>();
 			UnityHost.AddResource(body, go);
 		}
+		BattlePrefabs();
+		TutorialPrefabs();
 	}
 
 	// The shared UI every scene keeps: message box, tip, spinner, progress, top bar, chat, contacts, tasks, the
-	// other player's profile, and the holders of the player's bag, timers and tutorial.
+	// other player's profile, the holders of the player's bag and timers and of the robots a room takes into its
+	// battle, and the shortcut bar.
 	static GameObject SharedUI()
 	{
 		var root = Obj("DontDestroyUI", null);
@@ -151,8 +155,49 @@ public static partial class Scenes
 				d.chat = chat;
 			}).gameObject;
 		});
+		// The task detail panel starts before the task list, which opens a task in it as it starts.
+		Script<TaskRightController>(ui, "TaskRight", t =>
+		{
+			t.LabelGO1 = Part<UILabel>(t.transform, "LabelGO1").gameObject;
+			t.LabelGO2 = Part<UILabel>(t.transform, "LabelGO2").gameObject;
+			t.LabelGO3 = Part<UILabel>(t.transform, "LabelGO3").gameObject;
+			t.LabelGO4 = Part<UILabel>(t.transform, "LabelGO4").gameObject;
+			t.LabelGO5 = Part<UILabel>(t.transform, "LabelGO5").gameObject;
+			t.LabelGO6 = Part<UILabel>(t.transform, "LabelGO6").gameObject;
+			t.RewardGO = Part<UILabel>(t.transform, "RewardGO").gameObject;
+			t.OKGO = Button(t.transform, "OK");
+			t.OKGO.AddComponent<UIButtonSound>();
+			t.CloseGO = Button(t.transform, "Close");
+			// The reward: gold, shells and diamonds with their amounts, four item cells to choose from and four given.
+			t.GlodReward = Row(t.transform, "GlodReward");
+			t.ShellReward = Row(t.transform, "ShellReward");
+			t.DiamondReward = Row(t.transform, "DiamondReward");
+			TaskRewardController Cell(string name, bool chosen)
+			{
+				var r = Obj(name, t.transform).AddComponent<TaskRewardController>();
+				Part<UILabel>(r.transform, "Label");
+				r.ICOGO = Part<UIFilledSprite>(r.transform, "ICO").gameObject;
+				r.ICOBKGO = Part<UISlicedSprite>(r.transform, "ICOBK").gameObject;
+				r.NumGO = Part<UILabel>(r.transform, "Num").gameObject;
+				if (chosen)
+				{
+					r.CutBGGO = Part<UISlicedSprite>(r.transform, "CutBG").gameObject;
+					r.CutBGGO.AddComponent<TweenColor>();
+				}
+				else r.NameGO = Part<UILabel>(r.transform, "Name").gameObject;
+				return r;
+			}
+			t.TaskRewards = new TaskRewardController[4];
+			t.TaskNoSelectRewards = new TaskRewardController[4];
+			for (int i = 0; i < 4; i++)
+			{
+				t.TaskRewards[i] = Cell("Choice" + i, true);
+				t.TaskNoSelectRewards[i] = Cell("Reward" + i, false);
+			}
+		});
 		var tasks = Script<TaskLeftController>(ui, "TaskLeft", t =>
 		{
+			t.gameObject.AddComponent<UIPanel>();
 			// Each category: a section, its opening tween, its grid.
 			t.GO1 = Obj("GO1", Obj("Section1", t.transform).transform);
 			t.GO3 = Obj("GO3", Obj("Section3", t.transform).transform);
@@ -173,6 +218,9 @@ public static partial class Scenes
 			u.d_BagButton = Button(u.transform, "Bag");
 			u.d_ChatButton = Button(u.transform, "Chat");
 			u.d_MailButton = Button(u.transform, "Mail");
+			var mail = u.d_MailButton.AddComponent<UIButtonMessage>();
+			mail.target = u.gameObject;
+			mail.functionName = "MailButtonClick";
 			u.d_PayButton = Button(u.transform, "Pay");
 			u.d_TaskButton = Button(u.transform, "Task");
 			u.d_TaskButton.AddComponent<TweenScale>();
@@ -182,24 +230,14 @@ public static partial class Scenes
 			u.contactPanel = contacts.gameObject;
 			u.taskPanel = tasks.gameObject;
 		});
-		Script<TaskRightController>(ui, "TaskRight", t =>
-		{
-			t.LabelGO1 = Part<UILabel>(t.transform, "LabelGO1").gameObject;
-			t.LabelGO2 = Part<UILabel>(t.transform, "LabelGO2").gameObject;
-			t.LabelGO3 = Part<UILabel>(t.transform, "LabelGO3").gameObject;
-			t.LabelGO4 = Part<UILabel>(t.transform, "LabelGO4").gameObject;
-			t.LabelGO5 = Part<UILabel>(t.transform, "LabelGO5").gameObject;
-			t.LabelGO6 = Part<UILabel>(t.transform, "LabelGO6").gameObject;
-			t.RewardGO = Part<UILabel>(t.transform, "RewardGO").gameObject;
-			t.OKGO = Button(t.transform, "OK");
-			t.CloseGO = Button(t.transform, "Close");
-		});
 
 		var show = Script<PlayerShow>(ui, "PlayerShow", p =>
 		{
 			p.gameObject.AddComponent<UIPanel>();
 			p.gameObject.AddComponent<BoxCollider>();
 			p.storage_Wear = Obj("Wear", p.transform).AddComponent<Storage>();
+			// No gear slots yet: the card's own job lays them out.
+			p.storage_Wear.solts = new List<StorageSlot>();
 		});
 		Script<GetPlayerInfos>(ui, "PlayerInfos", g =>
 		{
@@ -210,7 +248,8 @@ public static partial class Scenes
 		Script<ItemsInfo>(ui, "ItemsInfo");
 		Script<GameTimer>(ui, "GameTimer");
 		Script<AvartarController>(ui, "Avartar");
-		Script<TutorialsController>(ui, "Tutorials");
+		Script<RobotManager>(ui, "RobotManager");
+		ShortCuts(ui);
 		return root;
 	}
 
@@ -246,6 +285,8 @@ public static partial class Scenes
 		var keep = Obj("DontDestoryGameObject", null);
 		keep.AddComponent<MainThread>();
 		keep.AddComponent<DontDestroyObject>();
+		TutorialOverlay(keep.transform);
+		Localization();
 		Obj("DontDestroyUIController", null).AddComponent<DontDestroyUIController>().dontDestroyUI = dontDestroyUI;
 		var background = Obj("Background", null);
 		background.AddComponent<BackgroundController>().background = Obj("Sprite", background.transform);
@@ -312,5 +353,6 @@ public static partial class Scenes
 			m.buttonMail.AddComponent<TweenScale>();
 		});
 		Script<NoticePanel>(ui, "NoticePanel", n => n.panel = n.gameObject.AddComponent<UIPanel>());
+		HubPanels(ui);
 	}
 }

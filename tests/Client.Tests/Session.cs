@@ -1,6 +1,7 @@
 // One player of the example against the server stand-ins: the D channel's build booted through the example's scenes
 // and device, signed in, the server chosen and, with a role, the main scene reached. The tests' common steps.
 using System;
+using System.Reflection;
 using LocalServers;
 using UnityEngine;
 using Xunit;
@@ -11,6 +12,17 @@ public sealed class Session : IDisposable
 	public Device Device;
 
 	public WebApiServer Web { get { return Servers.Web; } }
+
+	// A player's run starts the game's statics afresh, as a new process does.
+	public Session()
+	{
+		PlayerInfo.isTutorials = false;
+		TutorialsController.isUpdate = false;
+		GameManager.playerBattleAbility.Clear();
+		GameManager.currentPlayerNum = 0;
+		LobbyController.disconnectCode = DisconnectStatus.None;
+		typeof(NoticePanel).GetField("NoticeTxt", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
 
 	public void Dispose() { Servers.Dispose(); }
 
