@@ -76,6 +76,9 @@ namespace LocalServers
 				{ "Sociaty/Promote", Promote },
 				{ "Sociaty/QuitSociaty", QuitSociaty },
 				{ "Player/SendEmail", SendEmail },
+				{ "Object/CourseProgress", CourseProgress },
+				{ "Player/JumpTutorials", JumpTutorials },
+				{ "Player/PlayerCurrentProps", PlayerCurrentProps },
 			};
 		}
 
