@@ -6,10 +6,13 @@
 //   click <object path>      a tap on the object (waits up to 10 s for it to appear); a part Name#N of the path is
 //                            the N-th child of that name, e.g. of rows cloned from one template
 //   type <object path> <text> typing into the input field, the text is the last word (waits alike)
+//   press <object path>      a finger down on the object, held (waits alike); release <object path> lifts it
 //   wait <seconds>           lets the game run
 //   show                     every active object and every label text
-// It prints the loaded level, tips, message boxes, label texts that change and the calls the game makes on the
-// phone's activity. At the end of the input the game runs 5 s more.
+//   server <setting> <value> sets a setting of the web API stand-in this run started (NewRoleCourse, NewRoleGold...)
+// It prints the loaded level, tips, message boxes, label texts, panels and checkboxes that change and the calls the
+// game makes on the phone's activity. At the end of the input the game runs 5 s more; when the game quits, the app
+// closes and the run ends.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -27,20 +30,18 @@ public static class Program
 	static bool tipShown, boxShown;
 	static int deviceCalls;
 	static readonly Dictionary<int, string> texts = new Dictionary<int, string>();
+	static readonly Dictionary<int, (string now, int frames, string shown)> panels = new Dictionary<int, (string now, int frames, string shown)>();
+	static readonly Dictionary<int, bool> checks = new Dictionary<int, bool>();
+	static Servers servers;
 	static readonly Stopwatch clock = Stopwatch.StartNew();
 	static double nextFrame;
 
 	public static void Main(string[] args)
 	{
 		string url = Environment.GetEnvironmentVariable("CLIENT_WEB_SERVER");
-		var servers = new Servers(string.IsNullOrEmpty(url) ? null : url);
-		// Roles start with the tutorial done, so a new role goes to the main scene, and with money to spend.
-		if (servers.Web != null)
-		{
-			servers.Web.NewRoleCourse = "30";
-			servers.Web.NewRoleGold = 1000;
-			servers.Web.NewRoleDiamonds = 300;
-		}
+		servers = new Servers(string.IsNullOrEmpty(url) ? null : url);
+		// The notice board's text (Object/Notice), as the servers' operator posts it.
+		if (servers.Web != null) servers.Web.Notice = "欢迎来到 " + servers.Web.ServerName + "!";
 		Console.WriteLine("web API at " + servers.Url + (servers.Web == null ? "" :
 			", Photon at 127.0.0.1 ports " + servers.Web.PhotonPortM + ", " + servers.Web.PhotonPortC));
 		UnityHost.LogHandler = (kind, text) => { if (kind == "error" || kind == "exception") Print(kind + ": " + text); };
@@ -54,13 +55,17 @@ public static class Program
 			while ((read = Console.ReadLine()) != null) lines.Add(read);
 			lines.CompleteAdding();
 		}) { IsBackground = true }.Start();
-		while (!lines.IsCompleted)
+		while (!lines.IsCompleted && !device.Closed)
 		{
 			if (lines.TryTake(out string line)) Line(line);
 			else Step();
 		}
-		Run(5);
-		UnityHost.Quit();
+		if (device.Closed) Print("the game quit: the app is closed");
+		else
+		{
+			Run(5);
+			UnityHost.Quit();
+		}
 		servers.Dispose();
 	}
 
@@ -77,7 +82,7 @@ public static class Program
 				break;
 			case "click":
 				var target = Find(line.Trim().Substring(5).Trim());
-				if (target == null) return;
+				if (target == null || Untouchable(target)) return;
 				target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 				target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -92,6 +97,18 @@ public static class Program
 				input.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
 				Step();
 				break;
+			case "press":
+			case "release":
+				var held = Find(line.Trim().Substring(words[0].Length).Trim());
+				if (held == null || Untouchable(held)) return;
+				held.SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
+				Step();
+				break;
+			case "server":
+				var setting = servers.Web == null || words.Length < 3 ? null : servers.Web.GetType().GetField(words[1]);
+				if (setting == null) { Console.WriteLine("server <setting> <value>: a setting of the web API this run started"); return; }
+				setting.SetValue(servers.Web, Convert.ChangeType(words[2], setting.FieldType, CultureInfo.InvariantCulture));
+				break;
 			case "wait":
 				Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 				break;
@@ -99,7 +116,7 @@ public static class Program
 				Show();
 				break;
 			default:
-				Console.WriteLine("commands: login <id> <name>, click <path>, type <path> <text>, wait <seconds>, show");
+				Console.WriteLine("commands: login <id> <name>, click <path>, type <path> <text>, press <path>, release <path>, wait <seconds>, show, server <setting> <value>");
 				break;
 		}
 	}
@@ -131,6 +148,14 @@ public static class Program
 			if (at == null) return null;
 		}
 		return at.gameObject.activeInHierarchy ? at.gameObject : null;
+	}
+
+	// A tap misses an object whose collider is off.
+	static bool Untouchable(GameObject go)
+	{
+		if (go.collider == null || go.collider.enabled) return false;
+		Console.WriteLine(PathOf(go.transform) + " takes no taps now");
+		return true;
 	}
 
 	static void Run(float seconds)
@@ -183,6 +208,31 @@ public static class Program
 			if (seen ? was == label.text : label.text == "") continue;
 			if (box != null && label.transform.IsChildOf(box.transform) || tip != null && label == tip.label) continue;
 			Print(PathOf(label.transform) + ": " + label.text.TrimEnd('\n').Replace("\n", " / "));
+		}
+		Panels();
+	}
+
+	// Panels that turn on or off or come to another place or size, once they have stayed so for 10 frames (the
+	// first such state of each is where it starts), and checkboxes that are checked or cleared.
+	static void Panels()
+	{
+		foreach (UIPanel panel in Object.FindObjectsOfType(typeof(UIPanel)))
+		{
+			var t = panel.transform;
+			string now = (panel.enabled ? "on" : "off") + " at " + t.localPosition + (t.localScale == Vector3.one ? "" : " scaled " + t.localScale);
+			panels.TryGetValue(panel.GetInstanceID(), out var seen);
+			seen = now == seen.now ? (now, seen.frames + 1, seen.shown) : (now, 0, seen.shown);
+			if (seen.frames == 10 && now != seen.shown)
+			{
+				if (seen.shown != null) Print(PathOf(t) + ": panel " + now);
+				seen.shown = now;
+			}
+			panels[panel.GetInstanceID()] = seen;
+		}
+		foreach (UICheckbox box in Object.FindObjectsOfType(typeof(UICheckbox)))
+		{
+			if (checks.TryGetValue(box.GetInstanceID(), out var was) && was != box.isChecked) Print(PathOf(box.transform) + (box.isChecked ? ": [x]" : ": [ ]"));
+			checks[box.GetInstanceID()] = box.isChecked;
 		}
 	}
 

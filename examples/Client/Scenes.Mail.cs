@@ -24,15 +24,6 @@ public static partial class Scenes
 		tips.transform.localPosition = new Vector3(0, 1800, 0);
 	}
 
-	// An input field showing its text on a label.
-	static UIInput TextInput(Transform parent, string name)
-	{
-		var input = Part<UIInput>(parent, name);
-		input.gameObject.AddComponent<BoxCollider>();
-		input.label = Part<UILabel>(input.transform, "Label");
-		return input;
-	}
-
 	// A storage of one slot, whose items go back to target when it is cleared.
 	static Storage OneSlot(Transform parent, string name, Storage target)
 	{
@@ -88,8 +79,7 @@ public static partial class Scenes
 			e.detialPanel = detail.gameObject;
 			e.btn_Pay = Button(detail.transform, "Pay");
 			e.btn_Reply = Tab(detail.transform, "Reply");
-			e.btn_AddFriend = Button(detail.transform, "AddFriend");
-			e.btn_AddFriend.AddComponent<UIButtonSound>();
+			e.btn_AddFriend = SoundButton(detail.transform, "AddFriend").gameObject;
 			e.btn_Accept = Button(detail.transform, "Accept");
 			e.btn_Refuse = Button(detail.transform, "Refuse");
 			detail.transform.localPosition = new Vector3(1000, 0, 0);
@@ -152,8 +142,7 @@ public static partial class Scenes
 			rewards.solts = new List<StorageSlot> { reward };
 			m.cutline = rewards.gameObject;
 			// The friend picker's button shows the chosen friend, the proposal's addressee.
-			m.btn_FriendList = Button(t, "FriendList").AddComponent<UIButtonSound>();
-			Part<UILabel>(m.btn_FriendList.transform, "Label");
+			m.btn_FriendList = SoundButton(t, "FriendList");
 			m.friendListPanel = Obj("FriendListPanel", t);
 			m.grid_Friend = Obj("Grid", m.friendListPanel.transform);
 			m.UserFriendItem = Part<UILabel>(t, "FriendItem").gameObject;

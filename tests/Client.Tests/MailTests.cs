@@ -13,13 +13,6 @@ public class MailTests : IDisposable
 {
 	readonly Session session = new Session();
 
-	// Each test is the client's first start: no friend list or online player of an earlier one is held.
-	public MailTests()
-	{
-		ContactController.FriendList = null;
-		PhotonNetwork.PlayerList.Clear();
-	}
-
 	public void Dispose() { session.Dispose(); }
 
 	static void Until(Func<bool> condition) { Session.Until(condition); }
