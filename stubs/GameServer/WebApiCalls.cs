@@ -138,8 +138,10 @@ namespace LocalServers
 				{ "VMPR", role.VipMeltingRate }, { "ENG", role.Energy }, { "ECT", role.EnergyAddTime },
 				{ "LD", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "C", role.Course }, { "T", role.Tasks },
 				{ "ST", role.TaskSubsets }, { "HT", role.TaskHistory }, { "CT", role.CurrentTasks },
-				// Marriage, mail and timed boosts are not held yet: a role has none of them. The guild's fields: GuildFields.
-				{ "PAT", 0 }, { "HNE", 0 }, { "DETR", "00:00:00" }, { "EM", 0 }, { "EMII", 0 }, { "EMTR", "00:00:00" },
+				// PAT the partner's ID; HNE 1 while a mail is unread. Timed boosts are not held yet: a role has none. The
+				// guild's fields: GuildFields.
+				{ "PAT", role.Partner == null ? 0 : role.Partner.ID }, { "HNE", role.Mails.Exists(m => !m.Read) ? 1 : 0 },
+				{ "DETR", "00:00:00" }, { "EM", 0 }, { "EMII", 0 }, { "EMTR", "00:00:00" },
 			};
 			GuildFields(p, role.Guild);
 			return Json(new[] { p });

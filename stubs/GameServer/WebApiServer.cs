@@ -75,10 +75,20 @@ namespace LocalServers
 				{ "Sociaty/ModifySociatyMessage", ModifySociatyMessage },
 				{ "Sociaty/Promote", Promote },
 				{ "Sociaty/QuitSociaty", QuitSociaty },
-				{ "Player/SendEmail", SendEmail },
 				{ "Object/CourseProgress", CourseProgress },
 				{ "Player/JumpTutorials", JumpTutorials },
 				{ "Player/PlayerCurrentProps", PlayerCurrentProps },
+				{ "Player/SendEmail", SendEmail },
+				{ "Player/GetEmail", GetEmail },
+				{ "Player/ReadEmail", ReadEmail },
+				{ "Player/RecieveEmailAttachment", RecieveEmailAttachment },
+				{ "Player/ReturnEmail", ReturnEmail },
+				{ "Player/DeleteEmail", DeleteEmail },
+				{ "Player/Marry", Marry },
+				{ "Player/AddFriend", AddFriend },
+				{ "Player/UpdateBackFriend", UpdateBackFriend },
+				{ "Player/DeleteFriend", DeleteFriend },
+				{ "Player/UpdateHorn", UpdateHorn },
 			};
 		}
 

@@ -22,6 +22,8 @@ public sealed class Session : IDisposable
 		GameManager.currentPlayerNum = 0;
 		LobbyController.disconnectCode = DisconnectStatus.None;
 		typeof(NoticePanel).GetField("NoticeTxt", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		ContactController.FriendList = null;
+		PhotonNetwork.PlayerList.Clear();
 	}
 
 	public void Dispose() { Servers.Dispose(); }
