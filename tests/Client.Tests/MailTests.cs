@@ -125,7 +125,7 @@ public class MailTests : IDisposable
 		Assert.Contains("幸运符", ItemsInfo.items_Stone.Where(i => i != null).Select(i => i.name));
 		var paid = Await(heroAway, e => e.Code == "SyncMoney");
 		Assert.Equal((-30, "Hero"), ((int)paid.Data["Diamond"], (string)paid.Data["Name"]));
-		Assert.Contains(hero.Mails, m => m.Title == "[附件收取结果]" && m.From == hera);
+		Until(() => hero.Mails.Any(m => m.Title == "[附件收取结果]" && m.From == hera));
 		heroAway.Disconnect();
 	}
 
@@ -273,8 +273,9 @@ public class MailTests : IDisposable
 
 		Contact("LV:1 Zed").SendMessage("OnClick");
 		UnityHost.Step();
+		var dialog = GameObject.Find("DontDestroyUI/Contacts/FriendDialog");
 		Click("DontDestroyUI/Contacts/FriendDialog/BackGO");
-		Until(() => hero.Friends[0].Type == 1);
+		Until(() => hero.Friends[0].Type == 1 && !dialog.activeSelf);
 		Click("DontDestroyUI/Contacts/MyBacksGO");
 		Assert.Equal("MyBacksMainGridGO", Contact("LV:1 Zed").transform.parent.name);
 

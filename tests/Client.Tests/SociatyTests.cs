@@ -128,8 +128,7 @@ public class SociatyTests : System.IDisposable
 		Session.Click("UI Root/Sociaty/MySociaty/radio_SociatyDetailInfo");
 		Session.Click("UI Root/Sociaty/MySociaty/DetailPanel/sociatyAdminInfo/ViceChairman");
 		Session.Click("UI Root/Sociaty/TotalMemberList/totalMemberListUIGrid/PlayerItem(Clone)");
-		Session.Until(() => hera.GuildRank == 254);
-		Assert.Equal("Hera", Scene.mySociaty.sociatyAdminInfo.viceChairman[0].Nickname);
+		Session.Until(() => hera.GuildRank == 254 && Scene.mySociaty.sociatyAdminInfo.viceChairman[0].Nickname == "Hera");
 
 		Session.Type("UI Root/Sociaty/MySociaty/DetailPanel/sociatyInfo/sociatyMessage", "欢迎加入");
 		Session.Click("UI Root/Sociaty/MySociaty/btn_Submit");
