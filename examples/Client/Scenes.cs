@@ -23,6 +23,7 @@ public static partial class Scenes
 		UnityHost.RegisterScene("StoreScene", StoreScene);
 		UnityHost.RegisterScene("VIPScene", VIPScene);
 		UnityHost.RegisterScene("SmithyScene", SmithyScene);
+		UnityHost.RegisterScene("BackPack", BackPack);
 	}
 
 	// ---- building blocks ----
@@ -82,7 +83,11 @@ public static partial class Scenes
 		foreach (var body in new[] { "BaseMale", "BaseFemale" })
 		{
 			var go = Obj(body, null);
-			go.AddComponent<PlayerStyleController>().playerstyle = go.AddComponent<SmoothMoves.BoneAnimation>();
+			var style = go.AddComponent<PlayerStyleController>();
+			style.playerstyle = go.AddComponent<SmoothMoves.BoneAnimation>();
+			// The atlas of the body's own textures, which gear swaps for its own (gender 1 male, 0 female).
+			style.defaultAtlas = new SmoothMoves.TextureAtlas { name = "Char" };
+			style.gender = body == "BaseMale" ? 1 : 0;
 			UnityHost.AddResource(body, go);
 		}
 	}
@@ -204,8 +209,7 @@ public static partial class Scenes
 		{
 			p.gameObject.AddComponent<UIPanel>();
 			p.gameObject.AddComponent<BoxCollider>();
-			p.storage_Wear = Obj("Wear", p.transform).AddComponent<Storage>();
-			p.storage_Wear.solts = new List<StorageSlot>();
+			p.storage_Wear = WearGrid(p.transform);
 		});
 		Script<GetPlayerInfos>(ui, "PlayerInfos", g =>
 		{
@@ -218,6 +222,7 @@ public static partial class Scenes
 		Script<AvartarController>(ui, "Avartar");
 		Script<TutorialsController>(ui, "Tutorials");
 		PayPanel(ui);
+		ItemTips(ui);
 		return root;
 	}
 

@@ -130,17 +130,21 @@ namespace LocalServers
 		// [{...}]: the one row ServerController.AssignUserBaseInfo reads.
 		string Profile(Role role)
 		{
+			CountEnergy(role);
+			bool boosted = role.ExtraMobilityEnd > DateTime.Now;
 			var p = new Dictionary<string, object>
 			{
 				{ "ID", role.ID }, { "NN", role.Name }, { "UG", role.Gender }, { "UL", role.Level }, { "CE", role.Exp },
 				{ "G", role.Gold }, { "D", role.Diamonds }, { "S", role.Shells }, { "SLI", ServerId }, { "A", role.Admin },
 				{ "RN", RankOf(role) }, { "VI", role.VipLevel }, { "VE", role.VipExp }, { "VTR", role.VipTimeLeft },
 				{ "VMPR", role.VipMeltingRate }, { "ENG", role.Energy }, { "ECT", role.EnergyAddTime },
-				{ "LD", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "C", role.Course }, { "T", role.Tasks },
+				{ "LD", role.EnergyTime.ToString("yyyy-MM-dd HH:mm:ss") }, { "C", role.Course }, { "T", role.Tasks },
 				{ "ST", role.TaskSubsets }, { "HT", role.TaskHistory }, { "CT", role.CurrentTasks },
-				// Guilds, marriage, mail and timed boosts are not held yet: a role has none of them.
+				{ "DETR", Left(role.DoubleExpEnd) }, { "EM", boosted ? role.ExtraMobility : 0 },
+				{ "EMII", boosted ? role.ExtraMobilityItem : 0 }, { "EMTR", Left(role.ExtraMobilityEnd) },
+				// Guilds, marriage and mail are not held yet: a role has none of them.
 				{ "GUI", 0 }, { "SN", "" }, { "SM", "" }, { "SPG", 0 }, { "SPE", 0 }, { "SPM", 0 }, { "SPS", 0 },
-				{ "PRE", 0 }, { "PAT", 0 }, { "HNE", 0 }, { "DETR", "00:00:00" }, { "EM", 0 }, { "EMII", 0 }, { "EMTR", "00:00:00" },
+				{ "PRE", 0 }, { "PAT", 0 }, { "HNE", 0 },
 			};
 			return Json(new[] { p });
 		}

@@ -67,6 +67,12 @@ namespace LocalServers
 				{ "Store/Buy", Buy },
 				{ "Player/BuyVIP", BuyVIP },
 				{ "Player/GetUCOrder", GetUCOrder },
+				{ "Player/EquipAndUnsnatch", EquipAndUnsnatch },
+				{ "Store/Sale", Sale },
+				{ "Store/Renew", Renew },
+				{ "Player/OpenBox", OpenBox },
+				{ "Player/OpenSpecialProps", OpenSpecialProps },
+				{ "Player/AddDoubleExp", AddDoubleExp },
 			};
 		}
 
