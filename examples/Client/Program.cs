@@ -34,12 +34,14 @@ public static class Program
 	{
 		string url = Environment.GetEnvironmentVariable("CLIENT_WEB_SERVER");
 		var servers = new Servers(string.IsNullOrEmpty(url) ? null : url);
-		// Roles start with the tutorial done, so a new role goes to the main scene, and with money to spend.
+		// Roles start with the tutorial done, so a new role goes to the main scene, and with money to spend; the smithy's
+		// rolls are seeded, so that a run repeats (with this seed a run's first compose and first smelt succeed).
 		if (servers.Web != null)
 		{
 			servers.Web.NewRoleCourse = "30";
-			servers.Web.NewRoleGold = 1000;
+			servers.Web.NewRoleGold = 50000;
 			servers.Web.NewRoleDiamonds = 300;
+			servers.Web.Random = new System.Random(18);
 		}
 		Console.WriteLine("web API at " + servers.Url + (servers.Web == null ? "" :
 			", Photon at 127.0.0.1 ports " + servers.Web.PhotonPortM + ", " + servers.Web.PhotonPortC));

@@ -73,6 +73,11 @@ namespace LocalServers
 				{ "Player/OpenBox", OpenBox },
 				{ "Player/OpenSpecialProps", OpenSpecialProps },
 				{ "Player/AddDoubleExp", AddDoubleExp },
+				{ "Equipment/Combining", Combining },
+				{ "Equipment/RemoveUrberStone", RemoveUrberStone },
+				{ "Equipment/InlayGemStone", InlayGemStone },
+				{ "Equipment/RemoveGemStone", RemoveGemStone },
+				{ "Equipment/Smelting", Smelting },
 			};
 		}
 

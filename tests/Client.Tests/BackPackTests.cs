@@ -25,10 +25,12 @@ public class BackPackTests : IDisposable
 
 	static bool Tip(string text) { return TextTip.mInstance.label.gameObject.activeSelf && TextTip.mInstance.label.text == text; }
 
+	static int lastItem = 900;
+
 	// An item of the tables in the role's bag on the server.
-	static BagItem Give(Role role, string kind, int type, int count = 1, int days = 30)
+	internal static BagItem Give(Role role, string kind, int type, int count = 1, int days = 30)
 	{
-		var item = new BagItem { ID = 900 + role.Bag.Count, Kind = kind, Type = type, Count = count, DaysLeft = days };
+		var item = new BagItem { ID = ++lastItem, Kind = kind, Type = type, Count = count, DaysLeft = days };
 		role.Bag.Add(item);
 		return item;
 	}
@@ -64,7 +66,7 @@ public class BackPackTests : IDisposable
 	}
 
 	// Two clicks inside the double-click time, then the wait for the click to count and the item to move.
-	static void DoubleClick(GameObject slot)
+	internal static void DoubleClick(GameObject slot)
 	{
 		slot.SendMessage("OnClick");
 		UnityHost.Step();
