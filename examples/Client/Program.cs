@@ -42,6 +42,9 @@ public static class Program
 		servers = new Servers(string.IsNullOrEmpty(url) ? null : url);
 		// The notice board's text (Object/Notice), as the servers' operator posts it.
 		if (servers.Web != null) servers.Web.Notice = "欢迎来到 " + servers.Web.ServerName + "!";
+		// The smithy's rolls are seeded, so that a run repeats (with this seed a run's first compose and first smelt
+		// succeed).
+		if (servers.Web != null) servers.Web.Random = new System.Random(18);
 		Console.WriteLine("web API at " + servers.Url + (servers.Web == null ? "" :
 			", Photon at 127.0.0.1 ports " + servers.Web.PhotonPortM + ", " + servers.Web.PhotonPortC));
 		UnityHost.LogHandler = (kind, text) => { if (kind == "error" || kind == "exception") Print(kind + ": " + text); };

@@ -1,29 +1,12 @@
 // The mail's and the marriage's scenes as the editor holds them: "EmailScene" (the mail list with its row templates
 // and read filters, a mail's detail with its attachment slot, price and answer buttons, the send form with its
 // attachment slot, the bag's stone grid items are double-clicked from, the friend picker, the price prompt and the
-// delete prompt) and "MarryScene" (the four proposals, the reward slot, the friend picker and the vow); and the shared
-// UI's item tooltip that a slot shows when it is tapped.
+// delete prompt) and "MarryScene" (the four proposals, the reward slot, the friend picker and the vow).
 using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
 {
-	// Part of the shared UI, parked above the screen until an item is shown: the tooltip's sections (Main1 to Main8)
-	// and their labels, the six gem icons.
-	static void Tips(Transform ui)
-	{
-		var tips = Script<Tips>(ui, "Tips", t =>
-		{
-			foreach (var f in typeof(Tips).GetFields())
-				if (f.FieldType == typeof(GameObject) && f.Name.StartsWith("Main") && f.Name.Length > 5)
-					f.SetValue(t, Part<UILabel>(t.transform, f.Name).gameObject);
-			t.Icos = new UISlicedSprite[6];
-			for (int i = 0; i < t.Icos.Length; i++) t.Icos[i] = Part<UISlicedSprite>(t.transform, "Gem" + (i + 1));
-			t.hlines = new Transform[0];
-		});
-		tips.transform.localPosition = new Vector3(0, 1800, 0);
-	}
-
 	// A storage of one slot, whose items go back to target when it is cleared.
 	static Storage OneSlot(Transform parent, string name, Storage target)
 	{

@@ -27,6 +27,7 @@ public static partial class Scenes
 		UnityHost.RegisterScene("Tutorials", Tutorials);
 		UnityHost.RegisterScene("EmailScene", EmailScene);
 		UnityHost.RegisterScene("MarryScene", MarryScene);
+		UnityHost.RegisterScene("BackPack", BackPack);
 	}
 
 	// ---- building blocks ----
@@ -86,7 +87,11 @@ public static partial class Scenes
 		foreach (var body in new[] { "BaseMale", "BaseFemale" })
 		{
 			var go = Obj(body, null);
-			go.AddComponent<PlayerStyleController>().playerstyle = go.AddComponent<SmoothMoves.BoneAnimation>();
+			var style = go.AddComponent<PlayerStyleController>();
+			style.playerstyle = go.AddComponent<SmoothMoves.BoneAnimation>();
+			// The atlas of the body's own textures, which gear swaps for its own (gender 1 male, 0 female).
+			style.defaultAtlas = new SmoothMoves.TextureAtlas { name = "Char" };
+			style.gender = body == "BaseMale" ? 1 : 0;
 			UnityHost.AddResource(body, go);
 		}
 		BattlePrefabs();
@@ -261,9 +266,7 @@ public static partial class Scenes
 		{
 			p.gameObject.AddComponent<UIPanel>();
 			p.gameObject.AddComponent<BoxCollider>();
-			p.storage_Wear = Obj("Wear", p.transform).AddComponent<Storage>();
-			// No slots for the worn gear are laid out: clearing the card (the top bar's back button does) fills none.
-			p.storage_Wear.solts = new List<StorageSlot>();
+			p.storage_Wear = WearGrid(p.transform);
 		});
 		Script<GetPlayerInfos>(ui, "PlayerInfos", g =>
 		{
@@ -277,7 +280,7 @@ public static partial class Scenes
 		Script<RobotManager>(ui, "RobotManager");
 		ShortCuts(ui);
 		PayPanel(ui);
-		Tips(ui);
+		ItemTips(ui);
 		return root;
 	}
 

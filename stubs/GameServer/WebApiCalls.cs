@@ -130,18 +130,20 @@ namespace LocalServers
 		// [{...}]: the one row ServerController.AssignUserBaseInfo reads.
 		string Profile(Role role)
 		{
+			CountEnergy(role);
+			bool boosted = role.ExtraMobilityEnd > DateTime.Now;
 			var p = new Dictionary<string, object>
 			{
 				{ "ID", role.ID }, { "NN", role.Name }, { "UG", role.Gender }, { "UL", role.Level }, { "CE", role.Exp },
 				{ "G", role.Gold }, { "D", role.Diamonds }, { "S", role.Shells }, { "SLI", ServerId }, { "A", role.Admin },
 				{ "RN", RankOf(role) }, { "VI", role.VipLevel }, { "VE", role.VipExp }, { "VTR", role.VipTimeLeft },
 				{ "VMPR", role.VipMeltingRate }, { "ENG", role.Energy }, { "ECT", role.EnergyAddTime },
-				{ "LD", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "C", role.Course }, { "T", role.Tasks },
+				{ "LD", role.EnergyTime.ToString("yyyy-MM-dd HH:mm:ss") }, { "C", role.Course }, { "T", role.Tasks },
 				{ "ST", role.TaskSubsets }, { "HT", role.TaskHistory }, { "CT", role.CurrentTasks },
-				// PAT the partner's ID; HNE 1 while a mail is unread. Timed boosts are not held yet: a role has none. The
-				// guild's fields: GuildFields.
+				// PAT the partner's ID; HNE 1 while a mail is unread. The guild's fields: GuildFields.
 				{ "PAT", role.Partner == null ? 0 : role.Partner.ID }, { "HNE", role.Mails.Exists(m => !m.Read) ? 1 : 0 },
-				{ "DETR", "00:00:00" }, { "EM", 0 }, { "EMII", 0 }, { "EMTR", "00:00:00" },
+				{ "DETR", Left(role.DoubleExpEnd) }, { "EM", boosted ? role.ExtraMobility : 0 },
+				{ "EMII", boosted ? role.ExtraMobilityItem : 0 }, { "EMTR", Left(role.ExtraMobilityEnd) },
 			};
 			GuildFields(p, role.Guild);
 			return Json(new[] { p });

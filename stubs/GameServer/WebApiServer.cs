@@ -89,6 +89,17 @@ namespace LocalServers
 				{ "Player/UpdateBackFriend", UpdateBackFriend },
 				{ "Player/DeleteFriend", DeleteFriend },
 				{ "Player/UpdateHorn", UpdateHorn },
+				{ "Player/EquipAndUnsnatch", EquipAndUnsnatch },
+				{ "Store/Sale", Sale },
+				{ "Store/Renew", Renew },
+				{ "Player/OpenBox", OpenBox },
+				{ "Player/OpenSpecialProps", OpenSpecialProps },
+				{ "Player/AddDoubleExp", AddDoubleExp },
+				{ "Equipment/Combining", Combining },
+				{ "Equipment/RemoveUrberStone", RemoveUrberStone },
+				{ "Equipment/InlayGemStone", InlayGemStone },
+				{ "Equipment/RemoveGemStone", RemoveGemStone },
+				{ "Equipment/Smelting", Smelting },
 			};
 		}
 
