@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not the engine itself): WWW and WWWForm do real HTTP through HttpClient and
-// read file:// URLs. A request started in one frame is complete by the next frame.
+// read file:// URLs. A request started in one frame is complete by the next frame, and not before it, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -21,6 +21,7 @@ namespace UnityEngine
 		readonly Task task;
 		byte[] m_bytes;
 		string m_error;
+		bool m_done;
 
 		public string url { get; private set; }
 		public WWW(string url) : this(url, (HttpContent)null) { }
@@ -56,10 +57,14 @@ namespace UnityEngine
 		{
 			WWW[] list;
 			lock (pending) { list = pending.ToArray(); pending.Clear(); }
-			foreach (var w in list) w.task.Wait(TimeSpan.FromSeconds(30));
+			foreach (var w in list)
+			{
+				w.task.Wait(TimeSpan.FromSeconds(30));
+				w.m_done = true;
+			}
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
+		public bool isDone { get { return m_done && task.IsCompleted; } }
 		public float progress { get { return isDone ? 1 : 0; } }
 		public string error { get { return isDone ? m_error : null; } }
 		public string text { get { return isDone && m_bytes != null ? System.Text.Encoding.UTF8.GetString(m_bytes) : ""; } }
