@@ -20,6 +20,7 @@ public static partial class Scenes
 		UnityHost.RegisterScene("LoginScene", LoginScene);
 		UnityHost.RegisterScene("CreateNewRoleScene", CreateNewRoleScene);
 		UnityHost.RegisterScene("MainScene", MainScene);
+		UnityHost.RegisterScene("RankScene", RankScene);
 	}
 
 	// ---- building blocks ----
@@ -200,6 +201,7 @@ public static partial class Scenes
 			p.gameObject.AddComponent<UIPanel>();
 			p.gameObject.AddComponent<BoxCollider>();
 			p.storage_Wear = Obj("Wear", p.transform).AddComponent<Storage>();
+			p.storage_Wear.solts = new List<StorageSlot>();
 		});
 		Script<GetPlayerInfos>(ui, "PlayerInfos", g =>
 		{

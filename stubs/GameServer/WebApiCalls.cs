@@ -59,7 +59,9 @@ namespace LocalServers
 			return Profile(AddRole(account, name, form["G"] == "0" ? 0 : 1));
 		}
 
-		// "0" when there are no roles, else JSONH {T_CB, T_UL, T_G, T_D}, each the top rows [{ID, NO, NN, <its key>}].
+		// "0" when there are no roles, else JSONH {T_CB, T_UL, T_G, T_D, M_G, M_D, W_G, W_D}, each the top rows
+		// [{ID, NO, NN, <its key>}]: the total lists and the gold and diamond lists of the month and the week. The server
+		// keeps no history, so the lists of a month and a week rank what the roles hold now.
 		string GetRankInfo(NameValueCollection form)
 		{
 			if (Roles.Count == 0) return "0";
@@ -70,6 +72,11 @@ namespace LocalServers
 				{ "T_G", RankList("G", r => r.Gold) },
 				{ "T_D", RankList("D", r => r.Diamonds) },
 			};
+			foreach (string period in new[] { "M_", "W_" })
+			{
+				ranks[period + "G"] = ranks["T_G"];
+				ranks[period + "D"] = ranks["T_D"];
+			}
 			return Json(ranks);
 		}
 
