@@ -44,14 +44,13 @@ public class TaskManager : ITaskManager
 		Manager.Player.TaskID = 0;
         if (TaskID != 0)
         {
-            // A direct task ID goes to its first subtask without the OtherJudge mapping and with a
-            // null task, so SelectSubSet must not reach task.Subset for an existing subtask.
+            // A direct task ID goes to its first subtask without the OtherJudge mapping.
             foreach (int key in Manager.Player.Tasks.Keys)
             {
                 if (TaskID == key)
                 {
                     Manager.Player.TaskID = Manager.Player.Tasks[key].ID;
-                    SelectSubSet(Manager.Player.Tasks[key].Subset.Split(':')[0], null);
+                    SelectSubSet(Manager.Player.Tasks[key].Subset.Split(':')[0], Manager.Player.Tasks[key]);
                     if (!isbeyond)
                     {
                         SaveTaskStatus(Manager.Player.Tasks[key]);

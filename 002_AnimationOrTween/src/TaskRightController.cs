@@ -409,6 +409,7 @@ public class TaskRightController : MonoBehaviour
 
     private void SetReward(string Reward, string SelectReward)
     {
+        GoldNum = ShellNum = ExpNum = DiamondNum = 0;
         if (DiamondReward != null)
         {
             DiamondReward.transform.localScale = Vector3.zero;

@@ -15,7 +15,8 @@ public sealed class Servers : IDisposable
 	public Servers() : this(null) { }
 
 	// The Photon stand-in on two free ports of this machine (the game connection and the chat connection) and the web
-	// API stand-in on a third, whose server list names them at its own host; or none, and the web API at webApiUrl.
+	// API stand-in on a third, with the game tables of the data folder, whose server list names them at its own host;
+	// or none, and the web API at webApiUrl.
 	public Servers(string webApiUrl)
 	{
 		Url = webApiUrl;
@@ -23,6 +24,7 @@ public sealed class Servers : IDisposable
 		Photon = new PhotonServer();
 		int portM = Photon.Serve(), portC = Photon.Serve();
 		Web = WebApiServer.Start(portC, portM);
+		Web.TablesFile = Path.Combine(Host.DataFolder(), "InitInfo.json");
 		Url = Web.Url;
 		// This process's own client reaches the Photon server in process.
 		Photon.Listen(new Uri(Url).Authority, portM);

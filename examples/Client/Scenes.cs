@@ -164,9 +164,7 @@ public static partial class Scenes
 			t.GO1.AddComponent<TweenScale>();
 			t.GO3.AddComponent<TweenScale>();
 			t.GO4.AddComponent<TweenScale>();
-			t.NameGO = Row(t.transform, "NameGO");
-			Obj("EIco", t.NameGO.transform);
-			t.NameGO.SetActive(false);
+			t.NameGO = TaskRow();
 		});
 		Script<UpButtonsController>(ui, "UpButtons", u =>
 		{
@@ -176,7 +174,10 @@ public static partial class Scenes
 			u.d_MailButton = Button(u.transform, "Mail");
 			u.d_PayButton = Button(u.transform, "Pay");
 			u.d_TaskButton = Button(u.transform, "Task");
-			u.d_TaskButton.AddComponent<TweenScale>();
+			// The task button pulses while a finished task waits.
+			var pulse = u.d_TaskButton.AddComponent<TweenScale>();
+			pulse.style = UITweener.Style.PingPong;
+			pulse.to = new Vector3(1.2f, 1.2f, 1);
 			u.d_ShopButton = Button(u.transform, "Shop");
 			u.d_SocialButton = Button(u.transform, "Social");
 			u.chatPanel = chat.gameObject;
@@ -193,7 +194,9 @@ public static partial class Scenes
 			t.LabelGO6 = Part<UILabel>(t.transform, "LabelGO6").gameObject;
 			t.RewardGO = Part<UILabel>(t.transform, "RewardGO").gameObject;
 			t.OKGO = Button(t.transform, "OK");
+			t.OKGO.AddComponent<UIButtonSound>();
 			t.CloseGO = Button(t.transform, "Close");
+			TaskRewards(t);
 		});
 
 		var show = Script<PlayerShow>(ui, "PlayerShow", p =>

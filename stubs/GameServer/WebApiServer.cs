@@ -62,6 +62,8 @@ namespace LocalServers
 				{ "Player/GetBaggage", GetBaggage },
 				{ "Player/Friends", Friends },
 				{ "Object/Notice", GetNotice },
+				{ "Player/UpdateTask", UpdateTask },
+				{ "Player/SubmitTask", SubmitTask },
 			};
 		}
 

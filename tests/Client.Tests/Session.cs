@@ -29,13 +29,14 @@ public sealed class Session : IDisposable
 
 	public void Boot() { Device = Host.Boot(Web.Url); }
 
-	// Boots, signs in with the account and taps the server of the list.
+	// Boots, signs in with the account and taps the server of the list a second after it shows, as a user does (the
+	// task list, built at the sign-in, is built again from the role's profile only half a second later).
 	public void ChooseServer(string id, string name)
 	{
 		Boot();
 		Device.SignIn(id, name);
 		Until(() => GameObject.Find("UI Root/ServerList/Grid/ServerItem(Clone)") != null);
-		UnityHost.Step();
+		UnityHost.Run(1);
 		Click("UI Root/ServerList/Grid/ServerItem(Clone)");
 	}
 
