@@ -21,11 +21,15 @@ public sealed class Servers : IDisposable
 	{
 		Url = webApiUrl;
 		if (webApiUrl != null) return;
-		Photon = new PhotonServer();
+		// The treasure hunt's draw table, the same for both servers: the Photon server draws, the web API pays.
+		string drawTable = Path.Combine(AppContext.BaseDirectory, "TreasureDraw.json");
+		Photon = new PhotonServer(drawTable);
 		int portM = Photon.Serve(), portC = Photon.Serve();
 		Web = WebApiServer.Start(portC, portM);
 		Web.TablesFile = Path.Combine(Host.DataFolder(), "InitInfo.json");
 		Url = Web.Url;
+		Web.DrawTableFile = drawTable;
+		Photon.Prize = Web.Drawn;
 		// This process's own client reaches the Photon server in process.
 		Photon.Listen(new Uri(Url).Authority, portM);
 		Photon.Listen(new Uri(Url).Authority, portC);

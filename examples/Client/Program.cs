@@ -31,8 +31,13 @@ public static class Program
 	{
 		string url = Environment.GetEnvironmentVariable("CLIENT_WEB_SERVER");
 		var servers = new Servers(string.IsNullOrEmpty(url) ? null : url);
-		// Roles start with the tutorial done, so a new role goes to the main scene.
-		if (servers.Web != null) servers.Web.NewRoleCourse = "30";
+		// Roles start with the tutorial done, so a new role goes to the main scene, and with money to spend.
+		if (servers.Web != null)
+		{
+			servers.Web.NewRoleCourse = "30";
+			servers.Web.NewRoleGold = 1000;
+			servers.Web.NewRoleDiamonds = 300;
+		}
 		Console.WriteLine("web API at " + servers.Url + (servers.Web == null ? "" :
 			", Photon at 127.0.0.1 ports " + servers.Web.PhotonPortM + ", " + servers.Web.PhotonPortC));
 		UnityHost.LogHandler = (kind, text) => { if (kind == "error" || kind == "exception") Print(kind + ": " + text); };

@@ -20,6 +20,7 @@ public static partial class Scenes
 		UnityHost.RegisterScene("LoginScene", LoginScene);
 		UnityHost.RegisterScene("CreateNewRoleScene", CreateNewRoleScene);
 		UnityHost.RegisterScene("MainScene", MainScene);
+		UnityHost.RegisterScene("TreasureHuntScene", TreasureHuntScene);
 		UnityHost.RegisterScene("RankScene", RankScene);
 	}
 

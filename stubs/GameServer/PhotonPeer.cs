@@ -338,7 +338,12 @@ namespace LocalServers
 			lock (server.gate)
 			{
 				if (!Connected) return;
-				Send("TreasureHunt", new Hashtable { { "ID", server.Draw(tier) } });
+				int id = server.Draw(tier);
+				Send("TreasureHunt", new Hashtable { { "ID", id } });
+				if (server.Prize != null)
+					foreach (var e in server.Prize(UserId, tier, id))
+						foreach (var p in server.peers.ToArray())
+							if (p.UserId == UserId) p.Send(e.Code, (Hashtable)PhotonServer.Copy(e.Data));
 			}
 		}
 	}

@@ -17,7 +17,8 @@
 //   RoomMatching {RoomName, PlayerCount, RobotCount}  TreasureHunt {ID}  any code a client pushes (Push)
 //   Disconnected {}
 // Chat, messages and presence stay among the peers of the port they were sent on; a push reaches every connection
-// of its player. Presence is told only of players whose profile some connection sent.
+// of its player, as do the events of a draw's Prize. Presence is told only of players whose profile some connection
+// sent.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,6 +50,9 @@ namespace LocalServers
 		public Func<double> Clock;
 		public Random Random = new Random();
 		readonly string drawTablePath;
+		// Given the player, the tier and the row of each draw; the events it returns are pushed to the player's
+		// connections (the prize paid where the player's role is held).
+		public Func<int, int, int, IEnumerable<PhotonEvent>> Prize;
 		List<Hashtable> drawTable;
 		internal readonly List<PhotonPeer> peers = new List<PhotonPeer>();
 		internal readonly List<ServerRoom> rooms = new List<ServerRoom>();

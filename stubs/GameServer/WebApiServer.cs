@@ -32,6 +32,8 @@ namespace LocalServers
 		public string Notice = string.Empty;
 		// The tutorial step a new role starts at: 0 is the tutorial's start; above 25 it is done.
 		public string NewRoleCourse = "0";
+		// The gold and diamonds a new role starts with.
+		public int NewRoleGold, NewRoleDiamonds;
 
 		public readonly List<Account> Accounts = new List<Account>();
 		public readonly List<Role> Roles = new List<Role>();
@@ -64,6 +66,7 @@ namespace LocalServers
 				{ "Object/Notice", GetNotice },
 				{ "Player/UpdateTask", UpdateTask },
 				{ "Player/SubmitTask", SubmitTask },
+				{ "Object/Rewards", Rewards },
 			};
 		}
 
@@ -115,7 +118,7 @@ namespace LocalServers
 		{
 			lock (gate)
 			{
-				var role = new Role { ID = ++lastId, Account = account, Name = name, Gender = gender, Course = NewRoleCourse };
+				var role = new Role { ID = ++lastId, Account = account, Name = name, Gender = gender, Course = NewRoleCourse, Gold = NewRoleGold, Diamonds = NewRoleDiamonds };
 				account.Role = role;
 				Roles.Add(role);
 				return role;
