@@ -28,6 +28,8 @@ public static partial class Scenes
 		UnityHost.RegisterScene("EmailScene", EmailScene);
 		UnityHost.RegisterScene("MarryScene", MarryScene);
 		UnityHost.RegisterScene("BackPack", BackPack);
+		UnityHost.RegisterScene("TreasureHuntScene", TreasureHuntScene);
+		UnityHost.RegisterScene("RankScene", RankScene);
 	}
 
 	// ---- building blocks ----
@@ -198,32 +200,7 @@ public static partial class Scenes
 			t.OKGO = Button(t.transform, "OK");
 			t.OKGO.AddComponent<UIButtonSound>();
 			t.CloseGO = Button(t.transform, "Close");
-			// The reward: gold, shells and diamonds with their amounts, four item cells to choose from and four given.
-			t.GlodReward = Row(t.transform, "GlodReward");
-			t.ShellReward = Row(t.transform, "ShellReward");
-			t.DiamondReward = Row(t.transform, "DiamondReward");
-			TaskRewardController Cell(string name, bool chosen)
-			{
-				var r = Obj(name, t.transform).AddComponent<TaskRewardController>();
-				Part<UILabel>(r.transform, "Label");
-				r.ICOGO = Part<UIFilledSprite>(r.transform, "ICO").gameObject;
-				r.ICOBKGO = Part<UISlicedSprite>(r.transform, "ICOBK").gameObject;
-				r.NumGO = Part<UILabel>(r.transform, "Num").gameObject;
-				if (chosen)
-				{
-					r.CutBGGO = Part<UISlicedSprite>(r.transform, "CutBG").gameObject;
-					r.CutBGGO.AddComponent<TweenColor>();
-				}
-				else r.NameGO = Part<UILabel>(r.transform, "Name").gameObject;
-				return r;
-			}
-			t.TaskRewards = new TaskRewardController[4];
-			t.TaskNoSelectRewards = new TaskRewardController[4];
-			for (int i = 0; i < 4; i++)
-			{
-				t.TaskRewards[i] = Cell("Choice" + i, true);
-				t.TaskNoSelectRewards[i] = Cell("Reward" + i, false);
-			}
+			TaskRewards(t);
 		});
 		var tasks = Script<TaskLeftController>(ui, "TaskLeft", t =>
 		{
@@ -238,10 +215,7 @@ public static partial class Scenes
 			t.GO1.AddComponent<TweenScale>();
 			t.GO3.AddComponent<TweenScale>();
 			t.GO4.AddComponent<TweenScale>();
-			t.NameGO = Row(t.transform, "NameGO");
-			Part<UIFilledSprite>(t.NameGO.transform, "EIco");
-			Obj("LIco", t.NameGO.transform);
-			t.NameGO.SetActive(false);
+			t.NameGO = TaskRow();
 		});
 		Script<UpButtonsController>(ui, "UpButtons", u =>
 		{
@@ -254,7 +228,10 @@ public static partial class Scenes
 			mail.functionName = "MailButtonClick";
 			u.d_PayButton = Button(u.transform, "Pay");
 			u.d_TaskButton = Button(u.transform, "Task");
-			u.d_TaskButton.AddComponent<TweenScale>();
+			// The task button pulses while a finished task waits.
+			var pulse = u.d_TaskButton.AddComponent<TweenScale>();
+			pulse.style = UITweener.Style.PingPong;
+			pulse.to = new Vector3(1.2f, 1.2f, 1);
 			u.d_ShopButton = Button(u.transform, "Shop");
 			u.d_SocialButton = Button(u.transform, "Social");
 			u.chatPanel = chat.gameObject;

@@ -100,6 +100,9 @@ namespace LocalServers
 				{ "Equipment/InlayGemStone", InlayGemStone },
 				{ "Equipment/RemoveGemStone", RemoveGemStone },
 				{ "Equipment/Smelting", Smelting },
+				{ "Player/UpdateTask", UpdateTask },
+				{ "Player/SubmitTask", SubmitTask },
+				{ "Object/Rewards", Rewards },
 			};
 		}
 

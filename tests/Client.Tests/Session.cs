@@ -24,6 +24,12 @@ public sealed class Session : IDisposable
 		typeof(NoticePanel).GetField("NoticeTxt", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		ContactController.FriendList = null;
 		PhotonNetwork.PlayerList.Clear();
+		// The game tables and the items the boot reads into lists of these two classes.
+		foreach (var type in new[] { typeof(GetInfosFromWebServer), typeof(ItemsInfo) })
+			foreach (var field in type.GetFields(BindingFlags.Public | BindingFlags.Static))
+				if (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+					((System.Collections.IList)field.GetValue(null)).Clear();
+		GetInfosFromWebServer.loaded = false;
 	}
 
 	public void Dispose() { Servers.Dispose(); }
@@ -43,13 +49,14 @@ public sealed class Session : IDisposable
 
 	public void Boot() { Device = Host.Boot(Web.Url); }
 
-	// Boots, signs in with the account and taps the server of the list.
+	// Boots, signs in with the account and taps the server of the list a second after it shows, as a user does (the
+	// task list, built at the sign-in, is built again from the role's profile only half a second later).
 	public void ChooseServer(string id, string name)
 	{
 		Boot();
 		Device.SignIn(id, name);
 		Until(() => GameObject.Find("UI Root/ServerList/Grid/ServerItem(Clone)") != null);
-		UnityHost.Step();
+		UnityHost.Run(1);
 		Click("UI Root/ServerList/Grid/ServerItem(Clone)");
 	}
 
