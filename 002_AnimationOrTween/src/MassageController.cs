@@ -507,6 +507,10 @@ public class MassageController : Photon.MonoBehaviour, IMassageManager
                             PhotonNetwork.JoinRoom(mesage);
                         }
                     }
+                    else
+                    {
+                        PhotonNetwork.MessageSend(31, Manager.Player.ID.ToString(), Manager.Player.NeckName, id);
+                    }
                 });
             }
         }

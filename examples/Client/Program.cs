@@ -6,7 +6,7 @@
 //   click <object path>      a tap on the object (waits up to 10 s for it to appear)
 //   type <object path> <text> typing into the input field, the text is the last word (waits alike)
 //   wait <seconds>           lets the game run
-//   show                     every active object and every label text
+//   show [object path]       every active object (under that path), every label text and sprite name
 // It prints the loaded level, tips, message boxes and label texts that change. At the end of the input the game
 // runs 5 s more.
 using System;
@@ -21,6 +21,7 @@ using Object = UnityEngine.Object;
 public static class Program
 {
 	static Device device;
+	static GameObject selected;
 	static string level = "";
 	static bool tipShown, boxShown;
 	static readonly Dictionary<int, string> texts = new Dictionary<int, string>();
@@ -71,6 +72,7 @@ public static class Program
 				var target = Find(line.Trim().Substring(5).Trim());
 				if (target == null) return;
 				target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				Select(target);
 				target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				Step();
@@ -88,10 +90,10 @@ public static class Program
 				Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 				break;
 			case "show":
-				Show();
+				Show(line.Trim().Substring(4).Trim());
 				break;
 			default:
-				Console.WriteLine("commands: login <id> <name>, click <path>, type <path> <text>, wait <seconds>, show");
+				Console.WriteLine("commands: login <id> <name>, click <path>, type <path> <text>, wait <seconds>, show [path]");
 				break;
 		}
 	}
@@ -107,6 +109,15 @@ public static class Program
 		}
 		Console.WriteLine("no object " + path);
 		return null;
+	}
+
+	// As NGUI does, the object a finger goes down on is selected: the one selected before hears OnSelect(false).
+	static void Select(GameObject target)
+	{
+		if (selected == target) return;
+		if (selected != null) selected.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
+		selected = target;
+		target.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
 	}
 
 	static void Run(float seconds)
@@ -157,14 +168,15 @@ public static class Program
 		}
 	}
 
-	// Every active object, and each label's text.
-	static void Show()
+	// Every active object (under the path, if one is given), each label's text and each sprite's name.
+	static void Show(string under)
 	{
 		foreach (var go in UnityHost.SceneObjects())
 		{
-			if (!go.activeInHierarchy || go.hideFlags != HideFlags.None) continue;
+			if (!go.activeInHierarchy || go.hideFlags != HideFlags.None || !PathOf(go.transform).StartsWith(under)) continue;
 			var label = go.GetComponent<UILabel>();
-			Console.WriteLine("  " + PathOf(go.transform) + (label != null ? ": \"" + label.text + "\"" : ""));
+			var sprite = go.GetComponent<UISprite>();
+			Console.WriteLine("  " + PathOf(go.transform) + (label != null ? ": \"" + label.text + "\"" : "") + (sprite != null && sprite.spriteName != "" ? " (" + sprite.spriteName + ")" : ""));
 		}
 	}
 }

@@ -20,6 +20,8 @@ public static partial class Scenes
 		UnityHost.RegisterScene("LoginScene", LoginScene);
 		UnityHost.RegisterScene("CreateNewRoleScene", CreateNewRoleScene);
 		UnityHost.RegisterScene("MainScene", MainScene);
+		UnityHost.RegisterScene("LobbyScene", LobbyScene);
+		UnityHost.RegisterScene("BigRoomScene", BigRoomScene);
 	}
 
 	// ---- building blocks ----
@@ -82,6 +84,7 @@ public static partial class Scenes
 			go.AddComponent<PlayerStyleController>().playerstyle = go.AddComponent<SmoothMoves.BoneAnimation>();
 			UnityHost.AddResource(body, go);
 		}
+		LobbyPrefabs();
 	}
 
 	// The shared UI every scene keeps: message box, tip, spinner, progress, top bar, chat, contacts, tasks, the
@@ -131,6 +134,14 @@ public static partial class Scenes
 			c.MessageGO.AddComponent<UIDragPanelContents>();
 			c.FriendsGrid = Part<UIGrid>(c.transform, "FriendsGrid").gameObject;
 			c.CopyFriend = Row(c.transform, "CopyFriend");
+			// The channel tabs, whose background marks the one chosen, and the send button.
+			c.ComprehensiveGO = Tab(c.transform, "ComprehensiveGO");
+			c.WroldGO = Tab(c.transform, "WroldGO");
+			c.SociatyGO = Tab(c.transform, "SociatyGO");
+			c.SystemGO = Tab(c.transform, "SystemGO");
+			c.PrivateGO = Tab(c.transform, "PrivateGO");
+			c.SendGO = Button(c.transform, "SendGO");
+			c.SendGO.AddComponent<UIButtonSound>();
 		});
 		var contacts = Script<ContactController>(ui, "Contacts", c =>
 		{

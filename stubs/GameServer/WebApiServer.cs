@@ -62,6 +62,7 @@ namespace LocalServers
 				{ "Player/GetBaggage", GetBaggage },
 				{ "Player/Friends", Friends },
 				{ "Object/Notice", GetNotice },
+				{ "Object/GetRobots", GetRobots },
 			};
 		}
 
