@@ -55,10 +55,8 @@ public static partial class PhotonNetwork
 		Clear();
 		if (!handler)
 		{
-			// A fresh engine (the player started again): nothing of the last run is paused or kept any more.
+			// A fresh engine (the player started again): nothing of the last run is paused any more.
 			queueRunning = true;
-			localPlayer = new PhotonPlayer(-1, true);
-			SourceRoom = SourceRoom.MyJoint;
 			var go = new GameObject("PhotonMono");
 			go.hideFlags = HideFlags.HideInHierarchy;
 			UnityEngine.Object.DontDestroyOnLoad(go);

@@ -192,9 +192,9 @@ public class BattleTests : IDisposable
 	// The local player joins the battle room as the master client, with the seat properties the room gave him.
 	void EnterRoom()
 	{
+		PhotonNetwork.player.SetCustomProperties(new Hashtable { { "ID", 42 }, { "group", 0 } });
 		PhotonNetwork.ConnectUsingSettings("v1.0");
 		Assert.True(UnityHost.RunUntil(() => PhotonNetwork.insideLobby, 10));
-		PhotonNetwork.player.SetCustomProperties(new Hashtable { { "ID", 42 }, { "group", 0 } });
 		PhotonNetwork.CreateRoom("42", true, true, 8, new Hashtable { { "turnTime", 30 } }, null);
 		Assert.True(UnityHost.RunUntil(() => PhotonNetwork.room != null, 10));
 	}
