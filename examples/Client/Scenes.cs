@@ -22,6 +22,9 @@ public static partial class Scenes
 		UnityHost.RegisterScene("MainScene", MainScene);
 		UnityHost.RegisterScene("LobbyScene", LobbyScene);
 		UnityHost.RegisterScene("BigRoomScene", BigRoomScene);
+		UnityHost.RegisterScene("StoreScene", StoreScene);
+		UnityHost.RegisterScene("VIPScene", VIPScene);
+		UnityHost.RegisterScene("SmithyScene", SmithyScene);
 	}
 
 	// ---- building blocks ----
@@ -175,7 +178,8 @@ public static partial class Scenes
 			t.GO3.AddComponent<TweenScale>();
 			t.GO4.AddComponent<TweenScale>();
 			t.NameGO = Row(t.transform, "NameGO");
-			Obj("EIco", t.NameGO.transform);
+			Part<UIFilledSprite>(t.NameGO.transform, "EIco");
+			Obj("LIco", t.NameGO.transform);
 			t.NameGO.SetActive(false);
 		});
 		Script<UpButtonsController>(ui, "UpButtons", u =>
@@ -203,6 +207,7 @@ public static partial class Scenes
 			t.LabelGO6 = Part<UILabel>(t.transform, "LabelGO6").gameObject;
 			t.RewardGO = Part<UILabel>(t.transform, "RewardGO").gameObject;
 			t.OKGO = Button(t.transform, "OK");
+			t.OKGO.AddComponent<UIButtonSound>();
 			t.CloseGO = Button(t.transform, "Close");
 		});
 
@@ -211,6 +216,7 @@ public static partial class Scenes
 			p.gameObject.AddComponent<UIPanel>();
 			p.gameObject.AddComponent<BoxCollider>();
 			p.storage_Wear = Obj("Wear", p.transform).AddComponent<Storage>();
+			p.storage_Wear.solts = new List<StorageSlot>();
 		});
 		Script<GetPlayerInfos>(ui, "PlayerInfos", g =>
 		{
@@ -222,6 +228,7 @@ public static partial class Scenes
 		Script<GameTimer>(ui, "GameTimer");
 		Script<AvartarController>(ui, "Avartar");
 		Script<TutorialsController>(ui, "Tutorials");
+		PayPanel(ui);
 		return root;
 	}
 
