@@ -6,10 +6,12 @@
 //   click <object path>      a tap on the object (waits up to 10 s for it to appear); a part Name#N of the path is
 //                            the N-th child of that name, e.g. of rows cloned from one template
 //   type <object path> <text> typing into the input field, the text is the last word (waits alike)
+//   press <object path>      a finger goes down on the object and stays (waits alike); release <object path> lifts it
+//   drag <object path> <dx> <dy> a finger down on the object moves that many screen pixels and lifts
 //   wait <seconds>           lets the game run
 //   show [object path]       every active object (under that path), every label text and sprite name
-// It prints the loaded level, tips, message boxes, label texts that change and the calls the game makes on the
-// phone's activity. At the end of the input the game runs 5 s more.
+// It prints the loaded level, tips, message boxes, a battle's shots (the bullet the camera follows) and its win or
+// lose banner, label texts that change and the calls the game makes on the phone's activity. At the end of the input the game runs 5 s more.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -26,6 +28,8 @@ public static class Program
 	static GameObject selected;
 	static string level = "";
 	static bool tipShown, boxShown;
+	static string banner = "";
+	static GameObject shot;
 	static int deviceCalls;
 	static readonly Dictionary<int, string> texts = new Dictionary<int, string>();
 	static readonly Stopwatch clock = Stopwatch.StartNew();
@@ -94,6 +98,24 @@ public static class Program
 				input.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
 				Step();
 				break;
+			case "press":
+			case "release":
+				var held = Find(line.Trim().Substring(words[0].Length).Trim());
+				if (held == null) return;
+				held.SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
+				if (words[0] == "press") Select(held);
+				Step();
+				break;
+			case "drag":
+				string[] parts = line.Trim().Split(' ');
+				var dragged = parts.Length > 3 ? Find(string.Join(" ", parts, 1, parts.Length - 3)) : null;
+				if (dragged == null) return;
+				dragged.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				dragged.SendMessage("OnDrag", new Vector2(float.Parse(parts[parts.Length - 2], CultureInfo.InvariantCulture),
+					float.Parse(parts[parts.Length - 1], CultureInfo.InvariantCulture)), SendMessageOptions.DontRequireReceiver);
+				dragged.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				Step();
+				break;
 			case "wait":
 				Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 				break;
@@ -101,7 +123,7 @@ public static class Program
 				Show(line.Trim().Substring(4).Trim());
 				break;
 			default:
-				Console.WriteLine("commands: login <id> <name>, click <path>, type <path> <text>, wait <seconds>, show [path]");
+				Console.WriteLine("commands: login <id> <name>, click <path>, type <path> <text>, press <path>, release <path>, drag <path> <dx> <dy>, wait <seconds>, show [path]");
 				break;
 		}
 	}
@@ -186,6 +208,13 @@ public static class Program
 			Print("message box: " + (box.UILabel2.text == "" ? text : text == "" ? box.UILabel2.text : box.UILabel2.text + " / " + text));
 		}
 		boxShown = boxNow;
+		var over = GameOverShowController.mInstance;
+		string bannerNow = over != null ? over.sprite.spriteName : "";
+		if (bannerNow != banner && bannerNow != "") Print("banner: " + bannerNow);
+		banner = bannerNow;
+		if (TBDragOrbit.Weapon != shot && TBDragOrbit.Weapon != null && TBDragOrbit.Weapon.layer == 2)
+			Print("shot: " + TBDragOrbit.Weapon.name + " from " + TBDragOrbit.Weapon.transform.position);
+		shot = TBDragOrbit.Weapon;
 		foreach (UILabel label in Object.FindObjectsOfType(typeof(UILabel)))
 		{
 			int id = label.GetInstanceID();

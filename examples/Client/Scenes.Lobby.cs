@@ -1,6 +1,6 @@
 // The PvP hall as the editor holds it: "LobbyScene" (the room and online-player list, the player's own figure, the
-// find and password box, and the small room with its four seats, map and settings panels, the seat menu, the
-// friends to invite and the robots), the "RoomShow" figure a seat holds, instantiated over Photon, and
+// find and password box, and the small room with its four seats, map and settings panels, the seat menu and the
+// friends to invite), the "RoomShow" figure a seat holds, instantiated over Photon, and
 // "BigRoomScene", where an invitation to another's room leads. Blank placeholder art.
 using UnityEngine;
 
@@ -73,6 +73,9 @@ public static partial class Scenes
 			}
 		});
 		room.transform.localPosition = new Vector3(0, 800, 0);
+		// While the match is looked for: the countdown and the cover that takes every click.
+		Script<CountDown>(ui, "Countdown");
+		Script<CantClickController>(ui, "CantClick").gameObject.AddComponent<BoxCollider>();
 		Script<LittleRoomSettingController>(ui, "RoomSetting", s =>
 		{
 			s.gameObject.AddComponent<UIPanel>().enabled = false;
@@ -104,7 +107,6 @@ public static partial class Scenes
 			copy.gameObject.AddComponent<BoxCollider>();
 			d.copy = UnityHost.Prefab(copy.gameObject);
 		}).transform.localPosition = new Vector3(1000, 0, -40);
-		Script<RobotManager>(ui, "RobotManager");
 	}
 
 	// An input field and the label that shows its text.

@@ -22,6 +22,8 @@ public static partial class Scenes
 		UnityHost.RegisterScene("MainScene", MainScene);
 		UnityHost.RegisterScene("LobbyScene", LobbyScene);
 		UnityHost.RegisterScene("BigRoomScene", BigRoomScene);
+		UnityHost.RegisterScene("GameLoading", GameLoading);
+		UnityHost.RegisterScene("TestPixel", TestPixel);
 		UnityHost.RegisterScene("StoreScene", StoreScene);
 		UnityHost.RegisterScene("VIPScene", VIPScene);
 		UnityHost.RegisterScene("SmithyScene", SmithyScene);
@@ -88,10 +90,12 @@ public static partial class Scenes
 			UnityHost.AddResource(body, go);
 		}
 		LobbyPrefabs();
+		BattlePrefabs();
+		PvpPrefabs();
 	}
 
 	// The shared UI every scene keeps: message box, tip, spinner, progress, top bar, chat, contacts, tasks, the
-	// other player's profile, and the holders of the player's bag, timers and tutorial.
+	// other player's profile, and the holders of the player's bag, timers, tutorial and the room's robots.
 	static GameObject SharedUI()
 	{
 		var root = Obj("DontDestroyUI", null);
@@ -227,6 +231,7 @@ public static partial class Scenes
 		Script<ItemsInfo>(ui, "ItemsInfo");
 		Script<GameTimer>(ui, "GameTimer");
 		Script<AvartarController>(ui, "Avartar");
+		Script<RobotManager>(ui, "RobotManager");
 		Script<TutorialsController>(ui, "Tutorials");
 		PayPanel(ui);
 		return root;

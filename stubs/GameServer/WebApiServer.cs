@@ -65,6 +65,8 @@ namespace LocalServers
 				{ "Player/Friends", Friends },
 				{ "Object/Notice", GetNotice },
 				{ "Object/GetRobots", GetRobots },
+				{ "Player/PlayerCurrentProps", PlayerCurrentProps },
+				{ "Player/PVPBalance", PVPBalance },
 				{ "Store/Buy", Buy },
 				{ "Player/BuyVIP", BuyVIP },
 				{ "Player/GetUCOrder", GetUCOrder },

@@ -506,12 +506,16 @@ namespace UnityEngine
 			try { if (scenes.TryGetValue(name, out var build)) build(); }
 			catch (Exception e) { Debug.LogException(e); }
 			finally { loading = false; }
-			Application.loadedLevelName = name;
-			Application.loadedLevel = sceneOrder.IndexOf(name);
+			// A level loaded on top of the others (additive) is not the loaded level.
+			if (!additive)
+			{
+				Application.loadedLevelName = name;
+				Application.loadedLevel = sceneOrder.IndexOf(name);
+			}
 			AwakePending();
 			foreach (var mb in behaviours.ToArray())
 				if (mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy && FindMethod(mb.GetType(), "OnLevelWasLoaded", true) != null)
-					Message(mb, "OnLevelWasLoaded", Application.loadedLevel, true);
+					Message(mb, "OnLevelWasLoaded", sceneOrder.IndexOf(name), true);
 		}
 
 		internal static void AwakePending()

@@ -5,8 +5,8 @@ using LocalServers;
 using UnityEngine;
 using Xunit;
 
-// The game's chat connection (PhotonChatNetwork), the loading screen's sign-in call and the avatar store, against the
-// in-process Photon server; another player is a raw connection of the test. The small room is in LobbyTests.
+// The game's chat connection (PhotonChatNetwork) and the loading screen's sign-in call, against the in-process Photon
+// server; another player is a raw connection of the test. The small room is in LobbyTests, the battle in PvpTests.
 public class ChatAndRoomTests : IDisposable
 {
 	readonly PhotonServer server = new PhotonServer();
@@ -42,13 +42,6 @@ public class ChatAndRoomTests : IDisposable
 	static Hashtable Profile(string name)
 	{
 		return new Hashtable { { "Name", name }, { "Gander", "0" }, { "UserLevel", 7 }, { "Sociaty", "" }, { "FightingCapacity", "300" } };
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
 	}
 
 	[Fact]
@@ -104,34 +97,5 @@ public class ChatAndRoomTests : IDisposable
 		Assert.False(loading.GetComponent<UIPanel>().enabled);
 		var signIn = UnityHost.AndroidCalls.Find(c => c.Member == "login_D");
 		Assert.Equal("com.unity3d.player.UnityPlayer.currentActivity", signIn.Target);
-	}
-
-	[Fact]
-	public void BattleAvatarsOutliveTheLoadingScreenAndLineUpOnTheResultScreen()
-	{
-		PlayerAvartarStore store = null;
-		GameObject loadingRoot = null, mine = null, theirs = null;
-		UnityHost.Build(() =>
-		{
-			store = new GameObject("PlayerAvartarStore").AddComponent<PlayerAvartarStore>();
-			loadingRoot = new GameObject("Root");
-			mine = Child(loadingRoot, "Female(Clone)");
-			theirs = Child(loadingRoot, "Male(Clone)");
-		});
-		PlayerAvartarStore.mInstance.avartars_Group0.Add(mine);
-		PlayerAvartarStore.mInstance.avartars_Group1.Add(theirs);
-
-		PlayerAvartarStore.mInstance.Hide();
-		UnityEngine.Object.Destroy(loadingRoot);
-		UnityHost.Step();
-		Assert.True(mine != null && theirs != null);
-		Assert.False(mine.activeSelf);
-
-		var winners = new GameObject("GroupWinPos").transform;
-		var losers = new GameObject("GroupLosePos").transform;
-		PlayerAvartarStore.mInstance.Show(winners, losers);
-		Assert.Same(winners, mine.transform.parent);
-		Assert.Same(losers, theirs.transform.parent);
-		Assert.True(mine.activeSelf && theirs.activeSelf);
 	}
 }

@@ -378,17 +378,4 @@ public class LobbyTests : IDisposable
 		Assert.Equal("7", PhotonNetwork.room.name);
 		Assert.Equal(SourceRoom.InviteJoint, PhotonNetwork.SourceRoom);
 	}
-
-	[Fact]
-	public void BeginningAloneAsksForRobotsAndLoadsTheBattle()
-	{
-		session.Servers.Photon.MatchWaitSeconds = 0;
-		EnterOwnRoom("Hero");
-
-		Click("UI Root/Room/button_Begin");
-		Assert.Equal(true, PhotonNetwork.room.customProperties["isGameBegin"]);
-		UntilAnswered(() => Application.loadedLevelName == "GameLoading");
-		Assert.Equal(1, PlayerInfo.totalPlayerCount);
-		Assert.Equal(1, Assert.Single(RobotManager.mInstance.robot_list).objs[17]);
-	}
 }
