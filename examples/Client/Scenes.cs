@@ -27,6 +27,11 @@ public static partial class Scenes
 		UnityHost.RegisterScene("StoreScene", StoreScene);
 		UnityHost.RegisterScene("VIPScene", VIPScene);
 		UnityHost.RegisterScene("SmithyScene", SmithyScene);
+		UnityHost.RegisterScene("SociatyScene", GuildScene);
+		UnityHost.RegisterScene("Tutorials", Tutorials);
+		UnityHost.RegisterScene("EmailScene", EmailScene);
+		UnityHost.RegisterScene("MarryScene", MarryScene);
+		UnityHost.RegisterScene("BackPack", BackPack);
 	}
 
 	// ---- building blocks ----
@@ -86,16 +91,22 @@ public static partial class Scenes
 		foreach (var body in new[] { "BaseMale", "BaseFemale" })
 		{
 			var go = Obj(body, null);
-			go.AddComponent<PlayerStyleController>().playerstyle = go.AddComponent<SmoothMoves.BoneAnimation>();
+			var style = go.AddComponent<PlayerStyleController>();
+			style.playerstyle = go.AddComponent<SmoothMoves.BoneAnimation>();
+			// The atlas of the body's own textures, which gear swaps for its own (gender 1 male, 0 female).
+			style.defaultAtlas = new SmoothMoves.TextureAtlas { name = "Char" };
+			style.gender = body == "BaseMale" ? 1 : 0;
 			UnityHost.AddResource(body, go);
 		}
 		LobbyPrefabs();
 		BattlePrefabs();
 		PvpPrefabs();
+		TutorialPrefabs();
 	}
 
 	// The shared UI every scene keeps: message box, tip, spinner, progress, top bar, chat, contacts, tasks, the
-	// other player's profile, and the holders of the player's bag, timers, tutorial and the room's robots.
+	// other player's profile, the holders of the player's bag and timers and of the robots a room takes into its
+	// battle, and the shortcut bar.
 	static GameObject SharedUI()
 	{
 		var root = Obj("DontDestroyUI", null);
@@ -134,21 +145,23 @@ public static partial class Scenes
 			c.InputGO = input;
 			c.Friendsbut = Button(c.transform, "Friendsbut");
 			Part<UILabel>(c.Friendsbut.transform, "Label");
-			var panel = Obj("Messages", c.transform);
-			panel.AddComponent<UIPanel>();
-			c.MessageGO = Part<UILabel>(panel.transform, "MessageGO").gameObject;
-			c.MessageGO.AddComponent<BoxCollider>();
-			c.MessageGO.AddComponent<UIDragPanelContents>();
-			c.FriendsGrid = Part<UIGrid>(c.transform, "FriendsGrid").gameObject;
-			c.CopyFriend = Row(c.transform, "CopyFriend");
-			// The channel tabs, whose background marks the one chosen, and the send button.
+			c.SendGO = Button(c.transform, "SendGO");
+			c.SendGO.AddComponent<UIButtonSound>();
+			// The channels' tabs: all, world, guild or room, system, private.
 			c.ComprehensiveGO = Tab(c.transform, "ComprehensiveGO");
 			c.WroldGO = Tab(c.transform, "WroldGO");
 			c.SociatyGO = Tab(c.transform, "SociatyGO");
 			c.SystemGO = Tab(c.transform, "SystemGO");
 			c.PrivateGO = Tab(c.transform, "PrivateGO");
-			c.SendGO = Button(c.transform, "SendGO");
-			c.SendGO.AddComponent<UIButtonSound>();
+			var panel = Obj("Messages", c.transform);
+			panel.AddComponent<UIPanel>();
+			c.MessageGO = Part<UILabel>(panel.transform, "MessageGO").gameObject;
+			c.MessageGO.AddComponent<BoxCollider>();
+			c.MessageGO.AddComponent<UIDragPanelContents>();
+			// The private channel's friend picker.
+			c.FriendsPanel = Obj("FriendsPanel", c.transform);
+			c.FriendsGrid = Part<UIGrid>(c.FriendsPanel.transform, "FriendsGrid").gameObject;
+			c.CopyFriend = Row(c.transform, "CopyFriend");
 		});
 		var contacts = Script<ContactController>(ui, "Contacts", c =>
 		{
@@ -157,11 +170,20 @@ public static partial class Scenes
 			c.MyFriendsGO = Tab(c.transform, "MyFriendsGO");
 			c.MyBacksGO = Tab(c.transform, "MyBacksGO");
 			c.MySociatyGO = Tab(c.transform, "MySociatyGO");
-			c.FriendsGridGO = Part<UIGrid>(c.transform, "FriendsGridGO").gameObject;
-			c.NowFriendsGridGO = Part<UIGrid>(c.transform, "NowFriendsGridGO").gameObject;
-			c.MyBacksMainGridGO = Part<UIGrid>(c.transform, "MyBacksMainGridGO").gameObject;
-			c.MySociatyMainGridGO = Part<UIGrid>(c.transform, "MySociatyMainGridGO").gameObject;
+			// The three pages: friends (the friend list, which opens with a tween, and the recent contacts), blacklist
+			// and guild.
+			c.MyFriendsMainGO = Obj("MyFriendsMainGO", c.transform);
+			var friends = Obj("Friends", c.MyFriendsMainGO.transform);
+			friends.AddComponent<TweenScale>();
+			c.FriendsGridGO = Part<UIGrid>(friends.transform, "FriendsGridGO").gameObject;
+			c.NowFriendsGridGO = Part<UIGrid>(c.MyFriendsMainGO.transform, "NowFriendsGridGO").gameObject;
+			c.MyBacksMainGO = Obj("MyBacksMainGO", c.transform);
+			c.MyBacksMainDragGO = Part<UIDraggablePanel>(c.MyBacksMainGO.transform, "MyBacksMainDragGO").gameObject;
+			c.MyBacksMainGridGO = Part<UIGrid>(c.MyBacksMainDragGO.transform, "MyBacksMainGridGO").gameObject;
+			c.MySociatyMainGO = Obj("MySociatyMainGO", c.transform);
+			c.MySociatyMainGridGO = Part<UIGrid>(c.MySociatyMainGO.transform, "MySociatyMainGridGO").gameObject;
 			c.CopyGO = Row(c.transform, "CopyGO");
+			c.CopyGO.AddComponent<UIDragPanelContents>();
 			c.FriendDialogGO = Script<FriendDialogController>(c.transform, "FriendDialog", d =>
 			{
 				d.Contactgo = c.gameObject;
@@ -169,8 +191,49 @@ public static partial class Scenes
 				d.chat = chat;
 			}).gameObject;
 		});
+		// The task detail panel starts before the task list, which opens a task in it as it starts.
+		Script<TaskRightController>(ui, "TaskRight", t =>
+		{
+			t.LabelGO1 = Part<UILabel>(t.transform, "LabelGO1").gameObject;
+			t.LabelGO2 = Part<UILabel>(t.transform, "LabelGO2").gameObject;
+			t.LabelGO3 = Part<UILabel>(t.transform, "LabelGO3").gameObject;
+			t.LabelGO4 = Part<UILabel>(t.transform, "LabelGO4").gameObject;
+			t.LabelGO5 = Part<UILabel>(t.transform, "LabelGO5").gameObject;
+			t.LabelGO6 = Part<UILabel>(t.transform, "LabelGO6").gameObject;
+			t.RewardGO = Part<UILabel>(t.transform, "RewardGO").gameObject;
+			t.OKGO = Button(t.transform, "OK");
+			t.OKGO.AddComponent<UIButtonSound>();
+			t.CloseGO = Button(t.transform, "Close");
+			// The reward: gold, shells and diamonds with their amounts, four item cells to choose from and four given.
+			t.GlodReward = Row(t.transform, "GlodReward");
+			t.ShellReward = Row(t.transform, "ShellReward");
+			t.DiamondReward = Row(t.transform, "DiamondReward");
+			TaskRewardController Cell(string name, bool chosen)
+			{
+				var r = Obj(name, t.transform).AddComponent<TaskRewardController>();
+				Part<UILabel>(r.transform, "Label");
+				r.ICOGO = Part<UIFilledSprite>(r.transform, "ICO").gameObject;
+				r.ICOBKGO = Part<UISlicedSprite>(r.transform, "ICOBK").gameObject;
+				r.NumGO = Part<UILabel>(r.transform, "Num").gameObject;
+				if (chosen)
+				{
+					r.CutBGGO = Part<UISlicedSprite>(r.transform, "CutBG").gameObject;
+					r.CutBGGO.AddComponent<TweenColor>();
+				}
+				else r.NameGO = Part<UILabel>(r.transform, "Name").gameObject;
+				return r;
+			}
+			t.TaskRewards = new TaskRewardController[4];
+			t.TaskNoSelectRewards = new TaskRewardController[4];
+			for (int i = 0; i < 4; i++)
+			{
+				t.TaskRewards[i] = Cell("Choice" + i, true);
+				t.TaskNoSelectRewards[i] = Cell("Reward" + i, false);
+			}
+		});
 		var tasks = Script<TaskLeftController>(ui, "TaskLeft", t =>
 		{
+			t.gameObject.AddComponent<UIPanel>();
 			// Each category: a section, its opening tween, its grid.
 			t.GO1 = Obj("GO1", Obj("Section1", t.transform).transform);
 			t.GO3 = Obj("GO3", Obj("Section3", t.transform).transform);
@@ -192,6 +255,9 @@ public static partial class Scenes
 			u.d_BagButton = Button(u.transform, "Bag");
 			u.d_ChatButton = Button(u.transform, "Chat");
 			u.d_MailButton = Button(u.transform, "Mail");
+			var mail = u.d_MailButton.AddComponent<UIButtonMessage>();
+			mail.target = u.gameObject;
+			mail.functionName = "MailButtonClick";
 			u.d_PayButton = Button(u.transform, "Pay");
 			u.d_TaskButton = Button(u.transform, "Task");
 			u.d_TaskButton.AddComponent<TweenScale>();
@@ -201,26 +267,12 @@ public static partial class Scenes
 			u.contactPanel = contacts.gameObject;
 			u.taskPanel = tasks.gameObject;
 		});
-		Script<TaskRightController>(ui, "TaskRight", t =>
-		{
-			t.LabelGO1 = Part<UILabel>(t.transform, "LabelGO1").gameObject;
-			t.LabelGO2 = Part<UILabel>(t.transform, "LabelGO2").gameObject;
-			t.LabelGO3 = Part<UILabel>(t.transform, "LabelGO3").gameObject;
-			t.LabelGO4 = Part<UILabel>(t.transform, "LabelGO4").gameObject;
-			t.LabelGO5 = Part<UILabel>(t.transform, "LabelGO5").gameObject;
-			t.LabelGO6 = Part<UILabel>(t.transform, "LabelGO6").gameObject;
-			t.RewardGO = Part<UILabel>(t.transform, "RewardGO").gameObject;
-			t.OKGO = Button(t.transform, "OK");
-			t.OKGO.AddComponent<UIButtonSound>();
-			t.CloseGO = Button(t.transform, "Close");
-		});
 
 		var show = Script<PlayerShow>(ui, "PlayerShow", p =>
 		{
 			p.gameObject.AddComponent<UIPanel>();
 			p.gameObject.AddComponent<BoxCollider>();
-			p.storage_Wear = Obj("Wear", p.transform).AddComponent<Storage>();
-			p.storage_Wear.solts = new List<StorageSlot>();
+			p.storage_Wear = WearGrid(p.transform);
 		});
 		Script<GetPlayerInfos>(ui, "PlayerInfos", g =>
 		{
@@ -232,8 +284,9 @@ public static partial class Scenes
 		Script<GameTimer>(ui, "GameTimer");
 		Script<AvartarController>(ui, "Avartar");
 		Script<RobotManager>(ui, "RobotManager");
-		Script<TutorialsController>(ui, "Tutorials");
+		ShortCuts(ui);
 		PayPanel(ui);
+		ItemTips(ui);
 		return root;
 	}
 
@@ -269,6 +322,8 @@ public static partial class Scenes
 		var keep = Obj("DontDestoryGameObject", null);
 		keep.AddComponent<MainThread>();
 		keep.AddComponent<DontDestroyObject>();
+		TutorialOverlay(keep.transform);
+		Localization();
 		Obj("DontDestroyUIController", null).AddComponent<DontDestroyUIController>().dontDestroyUI = dontDestroyUI;
 		var background = Obj("Background", null);
 		background.AddComponent<BackgroundController>().background = Obj("Sprite", background.transform);
@@ -335,5 +390,6 @@ public static partial class Scenes
 			m.buttonMail.AddComponent<TweenScale>();
 		});
 		Script<NoticePanel>(ui, "NoticePanel", n => n.panel = n.gameObject.AddComponent<UIPanel>());
+		HubPanels(ui);
 	}
 }
