@@ -7,12 +7,13 @@
 //                            the N-th child of that name, e.g. of rows cloned from one template
 //   type <object path> <text> typing into the input field, the text is the last word (waits alike)
 //   press <object path>      a finger down on the object, held (waits alike); release <object path> lifts it
+//   drag <object path> <dx> <dy> a finger down on the object moves that many screen pixels and lifts
 //   wait <seconds>           lets the game run
-//   show                     every active object and every label text
+//   show [object path]       every active object (under that path), every label text and sprite name
 //   server <setting> <value> sets a setting of the web API stand-in this run started (NewRoleCourse, NewRoleGold...)
-// It prints the loaded level, tips, message boxes, label texts, panels and checkboxes that change and the calls the
-// game makes on the phone's activity. At the end of the input the game runs 5 s more; when the game quits, the app
-// closes and the run ends.
+// It prints the loaded level, tips, message boxes, a battle's shots (the bullet the camera follows) and its win or
+// lose banner, label texts, panels and checkboxes that change and the calls the game makes on the phone's activity.
+// At the end of the input the game runs 5 s more; when the game quits, the app closes and the run ends.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -26,8 +27,11 @@ using Object = UnityEngine.Object;
 public static class Program
 {
 	static Device device;
+	static GameObject selected;
 	static string level = "";
 	static bool tipShown, boxShown;
+	static string banner = "";
+	static GameObject shot;
 	static int deviceCalls;
 	static readonly Dictionary<int, string> texts = new Dictionary<int, string>();
 	static readonly Dictionary<int, (string now, int frames, string shown)> panels = new Dictionary<int, (string now, int frames, string shown)>();
@@ -87,6 +91,7 @@ public static class Program
 				var target = Find(line.Trim().Substring(5).Trim());
 				if (target == null || Untouchable(target)) return;
 				target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				Select(target);
 				target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				Step();
@@ -105,6 +110,17 @@ public static class Program
 				var held = Find(line.Trim().Substring(words[0].Length).Trim());
 				if (held == null || Untouchable(held)) return;
 				held.SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
+				if (words[0] == "press") Select(held);
+				Step();
+				break;
+			case "drag":
+				string[] parts = line.Trim().Split(' ');
+				var dragged = parts.Length > 3 ? Find(string.Join(" ", parts, 1, parts.Length - 3)) : null;
+				if (dragged == null || Untouchable(dragged)) return;
+				dragged.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				dragged.SendMessage("OnDrag", new Vector2(float.Parse(parts[parts.Length - 2], CultureInfo.InvariantCulture),
+					float.Parse(parts[parts.Length - 1], CultureInfo.InvariantCulture)), SendMessageOptions.DontRequireReceiver);
+				dragged.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 				Step();
 				break;
 			case "server":
@@ -116,10 +132,10 @@ public static class Program
 				Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 				break;
 			case "show":
-				Show();
+				Show(line.Trim().Substring(4).Trim());
 				break;
 			default:
-				Console.WriteLine("commands: login <id> <name>, click <path>, type <path> <text>, press <path>, release <path>, wait <seconds>, show, server <setting> <value>");
+				Console.WriteLine("commands: login <id> <name>, click <path>, type <path> <text>, press <path>, release <path>, drag <path> <dx> <dy>, wait <seconds>, show [path], server <setting> <value>");
 				break;
 		}
 	}
@@ -135,6 +151,15 @@ public static class Program
 		}
 		Console.WriteLine("no object " + path);
 		return null;
+	}
+
+	// As NGUI does, the object a finger goes down on is selected: the one selected before hears OnSelect(false).
+	static void Select(GameObject target)
+	{
+		if (selected == target) return;
+		if (selected != null) selected.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
+		selected = target;
+		target.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
 	}
 
 	// The active object at a path whose parts may be Name#N, the N-th child of that name.
@@ -203,6 +228,13 @@ public static class Program
 			Print("message box: " + (box.UILabel2.text == "" ? text : text == "" ? box.UILabel2.text : box.UILabel2.text + " / " + text));
 		}
 		boxShown = boxNow;
+		var over = GameOverShowController.mInstance;
+		string bannerNow = over != null ? over.sprite.spriteName : "";
+		if (bannerNow != banner && bannerNow != "") Print("banner: " + bannerNow);
+		banner = bannerNow;
+		if (TBDragOrbit.Weapon != shot && TBDragOrbit.Weapon != null && TBDragOrbit.Weapon.layer == 2)
+			Print("shot: " + TBDragOrbit.Weapon.name + " from " + TBDragOrbit.Weapon.transform.position);
+		shot = TBDragOrbit.Weapon;
 		foreach (UILabel label in Object.FindObjectsOfType(typeof(UILabel)))
 		{
 			int id = label.GetInstanceID();
@@ -239,14 +271,15 @@ public static class Program
 		}
 	}
 
-	// Every active object, and each label's text.
-	static void Show()
+	// Every active object (under the path, if one is given), each label's text and each sprite's name.
+	static void Show(string under)
 	{
 		foreach (var go in UnityHost.SceneObjects())
 		{
-			if (!go.activeInHierarchy || go.hideFlags != HideFlags.None) continue;
+			if (!go.activeInHierarchy || go.hideFlags != HideFlags.None || !PathOf(go.transform).StartsWith(under)) continue;
 			var label = go.GetComponent<UILabel>();
-			Console.WriteLine("  " + PathOf(go.transform) + (label != null ? ": \"" + label.text + "\"" : ""));
+			var sprite = go.GetComponent<UISprite>();
+			Console.WriteLine("  " + PathOf(go.transform) + (label != null ? ": \"" + label.text + "\"" : "") + (sprite != null && sprite.spriteName != "" ? " (" + sprite.spriteName + ")" : ""));
 		}
 	}
 }

@@ -20,6 +20,10 @@ public static partial class Scenes
 		UnityHost.RegisterScene("LoginScene", LoginScene);
 		UnityHost.RegisterScene("CreateNewRoleScene", CreateNewRoleScene);
 		UnityHost.RegisterScene("MainScene", MainScene);
+		UnityHost.RegisterScene("LobbyScene", LobbyScene);
+		UnityHost.RegisterScene("BigRoomScene", BigRoomScene);
+		UnityHost.RegisterScene("GameLoading", GameLoading);
+		UnityHost.RegisterScene("TestPixel", TestPixel);
 		UnityHost.RegisterScene("StoreScene", StoreScene);
 		UnityHost.RegisterScene("VIPScene", VIPScene);
 		UnityHost.RegisterScene("SmithyScene", SmithyScene);
@@ -96,7 +100,9 @@ public static partial class Scenes
 			style.gender = body == "BaseMale" ? 1 : 0;
 			UnityHost.AddResource(body, go);
 		}
+		LobbyPrefabs();
 		BattlePrefabs();
+		PvpPrefabs();
 		TutorialPrefabs();
 	}
 

@@ -64,6 +64,8 @@ namespace LocalServers
 				{ "Player/GetBaggage", GetBaggage },
 				{ "Player/Friends", Friends },
 				{ "Object/Notice", GetNotice },
+				{ "Object/GetRobots", GetRobots },
+				{ "Player/PVPBalance", PVPBalance },
 				{ "Store/Buy", Buy },
 				{ "Player/BuyVIP", BuyVIP },
 				{ "Player/GetUCOrder", GetUCOrder },
