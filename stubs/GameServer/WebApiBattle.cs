@@ -1,7 +1,9 @@
-// Stand-in for the game's web API server (not rebuilt): the battle's calls. Each role holds its battle figures; a
-// new role has the base ones of the game table UserBaseAttributeInfo and no gear.
+// Stand-in for the game's web API server (not rebuilt): the battle's calls. Each role holds its base battle figures
+// (a new role's are those of the game table UserBaseAttributeInfo); its level and the table figures of the gear it
+// wears add to them by the game's formulas, as a player's card works them out: damage 14, blood 12, mobility 10.
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
 
 namespace LocalServers
 {
@@ -29,9 +31,31 @@ namespace LocalServers
 			foreach (var id in (form["PI"] ?? string.Empty).Split(','))
 			{
 				var r = RoleOf(id);
-				if (r != null) rows.Add(new object[] { r.ID, r.Mobility, r.Dexterity, r.CriticalRate, r.HitPoint, r.Damage, r.AbsorbsDamage, r.DrainRate, 0, 0, 0, 0 });
+				if (r == null) continue;
+				var f = Figures(r);
+				rows.Add(new object[] { r.ID, f.Mobility, f.Dexterity, r.CriticalRate, f.HitPoint, f.Damage, r.AbsorbsDamage, r.DrainRate, 0, 0, 0, 0 });
 			}
 			return Json(Pack(battleKeys, rows));
 		}
+
+		// The role's figures with its level and worn gear (weapons' DAM; STR, DEX and VIT of weapons and equipment).
+		(int Mobility, int Dexterity, int HitPoint, float Damage) Figures(Role r)
+		{
+			int attack = 0, strength = 0, dexterity = 0, vitality = 0;
+			foreach (var item in r.Bag.Where(i => i.Equipped && (i.Kind == "WI" || i.Kind == "EI")))
+			{
+				var row = TableRow(item.Kind == "WI" ? "W" : "EQ", item.Type);
+				if (row == null) continue;
+				if (item.Kind == "WI") attack += Number(row, "DAM");
+				strength += Number(row, "STR");
+				dexterity += Number(row, "DEX");
+				vitality += Number(row, "VIT");
+			}
+			float[] k = Formula(14);
+			float damage = (int)((r.Damage + attack) * (k[0] + (Number(TableRow("UBAI", 1), "STR") + r.Level * k[1] + strength) / k[2]));
+			return ((int)(r.Mobility + (dexterity + r.Level) * Formula(10)[0]), r.Dexterity + dexterity,
+				(int)(r.HitPoint + (vitality + r.Level) * Formula(12)[0]), damage);
+		}
+
 	}
 }

@@ -26,8 +26,9 @@ namespace LocalServers
 					.Select(i => new Dictionary<string, object> { { "EI", i.Type }, { "IL", i.Level }, { "GSA", i.Gems }, { "USA", i.Rune }, { "ETR", i.DaysLeft } }).ToList();
 				if (worn.Count > 0) robot[kind == "EI" ? "E" : "W"] = worn;
 			}
+			var f = Figures(role);
 			robot["D"] = new[] { new Dictionary<string, object> { { "NN", role.Name }, { "UL", role.Level }, { "ID", role.ID }, { "UG", role.Gender },
-				{ "MOB", role.Mobility }, { "DEX", role.Dexterity }, { "CR", role.CriticalRate }, { "HP", role.HitPoint }, { "DAM", role.Damage }, { "AD", role.AbsorbsDamage } } };
+				{ "MOB", f.Mobility }, { "DEX", f.Dexterity }, { "CR", role.CriticalRate }, { "HP", f.HitPoint }, { "DAM", f.Damage }, { "AD", role.AbsorbsDamage } } };
 			return Json(robot);
 		}
 	}

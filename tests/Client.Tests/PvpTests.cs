@@ -84,12 +84,13 @@ public class PvpTests : IDisposable
 	public void AloneThePlayerMeetsARobotMovesUsesASkillAndFiresItDeadForTheWinBanner()
 	{
 		var web = session.Web;
-		var lent = web.AddRole(web.AddAccount("AD", "900"), "Annie", 0);
+		web.AddRole(web.AddAccount("AD", "900"), "Annie", 0).Level = 20;
 		var role = Battle("Hero", r => r.Dexterity = 9);
 
 		Assert.Equal(2, GameManager.playerBattleAbility.Count);
 		Assert.Equal(1, Robot.Group);
-		Assert.Equal(lent.HitPoint, Robot.HitPoint);
+		// The robot fights with the figures of the role it borrows: 100 blood and 5 a level.
+		Assert.Equal(200, Robot.HitPoint);
 		Assert.NotNull(GameObject.Find("Map(Clone)"));
 		var me = Fighter(role.ID)._transform;
 		Robot._transform.position = me.position + new Vector3(3, 0, 0);
