@@ -6,6 +6,7 @@ using System.Linq;
 using LocalServers;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class BackPackTests : IDisposable
 {
@@ -19,12 +20,6 @@ public class BackPackTests : IDisposable
 		session.Dispose();
 	}
 
-	static void Until(Func<bool> condition) { Session.Until(condition); }
-
-	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
-
-	static bool Tip(string text) { return TextTip.mInstance.label.gameObject.activeSelf && TextTip.mInstance.label.text == text; }
-
 	static int lastItem = 900;
 
 	// An item of the tables in the role's bag on the server.
@@ -36,12 +31,7 @@ public class BackPackTests : IDisposable
 	}
 
 	// The bag through the top bar's button.
-	static void OpenBag()
-	{
-		Session.Click("DontDestroyUI/UpButtons/Bag");
-		Until(() => Application.loadedLevelName == "BackPack");
-		UnityHost.Frames(2);
-	}
+	static void OpenBag() { Open("DontDestroyUI/UpButtons/Bag", "BackPack"); }
 
 	static GameObject BagSlot(int n) { return GameObject.Find("UI Root/Backpack/Bag/Grid").transform.GetChild(n).gameObject; }
 
@@ -54,24 +44,15 @@ public class BackPackTests : IDisposable
 	{
 		slot.SendMessage("OnClick");
 		UnityHost.Run(0.5f);
-		Session.Click("DontDestroyUI/Tips/Main8/" + button);
+		Click("DontDestroyUI/Tips/Main8/" + button);
 		UnityHost.Step();
-		Session.Click(ok);
+		Click(ok);
 	}
 
 	static void StoneTab()
 	{
-		Session.Click("UI Root/Backpack/Tabs/Stone");
+		Click("UI Root/Backpack/Tabs/Stone");
 		UnityHost.Step();
-	}
-
-	// Two clicks inside the double-click time, then the wait for the click to count and the item to move.
-	internal static void DoubleClick(GameObject slot)
-	{
-		slot.SendMessage("OnClick");
-		UnityHost.Step();
-		slot.SendMessage("OnClick");
-		UnityHost.Run(1);
 	}
 
 	[Fact]
@@ -156,7 +137,7 @@ public class BackPackTests : IDisposable
 		StoneTab();
 		TipsButton(BagSlot(0), "ButtomS", "DontDestroyUI/MessageCountPanel/MessageCount/Cancel");
 		GameObject.Find("DontDestroyUI/MessageCountPanel/MessageCount/uiSlider").GetComponent<UISlider>().sliderValue = 0.6f;
-		Session.Click("DontDestroyUI/MessageCountPanel/MessageCount/OK");
+		Click("DontDestroyUI/MessageCountPanel/MessageCount/OK");
 		Until(() => role.Gold == 170);
 		Assert.Equal(("PUSI", 2), role.Bag.Select(i => (i.Kind, i.Count)).Single());
 		Assert.Equal("2", BagSlot(0).GetComponent<StorageSlot>().countLabel.text);
@@ -207,14 +188,12 @@ public class BackPackTests : IDisposable
 	public void ADoubleExpCardBoughtIsReadAtOnceAndItsHourRuns()
 	{
 		var role = session.EnterMainScene("Reader", r => r.Diamonds = 10);
-		Session.Click("UI Root/MainScene/button_Shop");
-		Until(() => Application.loadedLevelName == "StoreScene");
-		UnityHost.Frames(2);
-		Session.Click("UI Root/Menus/Prop");
+		Open("UI Root/MainScene/button_Shop", "StoreScene");
+		Click("UI Root/Menus/Prop");
 		UnityHost.Step();
 		GameObject.Find("UI Root/Products/PropPanel/PropGrid").GetComponentsInChildren<ProductController>().First(p => p.Name == "双倍经验卡").Button.SendMessage("OnClick");
-		Session.Click("UI Root/CartDialog/OK");
-		Session.Click("UI Root/Cart/Buy");
+		Click("UI Root/CartDialog/OK");
+		Click("UI Root/Cart/Buy");
 		Until(() => GameTimer.mInstance.IsDoubleExpTimerRun);
 		Assert.InRange(GameTimer.mInstance.DoubleExpTimeRemain, TimeSpan.FromMinutes(59), TimeSpan.FromHours(1));
 		Assert.Empty(role.Bag);
@@ -277,9 +256,9 @@ public class BackPackTests : IDisposable
 		// The host leads the rank, so the main scene's figure of the first is his own.
 		session.EnterMainScene("Host", r => { r.Power = 100; r.Friends.Add(new Friend { ID = 1, Role = friend }); });
 
-		Session.Click("DontDestroyUI/Contacts/MyFriendsMainGO/Friends/FriendsGridGO/1");
+		Click("DontDestroyUI/Contacts/MyFriendsMainGO/Friends/FriendsGridGO/1");
 		UnityHost.Step();
-		Session.Click("DontDestroyUI/Contacts/FriendDialog/ProfileGO");
+		Click("DontDestroyUI/Contacts/FriendDialog/ProfileGO");
 		Until(() => Text("DontDestroyUI/PlayerShow/label_NeckName") == "Archer");
 		Assert.Equal("7", Text("DontDestroyUI/PlayerShow/label_Level"));
 		Assert.Equal("猎弓", PlayerShow.items_Wear[8].name);

@@ -5,6 +5,7 @@ using System.Linq;
 using LocalServers;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class BootTests : IDisposable
 {
@@ -18,12 +19,6 @@ public class BootTests : IDisposable
 	}
 
 	public void Dispose() { session.Dispose(); }
-
-	static MassageController Box { get { return Session.Box; } }
-
-	static void Until(Func<bool> condition) { Session.Until(condition); }
-
-	static void Click(string path) { Session.Click(path); }
 
 	static bool SignInOpened() { return UnityHost.AndroidCalls.Exists(c => c.Member == "login_D"); }
 
@@ -83,12 +78,12 @@ public class BootTests : IDisposable
 		Until(() => Application.loadedLevelName == "CreateNewRoleScene");
 		UnityHost.Step();
 
-		Session.Type("UI Root/CreateNewRole/NameInput", "Taken");
+		Type("UI Root/CreateNewRole/NameInput", "Taken");
 		Click("UI Root/CreateNewRole/Submit");
 		Until(() => TextTip.mInstance.label.gameObject.activeSelf);
 		Assert.Equal("用户名已经存在", TextTip.mInstance.label.text);
 
-		Session.Type("UI Root/CreateNewRole/NameInput", "\b\b\b\b\bHero");
+		Type("UI Root/CreateNewRole/NameInput", "\b\b\b\b\bHero");
 		Click("UI Root/CreateNewRole/Submit");
 		Until(() => Application.loadedLevelName == "MainScene");
 		Assert.Equal("Hero", Manager.Player.NeckName);

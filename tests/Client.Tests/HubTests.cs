@@ -6,16 +6,13 @@ using System.Linq;
 using LocalServers;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class HubTests : IDisposable
 {
 	readonly Session session = new Session();
 
 	public void Dispose() { session.Dispose(); }
-
-	static void Click(string path) { Session.Click(path); }
-
-	static void Until(Func<bool> condition) { Session.Until(condition); }
 
 	static string Level { get { return Application.loadedLevelName; } }
 
@@ -34,7 +31,7 @@ public class HubTests : IDisposable
 		session.ChooseServer("1001", name);
 		Until(() => Level == "CreateNewRoleScene");
 		UnityHost.Step();
-		Session.Type("UI Root/CreateNewRole/NameInput", name);
+		Type("UI Root/CreateNewRole/NameInput", name);
 		Click("UI Root/CreateNewRole/Submit");
 		Until(() => Level == "Tutorials");
 		Role role = session.Web.Roles.Single();

@@ -8,35 +8,13 @@ using System.Net.Http;
 using LocalServers;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class MailTests : IDisposable
 {
 	readonly Session session = new Session();
 
 	public void Dispose() { session.Dispose(); }
-
-	static void Until(Func<bool> condition) { Session.Until(condition); }
-
-	static void Click(string path) { Session.Click(path); }
-
-	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
-
-	static bool Tip(string text) { return TextTip.mInstance.label.gameObject.activeSelf && TextTip.mInstance.label.text == text; }
-
-	static void Open(string button, string level)
-	{
-		Click(button);
-		Until(() => Application.loadedLevelName == level);
-		UnityHost.Frames(2);
-	}
-
-	static void DoubleClick(string path)
-	{
-		Click(path);
-		UnityHost.Step();
-		Click(path);
-		UnityHost.Run(1);
-	}
 
 	// The mail list's row of that title.
 	static UserEmailItem Row(string title)
@@ -94,11 +72,11 @@ public class MailTests : IDisposable
 		var heraAway = Connect(hera, session.Web.PhotonPortC);
 		Open("DontDestroyUI/UpButtons/Mail", "EmailScene");
 		Click("UI Root/Email/Write");
-		Session.Type("UI Root/Email/Send/Addresser", "Hera");
-		Session.Type("UI Root/Email/Send/Title", "礼物");
-		Session.Type("UI Root/Email/Send/Content", "收下");
-		Session.Type("UI Root/Email/Send/DiamondPay", "30");
-		DoubleClick("UI Root/BackPack/StoneGrid/Grid/Slot(Clone)");
+		Type("UI Root/Email/Send/Addresser", "Hera");
+		Type("UI Root/Email/Send/Title", "礼物");
+		Type("UI Root/Email/Send/Content", "收下");
+		Type("UI Root/Email/Send/DiamondPay", "30");
+		DoubleClick(GameObject.Find("UI Root/BackPack/StoneGrid/Grid/Slot(Clone)"));
 		Assert.Equal("幸运符", BackpackShow.copy_storage_Email_Send.items[0].name);
 		Click("UI Root/Email/Send/SendButton");
 		Until(() => Tip("发送成功"));
@@ -200,7 +178,7 @@ public class MailTests : IDisposable
 		var messages = GameObject.Find("DontDestroyUI/Chat/Messages/MessageGO").GetComponent<UILabel>();
 
 		Click("DontDestroyUI/UpButtons/Chat");
-		Session.Type("DontDestroyUI/Chat/InputGO", "大家好");
+		Type("DontDestroyUI/Chat/InputGO", "大家好");
 		Click("DontDestroyUI/Chat/SendGO");
 		Assert.Equal(2, Await(zedAway, e => e.Code == "Chat" && (string)e.Data["Text"] == "大家好").Data["Channel"]);
 		Until(() => messages.text.Contains("Hero:大家好"));
@@ -212,7 +190,7 @@ public class MailTests : IDisposable
 		Contact("LV:1 Hera").SendMessage("OnClick");
 		UnityHost.Step();
 		Click("DontDestroyUI/Contacts/FriendDialog/PrivateGO");
-		Session.Type("DontDestroyUI/Chat/InputGO", "你好");
+		Type("DontDestroyUI/Chat/InputGO", "你好");
 		Click("DontDestroyUI/Chat/SendGO");
 		Assert.Equal(5, Await(heraAway, e => e.Code == "Chat" && (string)e.Data["Text"] == "你好").Data["Channel"]);
 		heraAway.Chat(5, "你也好", hero.ID.ToString());
@@ -233,7 +211,7 @@ public class MailTests : IDisposable
 		session.EnterMainScene("Hero", r => r.Friends.Add(new Friend { ID = 901, Role = hera }));
 		var heraAway = Connect(hera, session.Web.PhotonPortC);
 
-		Session.Type("DontDestroyUI/Chat/InputGO", "大家好");
+		Type("DontDestroyUI/Chat/InputGO", "大家好");
 		Click("DontDestroyUI/Chat/SendGO");
 		Until(() => Tip("小喇叭不够,不能发送世界聊天"));
 
@@ -241,7 +219,7 @@ public class MailTests : IDisposable
 		Click("DontDestroyUI/Chat/Friendsbut");
 		Until(() => GameObject.Find("DontDestroyUI/Chat/FriendsPanel/FriendsGrid/CopyFriend(Clone)") != null);
 		Click("DontDestroyUI/Chat/FriendsPanel/FriendsGrid/CopyFriend(Clone)");
-		Session.Type("DontDestroyUI/Chat/InputGO", "你是笨蛋");
+		Type("DontDestroyUI/Chat/InputGO", "你是笨蛋");
 		Click("DontDestroyUI/Chat/SendGO");
 		var line = Await(heraAway, e => e.Code == "Chat" && (int)e.Data["Channel"] != 4);
 		Assert.Equal((5, "你是[F7199E]**[-]"), ((int)line.Data["Channel"], (string)line.Data["Text"]));
@@ -256,8 +234,8 @@ public class MailTests : IDisposable
 		var hero = session.EnterMainScene("Hero", r => r.Friends.Add(new Friend { ID = 901, Role = zed }));
 		var heraAway = Connect(hera, session.Web.PhotonPortC);
 		Post("Player/AddFriend", ("PI", hera.ID), ("FPI", hero.ID));
-		Until(() => Session.Box.GetComponent<UIPanel>().enabled);
-		Assert.Equal("Hera 加你为好友", Session.Box.UILabel2.text);
+		Until(() => Box.GetComponent<UIPanel>().enabled);
+		Assert.Equal("Hera 加你为好友", Box.UILabel2.text);
 		Click("DontDestroyUI/MassageBox/OK");
 		Assert.Equal(hero.ID, Await(heraAway, e => e.Code == "AddFriend").Data["PlayerID"]);
 		Assert.Equal(new[] { zed, hera }, hero.Friends.Select(f => f.Role));
@@ -306,7 +284,7 @@ public class MailTests : IDisposable
 		Assert.Empty(hero.Friends);
 
 		Post("Player/AddFriend", ("PI", zed.ID), ("FPI", hero.ID));
-		Until(() => Session.Box.GetComponent<UIPanel>().enabled);
+		Until(() => Box.GetComponent<UIPanel>().enabled);
 		Click("DontDestroyUI/MassageBox/Cancel");
 		Assert.Equal(21, Await(zedAway, e => e.Code == "Message").Data["Type"]);
 		Assert.Empty(hero.Friends);
@@ -324,7 +302,7 @@ public class MailTests : IDisposable
 		Click("UI Root/Marry/Type2");
 		Click("UI Root/Marry/FriendList");
 		Click("UI Root/Marry/FriendListPanel/Grid/FriendItem(Clone)");
-		Session.Type("UI Root/Marry/Vow", "永远");
+		Type("UI Root/Marry/Vow", "永远");
 		Click("UI Root/Marry/Propose");
 		Until(() => Tip("发送求婚申请给:Hera"));
 		Assert.Equal((201, 201), (hero.Diamonds, BaseAttributes.Diamond));

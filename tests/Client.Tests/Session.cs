@@ -40,6 +40,28 @@ public sealed class Session : IDisposable
 
 	public static void Click(string path) { GameObject.Find(path).SendMessage("OnClick"); }
 
+	// Two taps a frame apart, and a second for what they start.
+	public static void DoubleClick(GameObject go)
+	{
+		go.SendMessage("OnClick");
+		UnityHost.Step();
+		go.SendMessage("OnClick");
+		UnityHost.Run(1);
+	}
+
+	// Taps a button that loads a scene, and lets the scene start.
+	public static void Open(string button, string level)
+	{
+		Click(button);
+		Until(() => Application.loadedLevelName == level);
+		UnityHost.Frames(2);
+	}
+
+	public static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+	// The tip shows that text.
+	public static bool Tip(string text) { return TextTip.mInstance.label.gameObject.activeSelf && TextTip.mInstance.label.text == text; }
+
 	public static void Type(string path, string text)
 	{
 		var input = GameObject.Find(path);

@@ -6,6 +6,7 @@ using System.Linq;
 using LocalServers;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class SmithyTests : IDisposable
 {
@@ -21,22 +22,14 @@ public class SmithyTests : IDisposable
 		protected override double Sample() { return value; }
 	}
 
-	static void Until(Func<bool> condition) { Session.Until(condition); }
-
-	static bool Tip(string text) { return TextTip.mInstance.label.gameObject.activeSelf && TextTip.mInstance.label.text == text; }
-
 	static BagItem Give(Role role, string kind, int type, int count = 1) { return BackPackTests.Give(role, kind, type, count); }
-
-	static void DoubleClick(GameObject slot) { BackPackTests.DoubleClick(slot); }
 
 	// The smithy through the main scene's button, on the tab.
 	Role Open(string tab, Action<Role> set)
 	{
 		var role = session.EnterMainScene("Smith", set);
-		Session.Click("UI Root/MainScene/button_Smity");
-		Until(() => Application.loadedLevelName == "SmithyScene");
-		UnityHost.Frames(2);
-		Session.Click("UI Root/Smithy/" + tab);
+		Session.Open("UI Root/MainScene/button_Smity", "SmithyScene");
+		Click("UI Root/Smithy/" + tab);
 		UnityHost.Step();
 		return role;
 	}
@@ -44,8 +37,6 @@ public class SmithyTests : IDisposable
 	static GameObject Bag(string grid, int n) { return GameObject.Find("UI Root/Smithy/" + grid + "/Grid").transform.GetChild(n).gameObject; }
 
 	static StorageSlot Work(string panel, int n) { return GameObject.Find("UI Root/Smithy/" + panel + "/Intensify_Button" + n).GetComponent<StorageSlot>(); }
-
-	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 	static bool Shown(string tip) { return GameObject.Find("UI Root/SmithyTips/" + tip) != null; }
 
@@ -60,7 +51,7 @@ public class SmithyTests : IDisposable
 		DoubleClick(Bag("StoneGrid", 0));
 		Assert.Equal(10, CountPanelController.mInstance.maxCount);
 		GameObject.Find("UI Root/CountPanel/slider").GetComponent<UISlider>().sliderValue = 0.3f;
-		Session.Click("UI Root/CountPanel/OK");
+		Click("UI Root/CountPanel/OK");
 		UnityHost.Run(1);
 		Assert.Equal(3, Work("IntensifyPanel", 1).myItem.count);
 		Assert.Equal(9, Bag("StoneGrid", 0).GetComponent<StorageSlot>().myItem.count);
@@ -74,7 +65,7 @@ public class SmithyTests : IDisposable
 		DoubleClick(Bag("EquipmentGrid", 0));
 		DoubleClick(Bag("StoneGrid", 0));
 		DoubleClick(Bag("StoneGrid", 1));
-		Session.Click("UI Root/Smithy/ComposePanel/Button");
+		Click("UI Root/Smithy/ComposePanel/Button");
 		Until(() => Shown("success"));
 		Assert.Equal(("WI", "1"), role.Bag.Select(i => (i.Kind, i.Rune)).Single());
 		Assert.Equal("暴击合成石", Work("ComposePanel", 2).myItem.name);
@@ -94,7 +85,7 @@ public class SmithyTests : IDisposable
 		DoubleClick(Bag("EquipmentGrid", 0));
 		DoubleClick(Bag("StoneGrid", 0));
 		DoubleClick(Bag("StoneGrid", 1));
-		Session.Click("UI Root/Smithy/ComposePanel/Button");
+		Click("UI Root/Smithy/ComposePanel/Button");
 		Until(() => Shown("fail"));
 		Assert.Equal((2, "0"), (water.Count, role.Bag[0].Rune));
 		Assert.Null(Work("ComposePanel", 1).myItem);
@@ -103,14 +94,14 @@ public class SmithyTests : IDisposable
 		// A second water, a good roll, and the stone off again for 100 gold (formula 9 of its 0.1 melting rate).
 		session.Web.Random = new Roll(0.1);
 		DoubleClick(Bag("StoneGrid", 0));
-		Session.Click("UI Root/Smithy/ComposePanel/Button");
+		Click("UI Root/Smithy/ComposePanel/Button");
 		Until(() => role.Bag[0].Rune == "1");
 		UnityHost.Run(1);
 		Work("ComposePanel", 3).gameObject.SendMessage("OnClick");
 		UnityHost.Run(0.5f);
-		Session.Click("UI Root/Smithy/ComposePanel/Button");
+		Click("UI Root/Smithy/ComposePanel/Button");
 		Assert.Equal("100", Text("UI Root/CountPanel/label_count2"));
-		Session.Click("UI Root/CountPanel/OK");
+		Click("UI Root/CountPanel/OK");
 		Until(() => role.Gold == 50);
 		Assert.Equal("50", Text("UI Root/SmithyPanel/Money/Gold"));
 		Assert.Equal(("USI", 1), role.Bag.Where(i => i.Kind == "USI").Select(i => (i.Kind, i.Count)).Single());
@@ -119,13 +110,13 @@ public class SmithyTests : IDisposable
 		UnityHost.Run(1);
 		DoubleClick(Bag("StoneGrid", 0));
 		DoubleClick(Bag("StoneGrid", 1));
-		Session.Click("UI Root/Smithy/ComposePanel/Button");
+		Click("UI Root/Smithy/ComposePanel/Button");
 		Until(() => role.Bag[0].Rune == "1");
 		UnityHost.Run(1);
 		Work("ComposePanel", 3).gameObject.SendMessage("OnClick");
 		UnityHost.Run(0.5f);
-		Session.Click("UI Root/Smithy/ComposePanel/Button");
-		Session.Click("UI Root/CountPanel/OK");
+		Click("UI Root/Smithy/ComposePanel/Button");
+		Click("UI Root/CountPanel/OK");
 		Until(() => Tip("金币不足!"));
 		Assert.Equal((50, "1"), (role.Gold, role.Bag[0].Rune));
 	}
@@ -138,7 +129,7 @@ public class SmithyTests : IDisposable
 		Assert.True(Work("InlayPanel", 1).isActive);
 		Assert.False(Work("InlayPanel", 2).isActive);
 		DoubleClick(Bag("StoneGrid", 0));
-		Session.Click("UI Root/Smithy/InlayPanel/Button");
+		Click("UI Root/Smithy/InlayPanel/Button");
 		Until(() => role.Bag[0].Gems == "1&0&0&0&0&0");
 		Assert.Equal(("GSI", 1), role.Bag.Where(i => i.Kind == "GSI").Select(i => (i.Kind, i.Count)).Single());
 		Assert.Equal(3, Work("InlayPanel", 7).myItem.StrengthAdd);
@@ -148,11 +139,11 @@ public class SmithyTests : IDisposable
 		Assert.Equal("力量宝石", Bag("StoneGrid", 0).GetComponent<StorageSlot>().myItem.name);
 
 		// Its 800 gold price × 2² × (level 0 + 1) / 2^(2 - 1) by formula 26.
-		Session.Click("UI Root/Smithy/InlayPanel/Intensify_Button1");
+		Click("UI Root/Smithy/InlayPanel/Intensify_Button1");
 		UnityHost.Run(0.5f);
-		Session.Click("UI Root/Smithy/InlayPanel/Button");
+		Click("UI Root/Smithy/InlayPanel/Button");
 		Assert.Equal("1600", Text("UI Root/CountPanel/label_count2"));
-		Session.Click("UI Root/CountPanel/OK");
+		Click("UI Root/CountPanel/OK");
 		Until(() => role.Gold == 400);
 		Assert.Equal("0&0&0&0&0&0", role.Bag[0].Gems);
 		Assert.Equal(2, role.Bag.Single(i => i.Kind == "GSI").Count);
@@ -165,13 +156,13 @@ public class SmithyTests : IDisposable
 		var role = Open("Inlay", r => { r.Gold = 1599; Give(r, "WI", 3); Give(r, "GSI", 1); });
 		DoubleClick(Bag("EquipmentGrid", 0));
 		DoubleClick(Bag("StoneGrid", 0));
-		Session.Click("UI Root/Smithy/InlayPanel/Button");
+		Click("UI Root/Smithy/InlayPanel/Button");
 		Until(() => role.Bag[0].Gems == "1&0&0&0&0&0");
 		UnityHost.Run(1);
-		Session.Click("UI Root/Smithy/InlayPanel/Intensify_Button1");
+		Click("UI Root/Smithy/InlayPanel/Intensify_Button1");
 		UnityHost.Run(0.5f);
-		Session.Click("UI Root/Smithy/InlayPanel/Button");
-		Session.Click("UI Root/CountPanel/OK");
+		Click("UI Root/Smithy/InlayPanel/Button");
+		Click("UI Root/CountPanel/OK");
 		Until(() => Tip("金币不足!"));
 		Assert.Equal((1599, "1&0&0&0&0&0"), (role.Gold, role.Bag[0].Gems));
 		Assert.Equal("力量宝石", Work("InlayPanel", 1).myItem.name);
@@ -184,9 +175,9 @@ public class SmithyTests : IDisposable
 		session.Web.Random = new Roll(0.3);
 		for (int i = 0; i < 4; i++) DoubleClick(Bag("StoneGrid", 0));
 		Assert.Equal("40%+0%=40%", Text("UI Root/Smithy/SmeltPanel/label_Rate"));
-		Session.Click("UI Root/Smithy/SmeltPanel/Button");
+		Click("UI Root/Smithy/SmeltPanel/Button");
 		Assert.Equal("100", Text("UI Root/CountPanel/label_count2"));
-		Session.Click("UI Root/CountPanel/OK");
+		Click("UI Root/CountPanel/OK");
 		Until(() => Tip("熔炼成功"));
 		Assert.Equal(("PUSI", 2, 1), role.Bag.Select(i => (i.Kind, i.Type, i.Count)).Single());
 		Assert.Equal(0, role.Gold);
@@ -204,15 +195,15 @@ public class SmithyTests : IDisposable
 		Until(() => Tip("类型不一样"));
 		Assert.Null(Work("SmeltPanel", 2).myItem);
 		for (int i = 0; i < 3; i++) DoubleClick(Bag("StoneGrid", 1));
-		Session.Click("UI Root/Smithy/SmeltPanel/Button");
-		Session.Click("UI Root/CountPanel/OK");
+		Click("UI Root/Smithy/SmeltPanel/Button");
+		Click("UI Root/CountPanel/OK");
 		Until(() => role.Gold == 50);
 		UnityHost.Run(1);
 		Assert.Equal("50", Text("UI Root/SmithyPanel/Money/Gold"));
 		Assert.Equal(4, role.Bag.Single(i => i.Kind == "PUSI").Count);
 		Assert.Equal("1级强化石", Work("SmeltPanel", 4).myItem.name);
 
-		Session.Click("UI Root/Smithy/SmeltPanel/Button");
+		Click("UI Root/Smithy/SmeltPanel/Button");
 		Until(() => Tip("金币不足!"));
 		Assert.Equal(50, role.Gold);
 	}

@@ -5,28 +5,13 @@ using System.Linq;
 using LocalServers;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class StoreTests : IDisposable
 {
 	readonly Session session = new Session();
 
 	public void Dispose() { session.Dispose(); }
-
-	static void Until(Func<bool> condition) { Session.Until(condition); }
-
-	static void Click(string path) { Session.Click(path); }
-
-	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
-
-	static bool Tip(string text) { return TextTip.mInstance.label.gameObject.activeSelf && TextTip.mInstance.label.text == text; }
-
-	// Loads the scene through the hub's button and lets it start.
-	static void Open(string button, string level)
-	{
-		Click("UI Root/MainScene/" + button);
-		Until(() => Application.loadedLevelName == level);
-		UnityHost.Frames(2);
-	}
 
 	// The product of that name on the tab, after a click on the tab (the tables grow a copy at each start of the client).
 	static ProductController Product(string tab, string name)
@@ -48,7 +33,7 @@ public class StoreTests : IDisposable
 	public void ACartOfAWeaponAndCharmsIsPaidAndTheNextLoadHasThemInTheBag()
 	{
 		var role = session.EnterMainScene("Buyer", r => { r.Gold = 1000; r.Diamonds = 300; });
-		Open("button_Shop", "StoreScene");
+		Open("UI Root/MainScene/button_Shop", "StoreScene");
 		Assert.Equal("1000", Text("UI Root/Store/Gold"));
 
 		Click("UI Root/Products/RecommendPanel/RecommendGrid/Product(Clone)/Button");
@@ -78,7 +63,7 @@ public class StoreTests : IDisposable
 	public void TheCartTotalsEachCurrencyAndATotalBeyondTheMoneyIsRefused()
 	{
 		var role = session.EnterMainScene("Window", r => { r.Gold = 1000; r.Diamonds = 300; });
-		Open("button_Shop", "StoreScene");
+		Open("UI Root/MainScene/button_Shop", "StoreScene");
 
 		Click("UI Root/Products/RecommendPanel/RecommendGrid/Product(Clone)/Button");
 		AddToCart(Product("Prop", "幸运符"), 2);
@@ -98,7 +83,7 @@ public class StoreTests : IDisposable
 	public void TheComposeTabsQuickBuyPaysDiamondsForACombineWater()
 	{
 		var role = session.EnterMainScene("Smith", r => r.Diamonds = 50);
-		Open("button_Smity", "SmithyScene");
+		Open("UI Root/MainScene/button_Smity", "SmithyScene");
 		Click("UI Root/Smithy/Compose");
 		UnityHost.Frames(2);
 
@@ -119,7 +104,7 @@ public class StoreTests : IDisposable
 	public void AQuickBuyBeyondTheDiamondsIsRefusedByTheServer()
 	{
 		var role = session.EnterMainScene("Poor", r => r.Diamonds = 5);
-		Open("button_Smity", "SmithyScene");
+		Open("UI Root/MainScene/button_Smity", "SmithyScene");
 		Click("UI Root/Smithy/Compose");
 		UnityHost.Frames(2);
 
@@ -136,7 +121,7 @@ public class StoreTests : IDisposable
 	public void AVipPackageIsPaidWithDiamondsAndAddsItsDaysAndTheGiftOfTheLevel()
 	{
 		var role = session.EnterMainScene("Noble", r => { r.Diamonds = 200; r.VipLevel = 1; r.VipExp = 100; });
-		Open("button_Prize", "VIPScene");
+		Open("UI Root/MainScene/button_Prize", "VIPScene");
 		Assert.Equal("1", Text("UI Root/VIP/lb_VIPLevel"));
 
 		Click("UI Root/VIP/bagV1");
@@ -153,7 +138,7 @@ public class StoreTests : IDisposable
 	public void TheVipLevelFollowsTheGrowthTableAndARoleWithoutOneIsRefused()
 	{
 		var role = session.EnterMainScene("Climber", r => { r.Diamonds = 300; r.VipLevel = 1; r.VipExp = 450; });
-		Open("button_Prize", "VIPScene");
+		Open("UI Root/MainScene/button_Prize", "VIPScene");
 		Click("UI Root/VIP/bagV1");
 		Click("UI Root/VIP/Exchange");
 		Until(() => Tip("兑换成功"));
@@ -161,7 +146,7 @@ public class StoreTests : IDisposable
 		Assert.Equal((2, 548), (role.VipLevel, role.VipExp));
 
 		var newcomer = session.EnterMainScene("Newcomer", r => r.Diamonds = 300);
-		Open("button_Prize", "VIPScene");
+		Open("UI Root/MainScene/button_Prize", "VIPScene");
 		Click("UI Root/VIP/bagV1");
 		Click("UI Root/VIP/Exchange");
 		Until(() => Tip("兑换出现问题,请联系客服人员!"));
@@ -180,7 +165,7 @@ public class StoreTests : IDisposable
 		Assert.Equal(1, PayPanelController.PostTime);
 
 		UnityHost.Run(5);
-		Open("button_Prize", "VIPScene");
+		Open("UI Root/MainScene/button_Prize", "VIPScene");
 		Until(() => PayPanelController.PostTime == 0);
 		Assert.Equal(50, BaseAttributes.Diamond);
 		Assert.Equal(50, role.Diamonds);
