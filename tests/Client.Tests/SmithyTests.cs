@@ -102,8 +102,8 @@ public class SmithyTests : IDisposable
 		Click("UI Root/Smithy/ComposePanel/Button");
 		Assert.Equal("100", Text("UI Root/CountPanel/label_count2"));
 		Click("UI Root/CountPanel/OK");
-		Until(() => role.Gold == 50);
-		Assert.Equal("50", Text("UI Root/SmithyPanel/Money/Gold"));
+		Until(() => Text("UI Root/SmithyPanel/Money/Gold") == "50");
+		Assert.Equal(50, role.Gold);
 		Assert.Equal(("USI", 1), role.Bag.Where(i => i.Kind == "USI").Select(i => (i.Kind, i.Count)).Single());
 
 		// Once more on, and 50 gold is too little to take it off.
@@ -144,10 +144,10 @@ public class SmithyTests : IDisposable
 		Click("UI Root/Smithy/InlayPanel/Button");
 		Assert.Equal("1600", Text("UI Root/CountPanel/label_count2"));
 		Click("UI Root/CountPanel/OK");
-		Until(() => role.Gold == 400);
+		Until(() => Text("UI Root/SmithyPanel/Money/Gold") == "400");
+		Assert.Equal(400, role.Gold);
 		Assert.Equal("0&0&0&0&0&0", role.Bag[0].Gems);
 		Assert.Equal(2, role.Bag.Single(i => i.Kind == "GSI").Count);
-		Assert.Equal("400", Text("UI Root/SmithyPanel/Money/Gold"));
 	}
 
 	[Fact]
