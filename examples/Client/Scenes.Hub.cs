@@ -11,7 +11,11 @@ public static partial class Scenes
 	// hit and idle clips.
 	static void TutorialPrefabs()
 	{
-		var monster = Script<MonsterController>(null, "Monster");
+		// Its one child, the point it stands on, is what a dungeon's monster has before its figure comes; it is on the
+		// monsters' layer (17), which a bullet's blast reaches, and falls where the ground is gone.
+		var monster = Script<MonsterController>(null, "Monster", m => m.midTransform = Obj("Mid", m.transform).transform);
+		monster.gameObject.layer = 17;
+		monster.gameObject.AddComponent<Rigidbody>().useGravity = false;
 		monster.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 		UnityHost.AddResource("Monster", monster.gameObject);
 		var figure = Obj("Ani_Mst_01_Prefab", null).AddComponent<SmoothMoves.BoneAnimation>();

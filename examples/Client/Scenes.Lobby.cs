@@ -39,6 +39,19 @@ public static partial class Scenes
 			foreach (var name in new[] { "CreatRoomButton", "SerchRoomButton" }) Button(l.transform, name);
 			foreach (var name in new[] { "CheckboxRoom", "CheckboxOnlinePlayer" }) Tab(l.transform, name);
 		});
+		SmallRoom(ui, lobby.gameObject);
+		Script<FindAndPasswordController>(ui, "FindRoom", f =>
+		{
+			f.gameObject.AddComponent<UIPanel>().enabled = false;
+			f.label_input = InputField(f.transform, "Input").label;
+		}).transform.localPosition = new Vector3(-1500, 0, 0);
+	}
+
+	// The small room a room's players wait in, in the hall and in the dungeons' scene: its four seats, the begin button,
+	// the map and settings panels, the match's countdown and click cover, the panels that slide the lobby (lobby, or
+	// none) out and the room in, the seat menu and the friends to invite.
+	static LittleRoomController SmallRoom(Transform ui, GameObject lobby)
+	{
 		var room = Script<LittleRoomController>(ui, "Room", r =>
 		{
 			r.gameObject.AddComponent<PhotonView>().viewID = 1;
@@ -86,7 +99,7 @@ public static partial class Scenes
 		});
 		Script<MainPanelController>(ui, "MainPanel", m =>
 		{
-			m.lobby_RightPanel = lobby.gameObject;
+			m.lobby_RightPanel = lobby;
 			m.lobby_LeftTopPanel = Obj("LobbyTop", m.transform);
 			m.room_MiddlePanel = room.gameObject;
 			m.room_LeftPanel = Obj("RoomLeft", m.transform);
@@ -94,11 +107,6 @@ public static partial class Scenes
 			m.room_LeftPanel.transform.localPosition = new Vector3(0, 800, 0);
 			m.room_RightPanel.transform.localPosition = new Vector3(800, 0, 0);
 		});
-		Script<FindAndPasswordController>(ui, "FindRoom", f =>
-		{
-			f.gameObject.AddComponent<UIPanel>().enabled = false;
-			f.label_input = InputField(f.transform, "Input").label;
-		}).transform.localPosition = new Vector3(-1500, 0, 0);
 		var menu = Script<KickPlayerController>(ui, "KickPlayer", k => k.gameObject.AddComponent<UIPanel>().enabled = false);
 		menu.transform.localPosition = new Vector3(0, 800, 0);
 		Script<DialogFriendsPanel>(ui, "FriendsPanel", d =>
@@ -107,6 +115,7 @@ public static partial class Scenes
 			copy.gameObject.AddComponent<BoxCollider>();
 			d.copy = UnityHost.Prefab(copy.gameObject);
 		}).transform.localPosition = new Vector3(1000, 0, -40);
+		return room;
 	}
 
 	// An input field and the label that shows its text.

@@ -51,7 +51,8 @@ public static partial class Scenes
 	}
 
 	// The map of each number and its spawn points: eight spread over the ground for a room's battle, four for a
-	// dungeon's. The maps are built afresh with each battle, so the holes of the last one are gone.
+	// dungeon's, left of its monsters (x 1 to 7; the monsters' birth points start at 8). The maps are built afresh
+	// with each battle, so the holes of the last one are gone.
 	static void TestPixel()
 	{
 		Script<EnterGameScene>(null, "EnterGameScene");
@@ -68,7 +69,12 @@ public static partial class Scenes
 				var point = Obj("Point" + i, points).transform;
 				point.position = new Vector3((i % 2 == 0 ? -1 : 1) * (3 + 4 * (i / 2)), 0.45f, 0);
 				pvp.Add(point);
-				if (i < 4) pve.Add(point);
+				if (i < 4)
+				{
+					var dungeon = Obj("Dungeon" + i, points).transform;
+					dungeon.position = new Vector3(1 + 2 * i, 0.45f, 0);
+					pve.Add(dungeon);
+				}
 			}
 			for (int n = 1; n <= 9; n++)
 			{
@@ -95,7 +101,7 @@ public static partial class Scenes
 	}
 
 	// The room's battle's own HUD under the UI camera: the turn panel's pass button, the skills, the emotes, the
-	// battle's chat, the game-over banner, the result screen and the quit panel.
+	// battle's chat, the game-over banner, the result screen and the quit panel; and a dungeon's parts.
 	static void PvpHud(Transform ui)
 	{
 		Button(ui.Find("TimeAndPass"), "Button_Pass");
@@ -149,6 +155,7 @@ public static partial class Scenes
 			q.gameObject.AddComponent<UIPanel>().enabled = false;
 			q.quit_button = Button(ui, "Quit");
 		}).transform.localPosition = new Vector3(0, 1000, 0);
+		FbBattle(ui);
 	}
 
 	// A skill's button: its icon, the press effects, and the skill of that number (0: none yet).

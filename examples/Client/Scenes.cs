@@ -24,6 +24,7 @@ public static partial class Scenes
 		UnityHost.RegisterScene("BigRoomScene", BigRoomScene);
 		UnityHost.RegisterScene("GameLoading", GameLoading);
 		UnityHost.RegisterScene("TestPixel", TestPixel);
+		UnityHost.RegisterScene("FBScene", FBScene);
 		UnityHost.RegisterScene("StoreScene", StoreScene);
 		UnityHost.RegisterScene("VIPScene", VIPScene);
 		UnityHost.RegisterScene("SmithyScene", SmithyScene);
@@ -104,6 +105,7 @@ public static partial class Scenes
 		BattlePrefabs();
 		PvpPrefabs();
 		TutorialPrefabs();
+		FbPrefabs();
 	}
 
 	// The shared UI every scene keeps: message box, tip, spinner, progress, top bar, chat, contacts, tasks, the

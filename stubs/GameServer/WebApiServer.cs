@@ -34,6 +34,11 @@ namespace LocalServers
 		public string NewRoleCourse = "0";
 		// The level, gold and diamonds a new role starts with.
 		public int NewRoleLevel = 1, NewRoleGold, NewRoleDiamonds;
+		// The base damage and blood a new role starts with before its level and gear (the game table's 10 and 100).
+		public float NewRoleDamage = 10;
+		public int NewRoleHitPoint = 100;
+		// The energy a new role starts with (the dungeons spend it).
+		public int NewRoleEnergy = 100;
 
 		public readonly List<Account> Accounts = new List<Account>();
 		public readonly List<Role> Roles = new List<Role>();
@@ -66,6 +71,9 @@ namespace LocalServers
 				{ "Object/Notice", GetNotice },
 				{ "Object/GetRobots", GetRobots },
 				{ "Player/PVPBalance", PVPBalance },
+				{ "Energy/CheckEnergy", CheckEnergy },
+				{ "Player/PVEBalance", PVEBalance },
+				{ "Player/PVETakeBrand", PVETakeBrand },
 				{ "Store/Buy", Buy },
 				{ "Player/BuyVIP", BuyVIP },
 				{ "Player/GetUCOrder", GetUCOrder },
@@ -157,7 +165,8 @@ namespace LocalServers
 			lock (gate)
 			{
 				var role = new Role { ID = ++lastId, Account = account, Name = name, Gender = gender, Course = NewRoleCourse,
-					Level = NewRoleLevel, Gold = NewRoleGold, Diamonds = NewRoleDiamonds };
+					Level = NewRoleLevel, Gold = NewRoleGold, Diamonds = NewRoleDiamonds, Damage = NewRoleDamage, HitPoint = NewRoleHitPoint,
+					Energy = NewRoleEnergy };
 				account.Role = role;
 				Roles.Add(role);
 				return role;

@@ -1,0 +1,172 @@
+// The dungeons through the example's scenes: the choice with its energy, level and difficulty gates, a dungeon room
+// of the list, the fight with the monsters of the FBMonsterDetail table, its end either way, and the result's cards.
+using System;
+using System.Collections;
+using System.Linq;
+using System.Threading;
+using LocalServers;
+using UnityEngine;
+using Xunit;
+
+public class FbTests : IDisposable
+{
+	readonly Session session = new Session();
+
+	// The player's Photon properties and the last battle's fighters belong to the run, as in a new process.
+	public FbTests()
+	{
+		PhotonNetwork.player.customProperties.Clear();
+		PhotonNetwork.SourceRoom = SourceRoom.MyJoint;
+		GameManager.currentPlayerNum = 0;
+		GameManager.playerBattleAbility.Clear();
+	}
+
+	public void Dispose() { session.Dispose(); }
+
+	// Waits for what the web API answers, in real time.
+	static void Until(Func<bool> condition, int frames = 600) { Session.Until(() => { Thread.Sleep(1); return condition(); }, frames); }
+
+	static void Click(string path) { Session.Click(path); UnityHost.Step(); }
+
+	static string Tip { get { return TextTip.mInstance.label.text; } }
+
+	static PlayerBattleAbility Fighter(int id) { return GameManager.playerBattleAbility.Find(p => p.PlayerID == id); }
+
+	Role EnterFB(string name, Action<Role> set = null)
+	{
+		var role = session.EnterMainScene(name, set);
+		Session.Click("UI Root/MainScene/button_PVE");
+		Session.Until(() => Application.loadedLevelName == "FBScene");
+		UnityHost.Run(0.5f);
+		return role;
+	}
+
+	// Opens the chosen dungeon alone and begins: its monsters come and the first turn is given.
+	Role Dungeon(string name, Action<Role> set)
+	{
+		var role = EnterFB(name, set);
+		Click("UI Root/FB/Button1GO");
+		Until(() => PhotonNetwork.room != null && LittleRoomController.mInstance.roomShow0.label_Name.text == name, 60 * 10);
+		Click("UI Root/Room/button_Begin");
+		Until(() => GameManager.currentPlayerNum == role.ID, 60 * 20);
+		return role;
+	}
+
+	// In each of his turns the player fires straight ahead at the monsters left, gathered just in front of him, till
+	// the dungeon is won.
+	static void FightToTheEnd(Role role)
+	{
+		for (int i = 0; i < 30 && !PVEResultController.mInstance.isShow; i++)
+		{
+			Until(() => GameManager.currentPlayerNum == role.ID || PVEResultController.mInstance.isShow, 60 * 30);
+			if (PVEResultController.mInstance.isShow) break;
+			var me = Fighter(role.ID)._transform.position;
+			float dy = 0;
+			foreach (var m in GameManager.playerBattleAbility.Where(p => p.PlayerID <= 0 && p.HitPoint > 0 && p._transform))
+			{
+				m._transform.position = new Vector3(me.x + 1.2f, Mathf.Min(me.y, m._transform.position.y), 0);
+				dy = m._transform.position.y - me.y;
+			}
+			var aim = GameObject.Find("UICamera/Aim/DragInCircle");
+			float a = DragInCircle.mInstance.AngleDegrees * Mathf.Deg2Rad, b = Mathf.Atan2(dy, 1.2f);
+			aim.SendMessage("OnPress", true);
+			aim.SendMessage("OnDrag", new Vector2(Mathf.Cos(b) * 60 - Mathf.Cos(a) * 60, Mathf.Sin(b) * 60 - Mathf.Sin(a) * 60));
+			GameObject.Find("UICamera/BottomAnchor/ForceButton").SendMessage("OnPress", true);
+			UnityHost.Run(0.6f);
+			GameObject.Find("UICamera/BottomAnchor/ForceButton").SendMessage("OnPress", false);
+			Until(() => GameManager.currentPlayerNum != role.ID, 60 * 15);
+		}
+		Assert.True(PVEResultController.mInstance.isShow);
+	}
+
+	// A card's name shows once it has turned over.
+	static string Card(int n) { return GameObject.Find("UICamera/PVEResult/brands/Brand" + n).transform.Find("Label").GetComponent<UILabel>().text; }
+
+	[Fact]
+	public void ARoleWithEnergyClearsTheDungeonOfItsMonstersAndTheCardHeFlipsIsHis()
+	{
+		var role = Dungeon("Hero", r => { r.Damage = 5000; r.HitPoint = 100000; });
+		Assert.Equal(new[] { 100, 100, 200, 300 }, GameManager.playerBattleAbility.Where(p => p.PlayerID <= 0).Select(p => p.HitPoint));
+		FightToTheEnd(role);
+		Assert.Equal("GUI_Icon_GOWin", GameObject.Find("UICamera/GameOverShow").GetComponent<GameOverShowController>().sprite.spriteName);
+		Assert.Equal("本局获得奖励：100 EXP", GameObject.Find("UICamera/PVEResult/fixedReward").GetComponent<UILabel>().text);
+
+		Click("UICamera/PVEResult/brands/Brand2");
+		Until(() => Card(2) != "");
+		Until(() => role.Gold != 0 || role.Bag.Count != 0);
+		Assert.Equal(90, role.Energy);
+		Assert.Equal(100, role.Exp);
+		if (Card(2).EndsWith("金币")) Assert.Equal(Card(2), role.Gold + "金币");
+		else Assert.Single(role.Bag);
+		Until(() => Application.loadedLevelName == "FBScene", 60 * 40);
+	}
+
+	[Fact]
+	public void TheSecondAndThirdFlipsCostFiveAndTenDiamondsAndWantThem()
+	{
+		var role = Dungeon("Hero", r => { r.Damage = 5000; r.HitPoint = 100000; r.Diamonds = 12; });
+		FightToTheEnd(role);
+		Click("UICamera/PVEResult/brands/Brand1");
+		Session.Until(() => Tip == "开始第二次翻牌" && Card(1) != "", 60 * 15);
+		Click("UICamera/PVEResult/brands/Brand2");
+		Until(() => role.Diamonds == 7);
+		Session.Until(() => Tip == "开始第三次翻牌" && Card(2) != "", 60 * 15);
+		Click("UICamera/PVEResult/brands/Brand3");
+		Until(() => Tip == "钻石不足,请去充值!");
+		Assert.Equal(7, role.Diamonds);
+	}
+
+	[Fact]
+	public void APlayerKilledByTheMonstersEndsTheDungeonWithoutSpendingEnergy()
+	{
+		var role = Dungeon("Hero", r => r.HitPoint = 1);
+		Until(() => Application.loadedLevelName == "FBScene", 60 * 60);
+		Assert.Equal(100, role.Energy);
+		Assert.Equal(0, role.Exp);
+	}
+
+	[Fact]
+	public void TooLittleEnergyOrTooLowALevelKeepsTheDungeonShut()
+	{
+		var role = EnterFB("Hero", r => r.Energy = 15);
+		Click("UI Root/FB/Difficulty/Nightmare");
+		Click("UI Root/FB/Button1GO");
+		Assert.Equal("活力不够开启副本!", Tip);
+		Click("UI Root/FB/Difficulty/Hard");
+		Assert.Equal("第一章-迷雾森林(困难)", GameObject.Find("UI Root/FB/Label1").GetComponent<UILabel>().text);
+		Click("UI Root/FB/Button1GO");
+		Until(() => PhotonNetwork.room != null);
+		Assert.Equal(10, PhotonNetwork.room.customProperties["FBID"]);
+		Assert.Equal(2, PhotonNetwork.room.customProperties["difficulty"]);
+
+		PhotonNetwork.LeaveRoom();
+		role.Energy = 100;
+		GameTimer.mInstance.currentEnergy = 100;
+		Until(() => PhotonNetwork.insideLobby);
+		Click("UI Root/FB/Difficulty/Nightmare");
+		Click("UI Root/FB/Button1GO");
+		Assert.Equal("等级不够,开启此副本最底等级:50!", Tip);
+	}
+
+	[Fact]
+	public void ADungeonRoomOfTheListIsJoinedWithTheEnergyItsDifficultyAsks()
+	{
+		var host = PhotonServer.Connect(new Uri(session.Web.Url).Authority, session.Web.PhotonPortM, "7", null);
+		host.CreateRoom("7", true, true, 4, new Hashtable { { "FBID", 10 }, { "FBICO", "FB_Map_1" }, { "isGameBegin", false }, { "difficulty", 2 }, { "PositionInfo", "1&0&0&0" } },
+			new[] { "FBID", "isGameBegin", "difficulty" }, new Hashtable { { "ID", 7 }, { "position", 0 } });
+		var role = EnterFB("Hero", r => r.Energy = 12);
+		Click("UI Root/FB/Button2GO");
+		Session.Until(() => GameObject.Find("UI Root/FBRooms/grid").transform.childCount == 1);
+		var row = GameObject.Find("UI Root/FBRooms/grid").transform.GetChild(0).gameObject;
+		Assert.Equal("第一章-迷雾森林", row.transform.Find("Label2").GetComponent<UILabel>().text);
+		Assert.Equal("1/4", row.transform.Find("Label4").GetComponent<UILabel>().text);
+
+		row.SendMessage("OnClick");
+		Assert.Equal("活力不够开启副本!", Tip);
+		role.Energy = 100;
+		GameTimer.mInstance.currentEnergy = 100;
+		row.SendMessage("OnClick");
+		Until(() => PhotonNetwork.room != null && PhotonNetwork.room.name == "7");
+		Assert.True(Manager.Player.IsFB);
+	}
+}
