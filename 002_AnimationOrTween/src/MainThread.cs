@@ -362,6 +362,7 @@ public class MainThread : Photon.MonoBehaviour,IMainThread
 
     void OnLeftRoom()
     {
+        StartCoroutine(WaitOnLeftRoom());
     }
 
 

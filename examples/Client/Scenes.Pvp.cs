@@ -101,9 +101,12 @@ public static partial class Scenes
 	}
 
 	// The room's battle's own HUD under the UI camera: the turn panel's pass button, the skills, the emotes, the
-	// battle's chat, the game-over banner, the result screen and the quit panel; and a dungeon's parts.
+	// battle's chat, the game-over banner, the result screen, the quit panel and the lost connection's screen; and a
+	// dungeon's parts.
 	static void PvpHud(Transform ui)
 	{
+		// The screen a lost connection shows before the main scene is loaded again.
+		Script<NetworkError>(ui, "NetworkError");
 		Button(ui.Find("TimeAndPass"), "Button_Pass");
 		// The skills of every fighter (three shots, a harder blow, one shot more, a quicker turn), the three the
 		// player chose and his weapon's special.

@@ -420,7 +420,10 @@ public static partial class PhotonNetwork
 	{
 		state = ConnectionState.Disconnected;
 		peer = null;
+		// A room is left with the connection, and its scripts hear so first.
+		bool wasInRoom = currentRoom != null;
 		Clear();
+		if (wasInRoom) SendMonoMessage("OnLeftRoom", null);
 		SendMonoMessage("OnDisconnectedFromPhoton", null);
 	}
 

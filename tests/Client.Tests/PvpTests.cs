@@ -181,6 +181,15 @@ public class PvpTests : IDisposable
 	}
 
 	[Fact]
+	public void ALostConnectionInTheBattleShowsTheErrorScreenAndBringsBackTheMainScene()
+	{
+		Battle("Hero");
+		session.Servers.Photon.Stop();
+		Until(() => NetworkError.mySelf.transform.localScale == Vector3.one, 60 * 7);
+		Until(() => Application.loadedLevelName == "MainScene", 60 * 5);
+	}
+
+	[Fact]
 	public void InTheBattleThePlayersEmoteShowsOverHimAndHisChatInTheBattlesChat()
 	{
 		var role = Battle("Hero", r => r.Dexterity = 9);
