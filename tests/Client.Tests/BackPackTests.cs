@@ -208,10 +208,11 @@ public class BackPackTests : IDisposable
 	[Fact]
 	public void EnergyComesBackAPointAtEachFiveMinutesOfTheClock()
 	{
-		// Energy was last counted at a minute before a five-minute mark, 40 s in: the next point comes 20 s on.
+		// Energy was last counted at a minute before a five-minute mark, 40 s in: the next point comes 20 s on. It is
+		// the first such time from a minute ago, so the server has no five minutes to count a point for.
 		var now = DateTime.Now;
-		var counted = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, 40).AddMinutes(-((now.Minute + 1) % 5));
-		if (counted > now) counted = counted.AddMinutes(-5);
+		var counted = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, 40).AddMinutes(-1);
+		while (counted.Minute % 5 != 4) counted = counted.AddMinutes(1);
 		session.EnterMainScene("Tired", r => { r.Energy = 50; r.EnergyTime = counted; });
 		OpenBag();
 		Assert.Equal("50/100", Text("UI Root/Timers/Energy/label_Num"));

@@ -12,15 +12,6 @@ public class FbTests : IDisposable
 {
 	readonly Session session = new Session();
 
-	// The player's Photon properties and the last battle's fighters belong to the run, as in a new process.
-	public FbTests()
-	{
-		PhotonNetwork.player.customProperties.Clear();
-		PhotonNetwork.SourceRoom = SourceRoom.MyJoint;
-		GameManager.currentPlayerNum = 0;
-		GameManager.playerBattleAbility.Clear();
-	}
-
 	public void Dispose() { session.Dispose(); }
 
 	// Waits for what the web API answers, in real time.

@@ -13,13 +13,6 @@ public class LobbyTests : IDisposable
 {
 	readonly Session session = new Session();
 
-	// The player's Photon properties and how he last joined a room belong to the run, as in a new process.
-	public LobbyTests()
-	{
-		PhotonNetwork.player.customProperties.Clear();
-		PhotonNetwork.SourceRoom = SourceRoom.MyJoint;
-	}
-
 	public void Dispose() { session.Dispose(); }
 
 	static readonly string[] listed = { "robotCount", "roomName", "password", "turnTime", "battleType", "isGameBegin", "averageLevel" };

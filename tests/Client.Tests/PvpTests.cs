@@ -13,15 +13,8 @@ public class PvpTests : IDisposable
 {
 	readonly Session session = new Session();
 
-	// The player's Photon properties and how he last joined a room belong to the run, as in a new process.
-	public PvpTests()
-	{
-		PhotonNetwork.player.customProperties.Clear();
-		PhotonNetwork.SourceRoom = SourceRoom.MyJoint;
-		GameManager.currentPlayerNum = 0;
-		GameManager.playerBattleAbility.Clear();
-		session.Servers.Photon.MatchWaitSeconds = 0;
-	}
+	// No other room is waited for.
+	public PvpTests() { session.Servers.Photon.MatchWaitSeconds = 0; }
 
 	public void Dispose() { session.Dispose(); }
 

@@ -24,6 +24,8 @@ public sealed class Session : IDisposable
 		typeof(NoticePanel).GetField("NoticeTxt", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		ContactController.FriendList = null;
 		PhotonNetwork.PlayerList.Clear();
+		PhotonNetwork.player.customProperties.Clear();
+		PhotonNetwork.SourceRoom = SourceRoom.MyJoint;
 		// The game tables and the items the boot reads into lists of these two classes.
 		foreach (var type in new[] { typeof(GetInfosFromWebServer), typeof(ItemsInfo) })
 			foreach (var field in type.GetFields(BindingFlags.Public | BindingFlags.Static))
