@@ -29,6 +29,7 @@ public class TutorialsSmithyScene : MonoBehaviour
                 };
             UIEventListener.Get(GO4).onClick += delegate(GameObject go)
             {
+                TutorialsController.mySelf.SerPrefs("xq" + Application.loadedLevelName);
             };
 
         }

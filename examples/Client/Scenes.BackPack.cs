@@ -91,6 +91,9 @@ public static partial class Scenes
 			Part<UISprite>(b.StatusIcons.transform, "Icon_DoubleExp").gameObject.SetActive(false);
 			b.statusIconController = Script<StatusIconController>(b.StatusIcons.transform, "Sociaty");
 			b.expShowController = Script<EXPShowController>(b.transform, "Exp");
+			b.dragge_panel = Part<UIDraggablePanel>(b.transform, "Drag");
+			// The tutorial's hook on the bag's grid (its first slot's double click).
+			Script<TutorialsBackPack>(ui, "TutorialsBackPack", t => t.GO = b.storage_Backpack_Equip.gameObject);
 		});
 		// The timers: the energy, the double exp and the extra mobility left.
 		var timers = Obj("Timers", ui).transform;

@@ -104,6 +104,15 @@ public static partial class Scenes
 			s.checkboxInlay = RadioTab(s.transform, "Inlay", false);
 			s.checkboxCompose = RadioTab(s.transform, "Compose", false);
 			s.checkboxSmelt = RadioTab(s.transform, "Smelt", false);
+			s.draggabel_Equipment = s.weaponStorage.gameObject.AddComponent<UIDraggablePanel>();
+			s.draggabel_Stone = s.stoneStorage.gameObject.AddComponent<UIDraggablePanel>();
+			// The tutorial's hooks: the intensify panel's button, the smelt and inlay tabs.
+			Script<TutorialsSmithyScene>(ui, "TutorialsSmithyScene", t =>
+			{
+				t.GO2 = Button(s.panelIntensify.transform, "Button");
+				t.GO3 = s.checkboxSmelt.gameObject;
+				t.GO4 = s.checkboxInlay.gameObject;
+			});
 		});
 		Script<SmithyPanelController>(ui, "SmithyPanel", p =>
 		{

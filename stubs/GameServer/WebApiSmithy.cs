@@ -144,7 +144,7 @@ namespace LocalServers
 			if (!Pay(role, fee, 0, 0)) return "0";
 			string chance = rate.ToString(CultureInfo.InvariantCulture);
 			var next = gear ? row : NextLevel(table, row);
-			if (next == null || Random.NextDouble() >= rate + role.VipMeltingRate) return "0," + chance;
+			if (next == null || form["MS"] != "1" && Random.NextDouble() >= rate + role.VipMeltingRate) return "0," + chance;
 			foreach (var item in items) Take(role, item, 1);
 			var made = gear ? PutInBag(role, first.Kind, first.Type, 1, Number(row, "ET")) : PutInBag(role, first.Kind, Number(next, "ID"), 1, -5);
 			var reply = new Dictionary<string, object> { { "P", chance }, { "M", fee }, { "ID", made.ID }, { "TID", made.Type } };

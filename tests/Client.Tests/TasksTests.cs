@@ -68,14 +68,14 @@ public class TasksTests : IDisposable
 		UnityHost.Run(1);
 		Assert.Equal(("", "1", 100, 50), (role.Tasks, role.TaskHistory, role.Gold, role.Exp));
 
-		// The next main task opens; its reward holds a piece of equipment.
-		Manager.TaskManager.Trigger(TaskType.Buy, null, 9);
-		Session.Until(() => role.Tasks == "2");
+		// The next main tasks open; the first one's reward, beside the weapon of task 1, holds a gem.
+		Manager.TaskManager.Trigger(0, null, TaskCondition.Tutorial03);
+		Session.Until(() => role.Tasks == "2,3");
 		Claim("Section1/GO1/GOGrid1", 2);
-		Session.Until(() => role.Bag.Count == 1);
-		var helmet = role.Bag.Single();
-		Assert.Equal(("EI", 1, 30), (helmet.Kind, helmet.Type, helmet.DaysLeft));
-		Session.Until(() => ItemsInfo.items_Equipment.Any(i => i != null && i.ID == helmet.ID));
+		Session.Until(() => role.Bag.Count == 2);
+		var gem = role.Bag.Single(i => i.Kind != "WI");
+		Assert.Equal(("GSI", 1), (gem.Kind, gem.Type));
+		Session.Until(() => ItemsInfo.items_Stone.Any(i => i != null && i.ID == gem.ID));
 		Assert.Equal((300, 130), (role.Gold, role.Exp));
 		Assert.Empty(UnityHost.Errors);
 	}
