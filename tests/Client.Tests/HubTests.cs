@@ -1,6 +1,6 @@
-// The hub's own jobs through the example's scenes: the tutorial (its battle played to the end, the skip, a lost
-// connection), the main scene's buttons, the notice board, settings and language, the top bar and the shortcut
-// menu, quitting and the restart to the login.
+// The hub's own jobs through the example's scenes: the tutorial (its battle played to the end, its pointer's walk
+// after it, the skip, a lost connection), the main scene's buttons, the notice board, settings and language, the top
+// bar and the shortcut menu, quitting and the restart to the login.
 using System;
 using System.Linq;
 using LocalServers;
@@ -118,6 +118,74 @@ public class HubTests : IDisposable
 		UnityHost.Run(1);
 		Click("UI Root/MainScene/button_Sociaty");
 		Until(() => Level == "SociatyScene");
+		Assert.True(UnityHost.Errors.Count == 0, string.Join("\n", UnityHost.Errors));
+	}
+
+	static string Bubble { get { return Text("DontDestoryGameObject/Tutorials/BubbleLabel"); } }
+
+	// The step after a tap or double tap on the object, and the second its pointer takes to come.
+	static int Tap(string path, bool twice = false) { return Tap(GameObject.Find(path), twice); }
+
+	static int Tap(GameObject go, bool twice = false)
+	{
+		if (twice) DoubleClick(go); else go.SendMessage("OnClick");
+		UnityHost.Run(1.5f);
+		return PlayerPrefs.GetInt("TutorialsIndex");
+	}
+
+	static GameObject Slot(string grid, int n) { return GameObject.Find(grid).GetComponent<Storage>().solts[n].gameObject; }
+
+	// Where the battle leaves a new role (step 1, its task done), the pointer leads it through the rewards of the
+	// tutorial's tasks, the bag (the axe worn and taken off), the smithy (intensify, a smelt of four axes, a gem
+	// inlaid), the bag again and to the dungeons; from the hall's room on, the tutorial ends.
+	[Fact]
+	public void AfterItsBattleTheTutorialsPointerLeadsThroughTheBagAndTheSmithyToTheDungeonsAndEndsInTheHall()
+	{
+		Role role = session.EnterMainScene("Pupil", r => { r.Course = "1"; r.Tasks = "1"; r.TaskSubsets = "1:1"; r.CurrentTasks = "1,0,0"; });
+		UnityHost.Run(1);
+		const string ok = "DontDestroyUI/TaskRight/OK", bag = "UI Root/Backpack/Bag", gear = "UI Root/Smithy/EquipmentGrid", stones = "UI Root/Smithy/StoneGrid";
+		Assert.Equal(2, Tap(ok));
+		Open("DontDestroyUI/UpButtons/Bag", "BackPack");
+		Assert.Equal("训练之斧", GameObject.Find(bag).GetComponent<Storage>().items[0].name);
+		Assert.Equal(3, Tap(Slot(bag, 0), true));
+		Assert.Equal(4, Tap(ok));
+		Assert.Equal("请取下武器进行强化!", Bubble);
+		Assert.Equal(5, Tap("UI Root/Backpack/Wear/Weapon", true));
+		Open("DontDestroyUI/UpButtons/Back", "MainScene");
+		Open("UI Root/MainScene/button_Smity", "SmithyScene");
+		Assert.Equal(6, Tap(Slot(gear, 0), true));
+		Assert.Equal(7, Tap(Slot(stones, 0), true));
+		Click("UI Root/CountPanel/OK");
+		Assert.Equal(8, Tap("UI Root/Smithy/IntensifyPanel/Button"));
+		Assert.Equal(9, Tap(ok));
+		Assert.Equal(10, Tap("UI Root/Smithy/Smelt"));
+		for (int i = 0; i < 4; i++) Tap(Slot(gear, i), true);
+		Click("UI Root/Smithy/SmeltPanel/Button");
+		Assert.Equal(15, Tap("UI Root/CountPanel/OK"));
+		Assert.Single(role.Bag, i => i.Kind == "WI");
+		Assert.Equal(16, Tap(ok));
+		Assert.Equal(17, Tap("UI Root/Smithy/Inlay"));
+		Tap(Slot(gear, 0), true);
+		Assert.Equal(19, Tap(Slot(stones, 0), true));
+		Assert.Equal(20, Tap("UI Root/Smithy/InlayPanel/Button"));
+		UnityHost.Run(3);
+		Assert.Equal(21, Tap(ok));
+		Open("DontDestroyUI/UpButtons/Bag", "BackPack");
+		Assert.Equal(22, Tap(Slot(bag, 0), true));
+		Open("DontDestroyUI/UpButtons/Back", "MainScene");
+		Open("UI Root/MainScene/button_PVE", "FBScene");
+		UnityHost.Run(1);
+		Assert.Equal("进入挑战副本!", Bubble);
+		Assert.Equal(("22", "1,2,3,4,5", "1&0&0&0&0&0"), (role.Course, role.TaskHistory, role.Bag.Single(i => i.Kind == "WI").Gems));
+
+		// Past the dungeon and its reward, the gear worn, the hall's room and its start end the tutorial.
+		PlayerPrefs.SetInt("TutorialsIndex", 28);
+		Open("DontDestroyUI/UpButtons/Back", "MainScene");
+		Open("UI Root/MainScene/button_Lobby", "LobbyScene");
+		Assert.Equal(29, Tap("UI Root/Lobby/CreatRoomButton"));
+		Tap("UI Root/Room/button_Begin");
+		Until(() => role.Course == "30");
+		Assert.False(PlayerInfo.isTutorials);
 		Assert.True(UnityHost.Errors.Count == 0, string.Join("\n", UnityHost.Errors));
 	}
 

@@ -68,9 +68,9 @@ public class TasksTests : IDisposable
 		UnityHost.Run(1);
 		Assert.Equal(("", "1", 100, 50), (role.Tasks, role.TaskHistory, role.Gold, role.Exp));
 
-		// The next main tasks open; the first one's reward, beside the weapon of task 1, holds a gem.
+		// The next main task opens; its reward, beside the weapon of task 1, holds a gem.
 		Manager.TaskManager.Trigger(0, null, TaskCondition.Tutorial03);
-		Session.Until(() => role.Tasks == "2,3");
+		Session.Until(() => role.Tasks == "2");
 		Claim("Section1/GO1/GOGrid1", 2);
 		Session.Until(() => role.Bag.Count == 2);
 		var gem = role.Bag.Single(i => i.Kind != "WI");
