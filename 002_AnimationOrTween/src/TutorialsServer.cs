@@ -49,6 +49,9 @@ public class TutorialsServer : Photon.MonoBehaviour {
 
     void OnJoinedRoom()
     {
+        // The component stays on the tutorial's object: a room joined after the tutorial's battle (a dungeon's,
+        // the hall's) is not the tutorial's.
+        if (PlayerPrefs.GetInt("TutorialsIndex", 0) != 0) return;
         print("DelayLoadScene5");
         // Message processing is paused so nothing is dispatched while the scene loads.
         PhotonNetwork.isMessageQueueRunning = false;

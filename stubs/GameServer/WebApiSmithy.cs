@@ -107,11 +107,12 @@ namespace LocalServers
 		// stack's ID once for each piece of it). The fee the client shows is paid in gold. Gear: chance by formula 3 of
 		// the levels, the first piece's colour and level needed, with the VIP melting rate; fee by formula 5 of that
 		// chance and the income of its level in PlayerLevelGrowth. Stones: chance the four melting rates; fee by formula 6.
-		// When a roll falls under the chance and the VIP melting rate (which the client adds to what it shows), the four
-		// are used up and one comes back a level up: gear the same piece at the highest level of the four + 1 (at most its
-		// colour's), a stone the row of the next level of its kind. The reply is {W|E|PUS|GS|US: [{P chance, M fee, ID,
-		// TID, IL, ETR}]}; "0,<chance>" when the roll fails or the tables hold no next level, and the four stay; "0"
-		// without the items, unlike ones or too little gold, and nothing is taken.
+		// When a roll falls under the chance and the VIP melting rate (which the client adds to what it shows), or the
+		// client marks the smelt a tutorial's (MS 1), the four are used up and one comes back a level up: gear the same
+		// piece at the highest level of the four + 1 (at most its colour's), a stone the row of the next level of its
+		// kind. The reply is {W|E|PUS|GS|US: [{P chance, M fee, ID, TID, IL, ETR}]}; "0,<chance>" when the roll fails or
+		// the tables hold no next level, and the four stay; "0" without the items, unlike ones or too little gold, and
+		// nothing is taken.
 		string Smelting(NameValueCollection form)
 		{
 			var role = RoleOf(form["PI"]);
