@@ -3,5 +3,5 @@
 /// </summary>
 public enum HostType
 {
-	VisistPage = 6
+	VisistPage = 16
 }

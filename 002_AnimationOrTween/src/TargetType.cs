@@ -3,5 +3,5 @@
 /// </summary>
 public static class TargetType
 {
-	public const int UseGiftPack = 7;
+	public const int UseGiftPack = 17;
 }

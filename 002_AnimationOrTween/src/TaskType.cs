@@ -4,8 +4,8 @@
 /// </summary>
 public static class TaskType
 {
-	public const int Buy = 2;
-	public const int UseCount = 3;
-	public const int UseDianJin = 4;
-	public const int WinAllPvPMatch = 5;
+	public const int Buy = 12;
+	public const int UseCount = 13;
+	public const int UseDianJin = 14;
+	public const int WinAllPvPMatch = 15;
 }
