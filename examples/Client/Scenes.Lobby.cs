@@ -43,7 +43,7 @@ public static partial class Scenes
 		Script<FindAndPasswordController>(ui, "FindRoom", f =>
 		{
 			f.gameObject.AddComponent<UIPanel>().enabled = false;
-			f.label_input = InputField(f.transform, "Input").label;
+			f.label_input = TextInput(f.transform, "Input").label;
 		}).transform.localPosition = new Vector3(-1500, 0, 0);
 	}
 
@@ -92,8 +92,8 @@ public static partial class Scenes
 		Script<LittleRoomSettingController>(ui, "RoomSetting", s =>
 		{
 			s.gameObject.AddComponent<UIPanel>().enabled = false;
-			s.input_RoomName = InputField(s.transform, "RoomName");
-			s.input_Password = InputField(s.transform, "Password");
+			s.input_RoomName = TextInput(s.transform, "RoomName");
+			s.input_Password = TextInput(s.transform, "Password");
 			s.popup_TurnTime = Part<UIPopupList>(s.transform, "TurnTime");
 			s.popup_TurnTime.items.AddRange(new[] { "20", "30", "40" });
 		});
@@ -116,16 +116,6 @@ public static partial class Scenes
 			d.copy = UnityHost.Prefab(copy.gameObject);
 		}).transform.localPosition = new Vector3(1000, 0, -40);
 		return room;
-	}
-
-	// An input field and the label that shows its text.
-	static UIInput InputField(Transform parent, string name)
-	{
-		var go = Obj(name, parent);
-		go.AddComponent<BoxCollider>();
-		var input = go.AddComponent<UIInput>();
-		input.label = Part<UILabel>(go.transform, "Label");
-		return input;
 	}
 
 	// The hall's room after an invitation: its menu buttons, eight seats and the chat.

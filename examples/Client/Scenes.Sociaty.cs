@@ -99,6 +99,7 @@ public static partial class Scenes
 		return post;
 	}
 
+	// An input field and the label that shows its text.
 	static UIInput TextInput(Transform parent, string name)
 	{
 		var field = Obj(name, parent);

@@ -71,7 +71,7 @@ namespace LocalServers
 			var item = role == null ? null : ItemOf(role, form["II"]);
 			int days;
 			if (item == null || item.Kind != "WI" && item.Kind != "EI" || !int.TryParse(form["D"], out days)) return "0";
-			int fee = Number(TableRow(item.Kind == "WI" ? "W" : "EQ", item.Type), "RNFG");
+			int fee = Number(GearRow(item), "RNFG");
 			if (!Pay(role, days == 7 ? fee : days == 3 ? fee / 2 : days == 1 ? fee / 5 : 0, 0, 0)) return "0";
 			item.DaysLeft += days;
 			return "1";

@@ -44,7 +44,7 @@ namespace LocalServers
 			int attack = 0, strength = 0, dexterity = 0, vitality = 0;
 			foreach (var item in r.Bag.Where(i => i.Equipped && (i.Kind == "WI" || i.Kind == "EI")))
 			{
-				var row = TableRow(item.Kind == "WI" ? "W" : "EQ", item.Type);
+				var row = GearRow(item);
 				if (row == null) continue;
 				if (item.Kind == "WI") attack += Number(row, "DAM");
 				strength += Number(row, "STR");

@@ -2,10 +2,8 @@
 // won dungeon spends it and gives its exp (the game table FBReward), and each card flipped at its end gives the
 // card's reward of that table, the second and third flips paid in diamonds.
 using System;
-using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
-using System.Text.Json;
 
 namespace LocalServers
 {
@@ -60,13 +58,6 @@ namespace LocalServers
 			var row = TableRow(good.Table, id);
 			int days = good.Kind == "WI" || good.Kind == "EI" ? Number(row, "ET") : -5;
 			return PutInBag(role, good.Kind, id, 1, days).ID + "," + good.ItemType + "," + id;
-		}
-
-		// Every row of a game table.
-		List<Dictionary<string, JsonElement>> Rows(string table)
-		{
-			TableRow(table, 0);
-			return tables.TryGetValue(table, out var rows) ? rows : new List<Dictionary<string, JsonElement>>();
 		}
 	}
 }

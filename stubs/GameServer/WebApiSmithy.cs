@@ -162,7 +162,7 @@ namespace LocalServers
 		Dictionary<string, JsonElement> NextLevel(string table, Dictionary<string, JsonElement> row)
 		{
 			string level = table + "L";
-			return tables[table].Find(r => Number(r, level) == Number(row, level) + 1
+			return Rows(table).Find(r => Number(r, level) == Number(row, level) + 1
 				&& statKeys.Where(row.ContainsKey).All(k => (r[k].GetDouble() != 0) == (row[k].GetDouble() != 0)));
 		}
 

@@ -131,6 +131,12 @@ namespace LocalServers
 		// The table's row of that ID, or null.
 		Dictionary<string, JsonElement> TableRow(string table, int id)
 		{
+			return Rows(table).Find(row => Number(row, "ID") == id);
+		}
+
+		// Every row of a game table (none for a table the file doesn't hold).
+		List<Dictionary<string, JsonElement>> Rows(string table)
+		{
 			if (tables == null)
 			{
 				tables = new Dictionary<string, List<Dictionary<string, JsonElement>>>();
@@ -144,7 +150,7 @@ namespace LocalServers
 					tables[t.Name] = rows;
 				}
 			}
-			return tables.TryGetValue(table, out var list) ? list.Find(row => Number(row, "ID") == id) : null;
+			return tables.TryGetValue(table, out var list) ? list : new List<Dictionary<string, JsonElement>>();
 		}
 
 		static int Number(Dictionary<string, JsonElement> row, string key)

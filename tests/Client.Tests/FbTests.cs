@@ -3,10 +3,10 @@
 using System;
 using System.Collections;
 using System.Linq;
-using System.Threading;
 using LocalServers;
 using UnityEngine;
 using Xunit;
+using static PvpTests;
 
 public class FbTests : IDisposable
 {
@@ -14,14 +14,7 @@ public class FbTests : IDisposable
 
 	public void Dispose() { session.Dispose(); }
 
-	// Waits for what the web API answers, in real time.
-	static void Until(Func<bool> condition, int frames = 600) { Session.Until(() => { Thread.Sleep(1); return condition(); }, frames); }
-
-	static void Click(string path) { Session.Click(path); UnityHost.Step(); }
-
 	static string Tip { get { return TextTip.mInstance.label.text; } }
-
-	static PlayerBattleAbility Fighter(int id) { return GameManager.playerBattleAbility.Find(p => p.PlayerID == id); }
 
 	Role EnterFB(string name, Action<Role> set = null)
 	{

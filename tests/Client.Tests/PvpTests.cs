@@ -19,13 +19,13 @@ public class PvpTests : IDisposable
 	public void Dispose() { session.Dispose(); }
 
 	// Waits for what the web API answers, in real time.
-	static void Until(Func<bool> condition, int frames = 600) { Session.Until(() => { Thread.Sleep(1); return condition(); }, frames); }
+	internal static void Until(Func<bool> condition, int frames = 600) { Session.Until(() => { Thread.Sleep(1); return condition(); }, frames); }
 
-	static void Click(string path) { Session.Click(path); UnityHost.Step(); }
+	internal static void Click(string path) { Session.Click(path); UnityHost.Step(); }
 
 	static void Press(string path, bool pressed) { GameObject.Find(path).SendMessage("OnPress", pressed); }
 
-	static PlayerBattleAbility Fighter(int id) { return GameManager.playerBattleAbility.Find(p => p.PlayerID == id); }
+	internal static PlayerBattleAbility Fighter(int id) { return GameManager.playerBattleAbility.Find(p => p.PlayerID == id); }
 
 	static PlayerBattleAbility Robot { get { return GameManager.playerBattleAbility.Find(p => p.PlayerID < 0); } }
 

@@ -81,6 +81,16 @@ public class SmithyTests : IDisposable
 	{
 		var role = Open("Compose", r => { r.Gold = 150; Give(r, "WI", 1); Give(r, "FPI", 2, 3); Give(r, "USI", 1); });
 		var water = role.Bag[1];
+		// The stone goes on, then the stone's slot is picked and the button asks for its removal.
+		void ComposeAndAskToTakeTheStoneOff()
+		{
+			Click("UI Root/Smithy/ComposePanel/Button");
+			Until(() => role.Bag[0].Rune == "1");
+			UnityHost.Run(1);
+			Work("ComposePanel", 3).gameObject.SendMessage("OnClick");
+			UnityHost.Run(0.5f);
+			Click("UI Root/Smithy/ComposePanel/Button");
+		}
 		session.Web.Random = new Roll(0.5);
 		DoubleClick(Bag("EquipmentGrid", 0));
 		DoubleClick(Bag("StoneGrid", 0));
@@ -94,12 +104,7 @@ public class SmithyTests : IDisposable
 		// A second water, a good roll, and the stone off again for 100 gold (formula 9 of its 0.1 melting rate).
 		session.Web.Random = new Roll(0.1);
 		DoubleClick(Bag("StoneGrid", 0));
-		Click("UI Root/Smithy/ComposePanel/Button");
-		Until(() => role.Bag[0].Rune == "1");
-		UnityHost.Run(1);
-		Work("ComposePanel", 3).gameObject.SendMessage("OnClick");
-		UnityHost.Run(0.5f);
-		Click("UI Root/Smithy/ComposePanel/Button");
+		ComposeAndAskToTakeTheStoneOff();
 		Assert.Equal("100", Text("UI Root/CountPanel/label_count2"));
 		Click("UI Root/CountPanel/OK");
 		Until(() => Text("UI Root/SmithyPanel/Money/Gold") == "50");
@@ -110,12 +115,7 @@ public class SmithyTests : IDisposable
 		UnityHost.Run(1);
 		DoubleClick(Bag("StoneGrid", 0));
 		DoubleClick(Bag("StoneGrid", 1));
-		Click("UI Root/Smithy/ComposePanel/Button");
-		Until(() => role.Bag[0].Rune == "1");
-		UnityHost.Run(1);
-		Work("ComposePanel", 3).gameObject.SendMessage("OnClick");
-		UnityHost.Run(0.5f);
-		Click("UI Root/Smithy/ComposePanel/Button");
+		ComposeAndAskToTakeTheStoneOff();
 		Click("UI Root/CountPanel/OK");
 		Until(() => Tip("金币不足!"));
 		Assert.Equal((50, "1"), (role.Gold, role.Bag[0].Rune));
