@@ -138,16 +138,18 @@ public static partial class Scenes
 				f.Ani[i].defaultAtlas = new SmoothMoves.TextureAtlas { name = "Exp" };
 			}
 		});
-		// The battle's chat shows the last lines and a bubble over the speaker; its panel is the shared chat's.
+		// The battle's chat shows the last lines and a bubble over the speaker, a copy of the template bubble that
+		// keeps its place on the UI camera; the chat's panel is the shared chat's.
 		Script<ChatGameController>(ui, "ChatGame", c =>
 		{
 			c.gameObject.AddComponent<UILabel>();
 			c.chatBottom = Button(c.transform, "chatBottom");
 			c.ChatPanel = GameObject.Find("DontDestroyUI/Chat");
-			var bubble = Obj("Bubble", null).AddComponent<ChatBubbleController>();
+			var bubble = Obj("Bubble", c.transform).AddComponent<ChatBubbleController>();
+			bubble.uiCamera = ui.GetComponent<Camera>();
 			Part<UILabel>(bubble.transform, "Label");
 			Part<UISlicedSprite>(bubble.transform, "Sprite");
-			c.Bubble = UnityHost.Prefab(bubble.gameObject);
+			c.Bubble = bubble.gameObject;
 		});
 		Script<GameOverShowController>(ui, "GameOverShow", g => g.animation = g.gameObject.AddComponent<Animation>())
 			.transform.localPosition = new Vector3(0, 1000, 0);

@@ -183,7 +183,7 @@ public class PvpTests : IDisposable
 	}
 
 	[Fact]
-	public void InTheBattleThePlayersEmoteShowsOverHimAndHisChatInTheBattlesChat()
+	public void InTheBattleThePlayersEmoteShowsOverHimAndHisChatInTheBattlesChatAndABubbleOverHim()
 	{
 		var role = Battle("Hero", r => r.Dexterity = 9);
 
@@ -197,6 +197,10 @@ public class PvpTests : IDisposable
 		Session.Type("DontDestroyUI/Chat/InputGO", "hi");
 		Click("DontDestroyUI/Chat/SendGO");
 		Assert.Contains("(当前)Hero:hi", GameObject.Find("UICamera/ChatGame").GetComponent<UILabel>().text);
+		// The line's bubble follows the speaker's figure on the UI camera.
+		UnityHost.Run(1);
+		Assert.Equal("Player_" + role.ID, ChatGameController.mySelf.BubbleList[role.ID.ToString()].target.name);
+		Assert.DoesNotContain(UnityHost.Errors, e => e.Contains("ChatBubbleController"));
 	}
 
 	[Fact]
