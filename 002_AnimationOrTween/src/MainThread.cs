@@ -348,9 +348,11 @@ public class MainThread : Photon.MonoBehaviour,IMainThread
     {
         if (Application.loadedLevelName == "GameLoading")
         {
-            if (!PVPResultController.mInstance.isShow || (Manager.Player.IsFB && !PVEResultController.mInstance.isShow))
+            // A room left on purpose (a matched room moving to the other) is no lost battle; only a lost
+            // connection reads the battle's result screens.
+            if (!PhotonNetwork.connected)
             {
-                if (!PhotonNetwork.connected)
+                if (!PVPResultController.mInstance.isShow || (Manager.Player.IsFB && !PVEResultController.mInstance.isShow))
                 {
                     yield return new WaitForSeconds(5);
                     StartCoroutine(NetworkError.mySelf.Error());

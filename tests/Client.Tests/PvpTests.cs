@@ -218,6 +218,8 @@ public class PvpTests : IDisposable
 		Until(() => Application.loadedLevelName == "GameLoading" && PhotonNetwork.room != null && PhotonNetwork.room.name == "7", 60 * 10);
 		Session.Until(() => PhotonNetwork.player.customProperties["group"] is int g && g == 1);
 		Assert.Equal(2, PlayerInfo.totalPlayerCount);
+		// Leaving its own room on the way was no lost connection.
+		Assert.DoesNotContain(UnityHost.Errors, e => e.Contains("MainThread"));
 		Assert.Equal(2, PlayerInfo.mapNum);
 		for (int i = 0; i < 600; i++)
 		{
