@@ -221,8 +221,6 @@ public class FBManager : Photon.MonoBehaviour, IFBManager
 
 
 
-        Manager.FBManager.Bleed(defencePlayerID, (int)hitPoint);
-
         if (Manager.Player.IsFB)
         {
             if (defencePlayerID <= 0 && defencePlayerID != attackPlayerID)
@@ -244,6 +242,9 @@ public class FBManager : Photon.MonoBehaviour, IFBManager
                 }
             }
         }
+        // The blood goes after the damage is shown: a killing blow takes the monster out of the list on the
+        // master client.
+        Manager.FBManager.Bleed(defencePlayerID, (int)hitPoint);
     }
 
 
@@ -1184,7 +1185,9 @@ public class FBManager : Photon.MonoBehaviour, IFBManager
 
     private void GameOver()
     {
-        if (isOver)
+        // The master client decides the next wave or the win and tells the others (InitMonster, GameOverRPC); a
+        // monster's death on another client asked the master for a second wave.
+        if (isOver || !PhotonNetwork.isMasterClient)
         {
             return;
         }

@@ -36,31 +36,36 @@ public class FbTests : IDisposable
 		return role;
 	}
 
-	// In each of his turns the player fires straight ahead at the monsters left, gathered just in front of him, till
-	// the dungeon is won.
+	// In each of his turns the player fires at the monsters left till the dungeon is won.
 	static void FightToTheEnd(Role role)
 	{
 		for (int i = 0; i < 30 && !PVEResultController.mInstance.isShow; i++)
 		{
 			Until(() => GameManager.currentPlayerNum == role.ID || PVEResultController.mInstance.isShow, 60 * 30);
 			if (PVEResultController.mInstance.isShow) break;
-			var me = Fighter(role.ID)._transform.position;
-			float dy = 0;
-			foreach (var m in GameManager.playerBattleAbility.Where(p => p.PlayerID <= 0 && p.HitPoint > 0 && p._transform))
-			{
-				m._transform.position = new Vector3(me.x + 1.2f, Mathf.Min(me.y, m._transform.position.y), 0);
-				dy = m._transform.position.y - me.y;
-			}
-			var aim = GameObject.Find("UICamera/Aim/DragInCircle");
-			float a = DragInCircle.mInstance.AngleDegrees * Mathf.Deg2Rad, b = Mathf.Atan2(dy, 1.2f);
-			aim.SendMessage("OnPress", true);
-			aim.SendMessage("OnDrag", new Vector2(Mathf.Cos(b) * 60 - Mathf.Cos(a) * 60, Mathf.Sin(b) * 60 - Mathf.Sin(a) * 60));
-			GameObject.Find("UICamera/BottomAnchor/ForceButton").SendMessage("OnPress", true);
-			UnityHost.Run(0.6f);
-			GameObject.Find("UICamera/BottomAnchor/ForceButton").SendMessage("OnPress", false);
+			FireAtTheMonsters(role);
 			Until(() => GameManager.currentPlayerNum != role.ID, 60 * 15);
 		}
 		Assert.True(PVEResultController.mInstance.isShow);
+	}
+
+	// The player fires straight ahead at the monsters left, gathered just in front of him.
+	static void FireAtTheMonsters(Role role)
+	{
+		var me = Fighter(role.ID)._transform.position;
+		float dy = 0;
+		foreach (var m in GameManager.playerBattleAbility.Where(p => p.PlayerID <= 0 && p.HitPoint > 0 && p._transform))
+		{
+			m._transform.position = new Vector3(me.x + 1.2f, Mathf.Min(me.y, m._transform.position.y), 0);
+			dy = m._transform.position.y - me.y;
+		}
+		var aim = GameObject.Find("UICamera/Aim/DragInCircle");
+		float a = DragInCircle.mInstance.AngleDegrees * Mathf.Deg2Rad, b = Mathf.Atan2(dy, 1.2f);
+		aim.SendMessage("OnPress", true);
+		aim.SendMessage("OnDrag", new Vector2(Mathf.Cos(b) * 60 - Mathf.Cos(a) * 60, Mathf.Sin(b) * 60 - Mathf.Sin(a) * 60));
+		GameObject.Find("UICamera/BottomAnchor/ForceButton").SendMessage("OnPress", true);
+		UnityHost.Run(0.6f);
+		GameObject.Find("UICamera/BottomAnchor/ForceButton").SendMessage("OnPress", false);
 	}
 
 	// A card's name shows once it has turned over.
@@ -83,6 +88,17 @@ public class FbTests : IDisposable
 		if (Card(2).EndsWith("金币")) Assert.Equal(Card(2), role.Gold + "金币");
 		else Assert.Single(role.Bag);
 		Until(() => Application.loadedLevelName == "FBScene", 60 * 40);
+	}
+
+	// The blow that kills the monsters shows its damage over each of them on the master client, as on the others.
+	[Fact]
+	public void TheBlowThatKillsTheMonstersShowsItsDamageOverThem()
+	{
+		var role = Dungeon("Hero", r => r.Damage = 5000);
+		FireAtTheMonsters(role);
+		Session.Until(() => GameObject.Find("BloodLabel(Clone)") != null, 60 * 5);
+		Assert.DoesNotContain(GameManager.playerBattleAbility, p => p.PlayerID <= 0);
+		Assert.Equal(4, UnityEngine.Object.FindObjectsOfType(typeof(UILabel)).Count(l => l.name == "BloodLabel(Clone)"));
 	}
 
 	[Fact]
@@ -130,6 +146,33 @@ public class FbTests : IDisposable
 		Click("UI Root/FB/Difficulty/Nightmare");
 		Click("UI Root/FB/Button1GO");
 		Assert.Equal("等级不够,开启此副本最底等级:50!", Tip);
+	}
+
+	// In another player's dungeon the master client decides the waves and the win: when it tells of the monsters'
+	// deaths, this client asks for neither a new wave nor the game's end.
+	[Fact]
+	public void InAnotherPlayersDungeonTheMonstersDeathsAreLeftToTheMasterClient()
+	{
+		var web = session.Web;
+		var hera = web.AddRole(web.AddAccount("AD", "900"), "Hera", 0);
+		var host = PhotonServer.Connect(new Uri(web.Url).Authority, web.PhotonPortM, "900", null);
+		host.CreateRoom("9", true, true, 4, new Hashtable { { "FBID", 1 }, { "FBICO", "FB_Map_1" }, { "isGameBegin", false }, { "difficulty", 1 }, { "PositionInfo", "1&0&0&0" } },
+			new[] { "FBID", "isGameBegin", "difficulty" }, new Hashtable { { "ID", hera.ID }, { "position", 0 } });
+		var role = EnterFB("Hero");
+		Click("UI Root/FB/Button2GO");
+		Session.Until(() => GameObject.Find("UI Root/FBRooms/grid").transform.childCount == 1);
+		GameObject.Find("UI Root/FBRooms/grid").transform.GetChild(0).gameObject.SendMessage("OnClick");
+		Until(() => PhotonNetwork.room != null && PhotonNetwork.room.name == "9");
+		UnityHost.Run(1);
+		void Rpc(int view, string method, params object[] args) { host.RaiseEvent("Rpc", new Hashtable { { "View", view }, { "Method", method }, { "Args", args } }, Receivers.Others, Caching.None); }
+		Rpc(1, "BeginLoadApplication", "GameLoading", 2);
+		host.SetPlayerProperties(host.ActorId, new Hashtable { { "MonsterTransforms", "0,1,2,3" } });
+		Until(() => GameManager.playerBattleAbility.Count(p => p.PlayerID <= 0) == 4, 60 * 20);
+
+		for (int mid = 0; mid < 4; mid++) Rpc(3, "WhoDeath", mid + ",0");
+		Until(() => !GameManager.playerBattleAbility.Any(p => p.PlayerID <= 0));
+		UnityHost.Run(2);
+		while (host.TryReceive(out var e)) Assert.False(e.Code == "Rpc" && new[] { "InitMonster", "GameOverRPC" }.Contains((string)e.Data["Method"]), (string)e.Data["Method"]);
 	}
 
 	[Fact]
