@@ -68,6 +68,23 @@ public class FbTests : IDisposable
 		GameObject.Find("UICamera/BottomAnchor/ForceButton").SendMessage("OnPress", false);
 	}
 
+	// Another player (a Photon client of his own, role id) waits in his room of that dungeon and difficulty.
+	PhotonPeer HostDungeon(int id, int fbid, int difficulty)
+	{
+		var host = PhotonServer.Connect(new Uri(session.Web.Url).Authority, session.Web.PhotonPortM, id.ToString(), null);
+		host.CreateRoom(id.ToString(), true, true, 4, new Hashtable { { "FBID", fbid }, { "FBICO", "FB_Map_1" }, { "isGameBegin", false }, { "difficulty", difficulty }, { "PositionInfo", "1&0&0&0" } },
+			new[] { "FBID", "isGameBegin", "difficulty" }, new Hashtable { { "ID", id }, { "position", 0 } });
+		return host;
+	}
+
+	// The one row of the dungeon rooms' list, opened from FBScene.
+	static GameObject RoomRow()
+	{
+		Click("UI Root/FB/Button2GO");
+		Session.Until(() => GameObject.Find("UI Root/FBRooms/grid").transform.childCount == 1);
+		return GameObject.Find("UI Root/FBRooms/grid").transform.GetChild(0).gameObject;
+	}
+
 	// A card's name shows once it has turned over.
 	static string Card(int n) { return GameObject.Find("UICamera/PVEResult/brands/Brand" + n).transform.Find("Label").GetComponent<UILabel>().text; }
 
@@ -153,16 +170,11 @@ public class FbTests : IDisposable
 	[Fact]
 	public void InAnotherPlayersDungeonTheMonstersDeathsAreLeftToTheMasterClient()
 	{
-		var web = session.Web;
-		var hera = web.AddRole(web.AddAccount("AD", "900"), "Hera", 0);
-		var host = PhotonServer.Connect(new Uri(web.Url).Authority, web.PhotonPortM, "900", null);
-		host.CreateRoom("9", true, true, 4, new Hashtable { { "FBID", 1 }, { "FBICO", "FB_Map_1" }, { "isGameBegin", false }, { "difficulty", 1 }, { "PositionInfo", "1&0&0&0" } },
-			new[] { "FBID", "isGameBegin", "difficulty" }, new Hashtable { { "ID", hera.ID }, { "position", 0 } });
-		var role = EnterFB("Hero");
-		Click("UI Root/FB/Button2GO");
-		Session.Until(() => GameObject.Find("UI Root/FBRooms/grid").transform.childCount == 1);
-		GameObject.Find("UI Root/FBRooms/grid").transform.GetChild(0).gameObject.SendMessage("OnClick");
-		Until(() => PhotonNetwork.room != null && PhotonNetwork.room.name == "9");
+		var hera = session.Web.AddRole(session.Web.AddAccount("AD", "900"), "Hera", 0);
+		var host = HostDungeon(hera.ID, 1, 1);
+		EnterFB("Hero");
+		RoomRow().SendMessage("OnClick");
+		Until(() => PhotonNetwork.room != null && PhotonNetwork.room.name == hera.ID.ToString());
 		UnityHost.Run(1);
 		void Rpc(int view, string method, params object[] args) { host.RaiseEvent("Rpc", new Hashtable { { "View", view }, { "Method", method }, { "Args", args } }, Receivers.Others, Caching.None); }
 		Rpc(1, "BeginLoadApplication", "GameLoading", 2);
@@ -178,13 +190,9 @@ public class FbTests : IDisposable
 	[Fact]
 	public void ADungeonRoomOfTheListIsJoinedWithTheEnergyItsDifficultyAsks()
 	{
-		var host = PhotonServer.Connect(new Uri(session.Web.Url).Authority, session.Web.PhotonPortM, "7", null);
-		host.CreateRoom("7", true, true, 4, new Hashtable { { "FBID", 10 }, { "FBICO", "FB_Map_1" }, { "isGameBegin", false }, { "difficulty", 2 }, { "PositionInfo", "1&0&0&0" } },
-			new[] { "FBID", "isGameBegin", "difficulty" }, new Hashtable { { "ID", 7 }, { "position", 0 } });
+		HostDungeon(7, 10, 2);
 		var role = EnterFB("Hero", r => r.Energy = 12);
-		Click("UI Root/FB/Button2GO");
-		Session.Until(() => GameObject.Find("UI Root/FBRooms/grid").transform.childCount == 1);
-		var row = GameObject.Find("UI Root/FBRooms/grid").transform.GetChild(0).gameObject;
+		var row = RoomRow();
 		Assert.Equal("第一章-迷雾森林", row.transform.Find("Label2").GetComponent<UILabel>().text);
 		Assert.Equal("1/4", row.transform.Find("Label4").GetComponent<UILabel>().text);
 
