@@ -142,7 +142,7 @@ namespace UnityEngine
 				}
 			}
 			else
-				foreach (var a in assets) if (type.IsInstanceOfType(a) && !a.destroyed) result.Add(a);
+				foreach (var a in assets) if (type.IsInstanceOfType(a) && !a.destroyed && !a.isAsset) result.Add(a);
 			return result;
 		}
 

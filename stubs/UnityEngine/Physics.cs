@@ -222,6 +222,8 @@ namespace UnityEngine
 					Rigidbody ra = bodies[a], rb = bodies[b];
 					if (!ra && !rb) continue;
 					if (ra && ra == rb) continue;
+					if (ra && rb && ra.sleeping && rb.sleeping) continue;
+					if (ra && rb && ra.sleeping && rb.sleeping) continue;
 					long k = Key(a, b);
 					if (ignored.Contains(k)) continue;
 					Bounds ba = bounds[a], bb = bounds[b];

@@ -234,6 +234,8 @@ public class GameTests
 		while (Game.Get<int>(ic, "numberLeft") > 0) Game.Shoot(Game.Invaders()[0]);
 		Assert.Equal("Score   990", Game.Text("Score"));
 		Assert.True(UnityHost.RunUntil(() => InvaderControl.levelEnded, 300));
+		// The wrecks are parked 1000 up, where they lie still even on top of one another.
+		Assert.All(UnityHost.SceneObjects().FindAll(g => g.name.StartsWith("wreck")), w => Assert.True(w.transform.position.y < 1500));
 		UnityHost.Press("Fire1");
 		Assert.Null(Game.One("missile(Clone)"));
 		var cam = Game.One("Main Camera");
@@ -248,6 +250,7 @@ public class GameTests
 		Assert.Equal(4, bunkers.Length);
 		Assert.All(oldBunkers, g => Assert.False(g));
 		Assert.True(UnityHost.RunUntil(() => InvaderControl.playerCanMove, 300));
+		Assert.Empty(UnityHost.Errors);
 	}
 
 	[Fact]
