@@ -1,13 +1,12 @@
 // Stand-in for the PP (iOS) SDK bridge: a plain sign-in and payment stand-in. It answers the way the SDK does, by a
 // message to the "PPManager" object (its U3D_* methods). Sign-in succeeds only for an account the host set;
-// a payment answers "unpaid" unless a test's own call sets paid.
+// a payment always answers "unpaid".
 using UnityEngine;
 
 public static class Bonjour
 {
 	// The signed-in PP account; null: nobody signs in.
 	public static string userId, userName;
-	public static bool paid;
 
 	static void Send(string method, string value)
 	{
@@ -21,6 +20,6 @@ public static class Bonjour
 	public static void showCenterView() { }
 	public static void exchangeGoods(float price, string billNo, string billTitle, string roleId, int zoneId)
 	{
-		Send("U3D_payResultCallBack", paid ? "paid" : "unpaid");
+		Send("U3D_payResultCallBack", "unpaid");
 	}
 }
