@@ -135,15 +135,12 @@ public static partial class PhotonNetwork
 
 	// ---- the game's own operations ----
 
-	public static void ChatSend(int channel, string message, string target) { if (connected) peer.Chat(channel, message, target); }
+	// Chat, messages and the guild's sync go by the chat connection (PhotonChatNetwork).
+	public static void ChatSend(int channel, string message, string target) { PhotonChatNetwork.ChatSend(channel, message, target); }
 
-	public static void MessageSend(int type, string id, string name, string target) { if (connected) peer.Message(type, id, name, target); }
+	public static void MessageSend(int type, string id, string name, string target) { PhotonChatNetwork.MessageSend(type, id, name, target); }
 
-	// Handed to the player's connections; the chat connection (PhotonChatNetwork) acts on it.
-	public static void SyncSociatyId(int sociatyId, int playerId, string message)
-	{
-		if (connected) peer.Push(playerId, global::ChatType.SyncSociatyId.ToString(), new Hashtable { { "SociatyId", sociatyId }, { "PlayerID", playerId }, { "Message", message } });
-	}
+	public static void SyncSociatyId(int sociatyId, int playerId, string message) { PhotonChatNetwork.SyncSociatyId(sociatyId, playerId, message); }
 
 	// The draw is answered with OnTreasureHunt; TreasureHuntID then holds the prize row's id.
 	public static void TreasureHunt(int type) { if (connected) peer.TreasureHunt(type); }
@@ -520,6 +517,21 @@ public static partial class PhotonNetwork
 			case "Rpc":
 				ExecuteRpc((int)d["View"], (string)d["Method"], (object[])Decode(d["Args"]));
 				break;
+			case "TreasureHunt":
+				TreasureHuntID = (int)d["ID"];
+				SendMonoMessage("OnTreasureHunt", null);
+				break;
+			default:
+				DispatchChat(e.Code, d);
+				break;
+		}
+	}
+
+	// Chat, messages and the online players, as either connection (this one or PhotonChatNetwork's) receives them.
+	internal static void DispatchChat(string code, Hashtable d)
+	{
+		switch (code)
+		{
 			case "Chat":
 				ChatType = (ChatMessageType)(int)d["Channel"];
 				ChatMessage = ((Hashtable)d["Profile"])["Name"] + ":" + d["Text"];
@@ -531,10 +543,6 @@ public static partial class PhotonNetwork
 			case "PlayersStatus":
 				SendMonoMessage("OnPlayersStatus", d);
 				break;
-			case "TreasureHunt":
-				TreasureHuntID = (int)d["ID"];
-				SendMonoMessage("OnTreasureHunt", null);
-				break;
 		}
 	}
 
@@ -545,7 +553,7 @@ public static partial class PhotonNetwork
 	}
 
 	// As PUN does: the message goes to every GameObject that holds an active behaviour.
-	static void SendMonoMessage(string methodName, object parameter)
+	internal static void SendMonoMessage(string methodName, object parameter)
 	{
 		var sent = new HashSet<GameObject>();
 		foreach (UnityEngine.MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType(typeof(UnityEngine.MonoBehaviour)))

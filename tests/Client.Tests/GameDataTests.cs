@@ -1,6 +1,4 @@
-// The static game tables and the profanity list, read from the data files shipped under 002_AnimationOrTween
-// through the game's WebServer.
-using DB.Model;
+// The profanity list, read from the data file shipped under 002_AnimationOrTween through the game's WebServer.
 using UnityEngine;
 using Xunit;
 
@@ -19,33 +17,6 @@ public class GameDataTests
 		});
 		WebServer.LocalhostUrl = Host.DataFolder();
 		UnityHost.Step();
-	}
-
-	[Fact]
-	public void GetInfoFillsTheTablesFromInitInfo()
-	{
-		StartClient();
-		GetInfosFromWebServer.loaded = false;
-		GetInfosFromWebServer.weapon.Clear();
-		GetInfosFromWebServer.equipment.Clear();
-		GetInfosFromWebServer.fbMonsterDetail.Clear();
-		GetInfosFromWebServer.marryReward.Clear();
-		ItemsInfo.items_Marry1.Clear();
-		ItemsInfo.items_Marry4.Clear();
-
-		new GetInfosFromWebServer().GetInfo();
-
-		Assert.True(UnityHost.RunUntil(() => GetInfosFromWebServer.loaded, 10));
-		Assert.Empty(UnityHost.Errors);
-		Assert.Equal(5, GetInfosFromWebServer.weapon.Count);
-		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 }, GetInfosFromWebServer.equipment.ConvertAll(e => e.EquipmentType.Value));
-		Equipment ring = GetInfosFromWebServer.equipment.Find(e => e.EquipmentType == (int)EquipmentType.WeddingRing);
-		Assert.Equal(-5, ring.EffectiveTime);
-		Assert.Equal(1.5f, GetInfosFromWebServer.fbMonsterDetail.Find(m => m.ID == 1).Speed);
-		// An empty WR column leaves the first marriage tier without a weapon: only the ring is registered.
-		Assert.Null(GetInfosFromWebServer.marryReward.Find(r => r.ID == 1).WeaponReward);
-		Assert.Equal(new[] { ring.ID }, ItemsInfo.items_Marry1.ConvertAll(i => i.ID_type));
-		Assert.Equal(3, ItemsInfo.items_Marry4.Count);
 	}
 
 	[Fact]

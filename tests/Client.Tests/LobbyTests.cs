@@ -347,7 +347,7 @@ public class LobbyTests : IDisposable
 		Session.Until(() => Session.Box.GetComponent<UIPanel>().enabled);
 		Assert.Equal("Ann邀请你参加游戏！", Session.Box.UILabel2.text);
 		Click("DontDestroyUI/MassageBox/Cancel");
-		var refusal = Await(ann, e => e.Code == "Message");
+		var refusal = Await(annChat, e => e.Code == "Message");
 		Assert.Equal(31, refusal.Data["Type"]);
 		Assert.Equal(role.ID.ToString(), refusal.Data["ID"]);
 

@@ -273,7 +273,7 @@ public class MailTests : IDisposable
 		var hero = session.EnterMainScene("Hero");
 		Mail(hera, "Hero", "你好");
 		var heraAway = Connect(hera, session.Web.PhotonPortC);
-		var zedAway = Connect(zed, session.Web.PhotonPortM);
+		var zedAway = Connect(zed, session.Web.PhotonPortC);
 		Open("UI Root/MainScene/buttonMail", "EmailScene");
 		Until(() => GameObject.Find("UI Root/Email/EmailPanel/Grid/UserMail(Clone)") != null);
 		Click("UI Root/Email/EmailPanel/Grid/UserMail(Clone)");

@@ -91,7 +91,7 @@ public class SociatyTests : System.IDisposable
 	{
 		var hero = session.EnterMainScene("Hero", r => { r.Level = 20; r.Gold = 50000; r.Diamonds = 100; });
 		var hera = session.Web.AddRole(session.Web.AddAccount("AD", "2002"), "Hera", 0);
-		var other = PhotonServer.Connect("127.0.0.1", session.Web.PhotonPortM, hera.ID.ToString(),
+		var other = PhotonServer.Connect("127.0.0.1", session.Web.PhotonPortC, hera.ID.ToString(),
 			new Hashtable { { "Name", "Hera" }, { "Gander", "0" }, { "UserLevel", 1 }, { "Sociaty", "" }, { "FightingCapacity", 0 } });
 		Enter();
 		Session.Click("UI Root/Sociaty/Rank/btn_CreateSociaty");
@@ -242,8 +242,7 @@ public class SociatyTests : System.IDisposable
 
 		Session.Click("UI Root/Sociaty/Rank/btn_MySociaty");
 		Session.Click("UI Root/Sociaty/MySociaty/btn_SociatySkill");
-		// The game's tables are static: each boot in this process has added their rows again.
-		var skills = Scene.skillList.uigrid.GetComponentsInChildren<SociatySkillItem>().Take(4).ToArray();
+		var skills = Scene.skillList.uigrid.GetComponentsInChildren<SociatySkillItem>();
 		Assert.Equal(new[] { "GUI_Icon_Sociaty_Gold", "GUI_Icon_Sociaty_Exp", "GUI_Icon_Sociaty_Mobility", "GUI_Icon_Sociaty_Smithy" }, skills.Select(s => s.IconName));
 		Assert.All(skills, s => Assert.Equal(Color.white, s.S_IconName.color));
 		Assert.Equal("公会成员行动力增加5 需要公会等级3", skills[2].Lb_Description.text);

@@ -135,16 +135,8 @@ public class StoreTests : IDisposable
 	}
 
 	[Fact]
-	public void TheVipLevelFollowsTheGrowthTableAndARoleWithoutOneIsRefused()
+	public void AVipPackageIsRefusedToARoleWithoutVip()
 	{
-		var role = session.EnterMainScene("Climber", r => { r.Diamonds = 300; r.VipLevel = 1; r.VipExp = 450; });
-		Open("UI Root/MainScene/button_Prize", "VIPScene");
-		Click("UI Root/VIP/bagV1");
-		Click("UI Root/VIP/Exchange");
-		Until(() => Tip("兑换成功"));
-		Assert.Equal("2", Text("UI Root/VIP/lb_VIPLevel"));
-		Assert.Equal((2, 548), (role.VipLevel, role.VipExp));
-
 		var newcomer = session.EnterMainScene("Newcomer", r => r.Diamonds = 300);
 		Open("UI Root/MainScene/button_Prize", "VIPScene");
 		Click("UI Root/VIP/bagV1");

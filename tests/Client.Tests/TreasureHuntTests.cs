@@ -15,7 +15,9 @@ public class TreasureHuntTests : IDisposable
 	// Rolls always the same number: of the first tier's weights (30, 10, 15, 20, 15, 10), 45 is its third row's.
 	sealed class Roll : System.Random
 	{
-		public override int Next(int maxValue) { return 45; }
+		readonly int number;
+		public Roll(int number = 45) { this.number = number; }
+		public override int Next(int maxValue) { return number; }
 	}
 
 	static TreasureHuntRightController Panel { get { return TreasureHuntRightController.mInstance; } }
@@ -53,6 +55,22 @@ public class TreasureHuntTests : IDisposable
 		Assert.Equal(("GSI", 1, 1), (gem.Kind, gem.Type, gem.Count));
 		var held = ItemsInfo.items_Stone.Single(i => i != null);
 		Assert.Equal((gem.ID, "力量宝石", 1), (held.ID, held.name, held.count));
+		Assert.Empty(UnityHost.Errors);
+	}
+
+	// Of the second tier's weights (30, 10, 15, 15, 15, 15), 90 is the last row's: the double-exp card, read at once.
+	[Fact]
+	public void ADoubleExpCardPrizeStartsTheDoubleExp()
+	{
+		session.Servers.Photon.Random = new Roll(90);
+		var role = session.EnterMainScene("Hero", r => r.Gold = 5000);
+		Open();
+		Session.Click("UI Root/Left/Intermediate");
+		UnityHost.Run(1);
+		Session.Click("UI Root/Right/OK");
+		Session.Until(() => PhotonNetwork.TreasureHuntID == 12);
+		Session.Until(() => GameTimer.mInstance.IsDoubleExpTimerRun);
+		Assert.True(role.DoubleExpEnd > DateTime.Now.AddMinutes(59));
 		Assert.Empty(UnityHost.Errors);
 	}
 

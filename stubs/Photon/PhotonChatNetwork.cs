@@ -1,17 +1,18 @@
+// Stand-in for Photon PUN's PhotonChatNetwork, the game's own addition: its second connection, on the chat port.
+// Only the members the game calls. It talks to the in-process Photon server stand-in (stubs/GameServer) as
+// PhotonNetwork does; what the server sent is dispatched each frame by the hidden "PhotonChatMono" object.
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 using LocalServers;
 
 /// <summary>
 /// The game's second Photon connection, on the chat port (ServerPortC) with the same AppID (the
 /// player id). It carries the chat channels, the messages between players (friend requests,
 /// invites), the online-player list, room matching and the pushes that tell another player's
-/// client to update itself (mail, bag, money, marriage, friends, guild). What the server sends is
-/// dispatched once a frame by a hidden "PhotonChatMono" object and reaches the scene's behaviours
-/// as the messages OnChat, OnMessagesReceive, OnPlayersStatus and OnRoomMatching, as
-/// PhotonNetwork sends its own; chat lands in PhotonNetwork.ChatType and ChatMessage, which OnChat
-/// reads. The connection sends no connect or disconnect message: those belong to PhotonNetwork.
+/// client to update itself (mail, bag, money, marriage, friends, guild). Chat, messages and the
+/// online players reach the scene's behaviours as PhotonNetwork hands them on (OnChat,
+/// OnMessagesReceive, OnPlayersStatus), room matching as OnRoomMatching. The connection sends no
+/// connect or disconnect message: those belong to PhotonNetwork.
 /// </summary>
 public static class PhotonChatNetwork
 {
@@ -179,19 +180,8 @@ public static class PhotonChatNetwork
 				peer = null;
 				isConnected = false;
 				break;
-			case "Chat":
-				PhotonNetwork.ChatType = (ChatMessageType)(int)d["Channel"];
-				PhotonNetwork.ChatMessage = ((Hashtable)d["Profile"])["Name"] + ":" + d["Text"];
-				SendMonoMessage("OnChat", null);
-				break;
-			case "Message":
-				SendMonoMessage("OnMessagesReceive", d);
-				break;
-			case "PlayersStatus":
-				SendMonoMessage("OnPlayersStatus", d);
-				break;
 			case "RoomMatching":
-				SendMonoMessage("OnRoomMatching", d);
+				PhotonNetwork.SendMonoMessage("OnRoomMatching", d);
 				break;
 			case "NewEmail":
 				UpButtonsController.hasNewEmail = true;
@@ -199,6 +189,8 @@ public static class PhotonChatNetwork
 			case "SyncBag":
 			{
 				StorageItem item = ItemsInfo.mInstance.AutoAddByID((int)d["ID"], (int)d["TypeID"], (int)d["Count"], (int)d["StorageType"]);
+				// A double-exp book is read at once and not stored: there is no item.
+				if (item == null) break;
 				item.EffectiveTime = (int)d["ET"];
 				item.level = (int)d["Level"];
 				break;
@@ -226,19 +218,9 @@ public static class PhotonChatNetwork
 					Manager.Player.SociatyMessage = (string)d["Message"];
 				}
 				break;
-		}
-	}
-
-	// As PhotonNetwork does: the message goes to every GameObject that holds an active behaviour.
-	static void SendMonoMessage(string methodName, object parameter)
-	{
-		List<GameObject> sent = new List<GameObject>();
-		foreach (MonoBehaviour mb in Object.FindObjectsOfType(typeof(MonoBehaviour)))
-		{
-			if (sent.Contains(mb.gameObject)) continue;
-			sent.Add(mb.gameObject);
-			if (parameter != null) mb.gameObject.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-			else mb.gameObject.SendMessage(methodName, SendMessageOptions.DontRequireReceiver);
+			default:
+				PhotonNetwork.DispatchChat(e.Code, d);
+				break;
 		}
 	}
 
