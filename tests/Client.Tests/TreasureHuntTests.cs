@@ -12,12 +12,14 @@ public class TreasureHuntTests : IDisposable
 
 	public void Dispose() { session.Dispose(); }
 
-	// Rolls always the same number: of the first tier's weights (30, 10, 15, 20, 15, 10), 45 is its third row's.
+	// Rolls the given numbers in turn, then the last again: of the first tier's weights (30, 10, 15, 20, 15, 10), 45
+	// is its third row's and 95 its last's.
 	sealed class Roll : System.Random
 	{
-		readonly int number;
-		public Roll(int number = 45) { this.number = number; }
-		public override int Next(int maxValue) { return number; }
+		readonly int[] numbers;
+		int next;
+		public Roll(params int[] numbers) { this.numbers = numbers; }
+		public override int Next(int maxValue) { return numbers[Math.Min(next++, numbers.Length - 1)]; }
 	}
 
 	static TreasureHuntRightController Panel { get { return TreasureHuntRightController.mInstance; } }
@@ -35,7 +37,7 @@ public class TreasureHuntTests : IDisposable
 	[Fact]
 	public void ADrawTakesItsGoldAndItsPrizeReachesTheBag()
 	{
-		session.Servers.Photon.Random = new Roll();
+		session.Servers.Photon.Random = new Roll(45, 95);
 		var role = session.EnterMainScene("Hero", r => r.Gold = 1000);
 		Open();
 		Assert.Equal("1000", GameObject.Find("UI Root/Right/Gold").GetComponent<UILabel>().text);
@@ -55,6 +57,14 @@ public class TreasureHuntTests : IDisposable
 		Assert.Equal(("GSI", 1, 1), (gem.Kind, gem.Type, gem.Count));
 		var held = ItemsInfo.items_Stone.Single(i => i != null);
 		Assert.Equal((gem.ID, "力量宝石", 1), (held.ID, held.name, held.count));
+
+		// The last row of the tier: five horns.
+		Session.Click("UI Root/Right/OK");
+		Session.Until(() => role.Bag.Count == 2);
+		var horns = role.Bag.Last();
+		Assert.Equal(("FPI", 19, 5), (horns.Kind, horns.Type, horns.Count));
+		Session.Until(() => ItemsInfo.items_Stone.Any(i => i != null && i.ID == horns.ID));
+		Assert.Equal(0, role.Gold);
 		Assert.Empty(UnityHost.Errors);
 	}
 
