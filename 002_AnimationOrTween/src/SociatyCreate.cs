@@ -86,6 +86,7 @@ public class SociatyCreate : GameComponent
                                                        info.SociatyMessage = string.Empty;
 
                                                        Manager.Player.SociatyId = info.SociatyID;
+                                                       Manager.Player.Sociaty = info.SociatyName;
                                                        // A new guild starts with a 0.05 gold bonus, the
                                                        // same value as the placeholder rate in the skill
                                                        // list.

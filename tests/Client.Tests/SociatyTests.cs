@@ -143,7 +143,7 @@ public class SociatyTests : System.IDisposable
 		Assert.NotNull(Await(other, "NewEmail", d => (int)d["PlayerID"] == hera.ID));
 		Assert.Null(hera.Guild);
 		Assert.Equal(new[] { hero }, guild.Members);
-		Assert.Equal(1, hera.Mails.Single().Type);
+		Assert.Equal((1, "您已被移出公会<<铁血>>!"), (hera.Mails.Single().Type, hera.Mails.Single().Content));
 		other.Disconnect();
 	}
 
