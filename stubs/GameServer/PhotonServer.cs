@@ -18,7 +18,8 @@
 //   Disconnected {}
 // Chat, messages and presence stay among the peers of the port they were sent on; a push reaches every connection
 // of its player, as do the events of a draw's Prize, and what the web API tells a player (Tell) his connections on
-// one port. Presence is told only of players whose profile some connection sent.
+// one port. Presence is told only of players whose profile some connection sent; a new connection hears of the
+// players already online on its port.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -224,6 +225,10 @@ namespace LocalServers
 			peer.Send("Connected", null);
 			if (first && profiles.ContainsKey(peer.UserId))
 				foreach (var p in PortPeers(port, peer)) p.Send("PlayersStatus", Status(peer.UserId, 1));
+			// The new connection hears of each player already online on the port, as a presence server tells.
+			var online = new HashSet<int> { peer.UserId };
+			foreach (var p in PortPeers(port, peer))
+				if (profiles.ContainsKey(p.UserId) && online.Add(p.UserId)) peer.Send("PlayersStatus", Status(p.UserId, 1));
 			return peer;
 		}
 

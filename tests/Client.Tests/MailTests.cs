@@ -231,8 +231,9 @@ public class MailTests : IDisposable
 	{
 		var hera = Other("Hera");
 		var zed = Other("Zed");
-		var hero = session.EnterMainScene("Hero", r => r.Friends.Add(new Friend { ID = 901, Role = zed }));
+		// Hera is online before Hero signs in.
 		var heraAway = Connect(hera, session.Web.PhotonPortC);
+		var hero = session.EnterMainScene("Hero", r => r.Friends.Add(new Friend { ID = 901, Role = zed }));
 		Post("Player/AddFriend", ("PI", hera.ID), ("FPI", hero.ID));
 		Until(() => Box.GetComponent<UIPanel>().enabled);
 		Assert.Equal("Hera 加你为好友", Box.UILabel2.text);
