@@ -17,7 +17,8 @@ namespace LocalServers
 		}
 
 		// PI = the players' role IDs, comma separated, FBI = the dungeon, NE = the energy it costs. Each role spends
-		// the energy (down to 0) and gets the dungeon's exp shared among the players. "1", or "0" for no such dungeon.
+		// the energy (down to 0) and gets the dungeon's exp shared among the players (as the client counts it). "1", or
+		// "0" for no such dungeon.
 		string PVEBalance(NameValueCollection form)
 		{
 			int.TryParse(form["FBI"], out int dungeon);
@@ -28,7 +29,7 @@ namespace LocalServers
 			foreach (var role in roles)
 			{
 				role.Energy = Math.Max(0, role.Energy - energy);
-				role.Exp += Number(reward, "ER") / roles.Count;
+				role.Exp += ExpEarned(role, Number(reward, "ER") / roles.Count);
 			}
 			return "1";
 		}

@@ -77,8 +77,14 @@ namespace LocalServers
 				case "Gold": role.Gold += amount; break;
 				case "Diamond": role.Diamonds += amount; break;
 				case "Shell": role.Shells += amount; break;
-				case "Exp": role.Exp += amount; break;
+				case "Exp": role.Exp += ExpEarned(role, amount); break;
 			}
+		}
+
+		// Exp as the client counts it (BaseAttributes.UpdateAttributes): twice while a double-exp book runs.
+		static int ExpEarned(Role role, int exp)
+		{
+			return role.DoubleExpEnd > DateTime.Now ? 2 * exp : exp;
 		}
 
 		// Puts count items of the store's item group (its table row type) into the role's bag, as the store does: each

@@ -27,7 +27,8 @@ public class TasksTests : IDisposable
 	[Fact]
 	public void TenMinutesOnlineFinishTheDailyTaskAndItsRewardIsClaimed()
 	{
-		var role = session.EnterMainScene("Hero");
+		// A double-exp book runs: the reward's 30 exp count twice, on the client and on the server.
+		var role = session.EnterMainScene("Hero", r => r.DoubleExpEnd = System.DateTime.Now.AddHours(1));
 		// MainThread.OnLine counts the minutes of the day: the next one is the tenth.
 		PlayerPrefs.SetInt("OnLine" + role.ID, 9);
 		UnityHost.Run(60);
@@ -37,8 +38,8 @@ public class TasksTests : IDisposable
 		Claim("Section3/GO3/GOGrid3", 79);
 		Session.Until(() => Tip == "奖励领取成功!");
 		Assert.False(TaskButton.GetComponent<TweenScale>().enabled);
-		Assert.Equal((100, 30), (role.Gold, role.Exp));
-		Assert.Equal(100, BaseAttributes.Gold);
+		Assert.Equal((100, 60), (role.Gold, role.Exp));
+		Assert.Equal((100, 60), (BaseAttributes.Gold, BaseAttributes.Exp));
 
 		// The day's next online task takes its place, counted from the claim: twenty minutes, and no gold this time.
 		PlayerPrefs.SetInt("OnLine" + role.ID, 19);
