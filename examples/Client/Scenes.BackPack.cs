@@ -56,6 +56,7 @@ public static partial class Scenes
 		panel.AddComponent<UIPanel>().enabled = false;
 		var count = Script<MessageCount>(panel.transform, "MessageCount", m =>
 		{
+			m.uiSlider = Slider(m.transform, "uiSlider");
 			m.OK = Button(m.transform, "OK");
 			m.Cancel = Button(m.transform, "Cancel");
 		});

@@ -128,6 +128,7 @@ public static partial class Scenes
 		});
 		var count = Script<CountPanelController>(ui, "CountPanel", c =>
 		{
+			c.slider = Slider(c.transform, "slider");
 			c.button_ok = Button(c.transform, "OK");
 			c.button_cancel = Button(c.transform, "Cancel");
 		});

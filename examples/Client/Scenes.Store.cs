@@ -66,7 +66,7 @@ public static partial class Scenes
 		dialog.Cartgo = cart.gameObject;
 		dialog.OK = Button(dialog.transform, "OK");
 		dialog.Cancel = Button(dialog.transform, "Cancel");
-		dialog.Slider = Part<UISlider>(dialog.transform, "Slider").gameObject;
+		dialog.Slider = Slider(dialog.transform, "Slider").gameObject;
 		dialog.Ico = Part<UIFilledSprite>(dialog.transform, "Ico").gameObject;
 		Part<UILabel>(dialog.transform, "Count");
 		Part<UILabel>(dialog.transform, "Label");

@@ -59,6 +59,15 @@ public static partial class Scenes
 		return go;
 	}
 
+	// A count's slider, whose thumb a finger drags along its bar, 200 pixels long.
+	static UISlider Slider(Transform parent, string name)
+	{
+		var slider = Part<UISlider>(parent, name);
+		slider.thumb = Button(slider.transform, "Thumb").transform;
+		slider.fullSize = new Vector2(200, 0);
+		return slider;
+	}
+
 	// A script on a new object under parent. Its public (and serialized) GameObject fields still unset point at a
 	// child named after the field; widget and engine component fields at a child holding that component.
 	static T Script<T>(Transform parent, string name, Action<T> set = null) where T : MonoBehaviour
@@ -120,7 +129,12 @@ public static partial class Scenes
 		Script<MassageController>(ui, "MassageBox", m =>
 		{
 			m.gameObject.AddComponent<UIPanel>();
-			m.pop_Renew = Part<UICheckbox>(m.transform, "pop_Renew").gameObject;
+			// Renew's day chooser: a drop-down of the days the fee is worked out for, showing the day chosen.
+			var days = Part<UIPopupList>(m.transform, "pop_Renew");
+			days.items = new List<string> { "1", "3", "7" };
+			days.textLabel = Part<UILabel>(days.transform, "Label");
+			days.selection = "3";
+			m.pop_Renew = days.gameObject;
 			m.LabelGO = Part<UILabel>(m.transform, "Label").gameObject;
 			m.SLabelGO = Part<UILabel>(m.transform, "SLabel").gameObject;
 			m.OKLabelGO = Part<UILabel>(m.transform, "OKLabel").gameObject;

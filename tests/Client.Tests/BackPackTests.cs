@@ -40,13 +40,25 @@ public class BackPackTests : IDisposable
 	static string Stat(string name) { return Text("UI Root/Backpack/label_" + name); }
 
 	// A click on the item, then on a button of its tips, then on OK in the dialog that asks.
-	static void TipsButton(GameObject slot, string button, string ok)
+	static void TipsButton(GameObject slot, string button, string ok, Action choose = null)
 	{
 		slot.SendMessage("OnClick");
 		UnityHost.Run(0.5f);
 		Click("DontDestroyUI/Tips/Main8/" + button);
 		UnityHost.Step();
+		choose?.Invoke();
 		Click(ok);
+	}
+
+	// Renew's day chooser: a finger on a day of its drop-down list, which takes the selection from the chooser.
+	static void RenewFor(string days)
+	{
+		Click("DontDestroyUI/MassageBox/pop_Renew");
+		UnityHost.Step();
+		var day = GameObject.Find("DontDestroyUI/MassageBox/pop_Renew/Drop-down List/" + days);
+		day.SendMessage("OnPress", true);
+		GameObject.Find("DontDestroyUI/MassageBox/pop_Renew").SendMessage("OnSelect", false);
+		day.SendMessage("OnClick");
 	}
 
 	static void StoneTab()
@@ -106,18 +118,19 @@ public class BackPackTests : IDisposable
 		Assert.Equal(new[] { rings[2].ID, rings[0].ID }, new[] { wear.items[2].ID, wear.items[3].ID });
 		Assert.Equal("铜戒指", BagSlot(3).GetComponent<StorageSlot>().myItem.name);
 
-		// Three days of the axe cost half its 100 gold fee for seven.
-		TipsButton(BagSlot(0), "ButtomX", "DontDestroyUI/MassageBox/OK");
+		// One day of the axe, picked from the chooser, costs a fifth of its 100 gold fee for seven.
+		TipsButton(BagSlot(0), "ButtomX", "DontDestroyUI/MassageBox/OK", () => RenewFor("1"));
 		Until(() => Tip("续费成功！"));
-		Assert.Equal("10", Text("UI Root/Backpack/GoldLabel"));
-		Assert.Equal((10, 3), (role.Gold, role.Bag[0].DaysLeft));
+		Assert.Equal("40", Text("UI Root/Backpack/GoldLabel"));
+		Assert.Equal((40, 1), (role.Gold, role.Bag[0].DaysLeft));
 		DoubleClick(BagSlot(0));
 		Until(() => role.Bag[0].Equipped);
 		Assert.Equal("新手之斧", Worn("Weapon").name);
 
-		TipsButton(BagSlot(4), "ButtomX", "DontDestroyUI/MassageBox/OK");
+		// Three days of the ring cost half its fee, 50.
+		TipsButton(BagSlot(4), "ButtomX", "DontDestroyUI/MassageBox/OK", () => RenewFor("3"));
 		Until(() => Tip("金币不足!"));
-		Assert.Equal((10, 30), (role.Gold, role.Bag[4].DaysLeft));
+		Assert.Equal((40, 30), (role.Gold, role.Bag[4].DaysLeft));
 	}
 
 	[Fact]
@@ -136,7 +149,8 @@ public class BackPackTests : IDisposable
 
 		StoneTab();
 		TipsButton(BagSlot(0), "ButtomS", "DontDestroyUI/MessageCountPanel/MessageCount/Cancel");
-		GameObject.Find("DontDestroyUI/MessageCountPanel/MessageCount/uiSlider").GetComponent<UISlider>().sliderValue = 0.6f;
+		// The count's thumb dragged 120 of the bar's 200 pixels: three of the five.
+		GameObject.Find("DontDestroyUI/MessageCountPanel/MessageCount/uiSlider/Thumb").SendMessage("OnDrag", new Vector2(120, 0));
 		Click("DontDestroyUI/MessageCountPanel/MessageCount/OK");
 		Until(() => role.Gold == 170);
 		Assert.Equal(("PUSI", 2), role.Bag.Select(i => (i.Kind, i.Count)).Single());
