@@ -257,7 +257,9 @@ public class MainSceneController : MonoBehaviour {
         UpButtonsController.mInstance.Show();
         BackgroundController.HideBackground();
         MainSceneController.GetPlayerAvartarInfo();
-        GetNo1();
+        // No number one (the server's "0" while no role exists): no figure of nobody, labelled "0 ".
+        if (GetInfosFromWebServer.RankNo_1.ContainsKey("D"))
+            GetNo1();
         AudioController.PlayMusic("S_Hall01");
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the game's web API server (not rebuilt): the battle's calls. Each role holds its base battle figures
 // (a new role's are those of the game table UserBaseAttributeInfo); its level and the table figures of the gear it
-// wears add to them by the game's formulas, as a player's card works them out: damage 14, blood 12, mobility 10.
+// wears add to them by the game's formulas, as a player's card works them out: damage 14, blood 12, mobility 10; the
+// fighting capacity the rank lists go by is the bag's total, 18.
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
@@ -55,6 +56,16 @@ namespace LocalServers
 			float damage = (int)((r.Damage + attack) * (k[0] + (Number(TableRow("UBAI", 1), "STR") + r.Level * k[1] + strength) / k[2]));
 			return ((int)(r.Mobility + (dexterity + r.Level) * Formula(10)[0]), r.Dexterity + dexterity,
 				(int)(r.HitPoint + (vitality + r.Level) * Formula(12)[0]), damage);
+		}
+
+		// The fighting capacity (CB), the bag's total: formula 18 on the base STR, DEX, VIT and LUC of UserBaseAttributeInfo
+		// with the level, times the damage with the worn gear.
+		int Power(Role r)
+		{
+			float[] k = Formula(18);
+			var b = TableRow("UBAI", 1);
+			float sum = new[] { "STR", "DEX", "VIT", "LUC" }.Select((key, i) => (Number(b, key) + r.Level * k[2 * i]) * k[2 * i + 1]).Sum();
+			return (int)(sum * Figures(r).Damage / k[8]);
 		}
 
 	}

@@ -67,7 +67,7 @@ namespace LocalServers
 			if (Roles.Count == 0) return "0";
 			var ranks = new Dictionary<string, object>
 			{
-				{ "T_CB", RankList("CB", r => r.Power) },
+				{ "T_CB", RankList("CB", Power) },
 				{ "T_UL", RankList("UL", r => r.Level) },
 				{ "T_G", RankList("G", r => r.Gold) },
 				{ "T_D", RankList("D", r => r.Diamonds) },
@@ -186,7 +186,7 @@ namespace LocalServers
 		// The role's place in the fighting-capacity rank, from 1.
 		int RankOf(Role role)
 		{
-			return Ranked(r => r.Power).ToList().IndexOf(role) + 1;
+			return Ranked(Power).ToList().IndexOf(role) + 1;
 		}
 	}
 }

@@ -26,7 +26,6 @@ namespace LocalServers
 		public int Gold;                     // G
 		public int Diamonds;                 // D
 		public int Shells;                   // S
-		public int Power;                    // CB, the fighting capacity the rank and RN go by
 		public int VipLevel;                 // VI
 		public int VipExp;                   // VE
 		public int VipTimeLeft;              // VTR

@@ -108,8 +108,8 @@ namespace LocalServers
 			var rows = new List<object[]>();
 			if (guild != null)
 			{
-				rows.AddRange(guild.Members.Select(r => new object[] { r.ID, r.Name, r.Level, r.Gender, r.Power, r.GuildRank }));
-				rows.AddRange(guild.Applicants.Select(r => new object[] { r.ID, r.Name, r.Level, r.Gender, r.Power, Guild.ApplicantRank }));
+				rows.AddRange(guild.Members.Select(r => new object[] { r.ID, r.Name, r.Level, r.Gender, Power(r), r.GuildRank }));
+				rows.AddRange(guild.Applicants.Select(r => new object[] { r.ID, r.Name, r.Level, r.Gender, Power(r), Guild.ApplicantRank }));
 			}
 			return Json(Pack(new[] { "UI", "NN", "UL", "UG", "CP", "A" }, rows));
 		}

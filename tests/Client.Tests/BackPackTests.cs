@@ -269,7 +269,7 @@ public class BackPackTests : IDisposable
 		friend.Level = 7;
 		Give(friend, "WI", 2).Equipped = true;
 		// The host leads the rank, so the main scene's figure of the first is his own.
-		session.EnterMainScene("Host", r => { r.Power = 100; r.Friends.Add(new Friend { ID = 1, Role = friend }); });
+		session.EnterMainScene("Host", r => { r.Damage = 100; r.Friends.Add(new Friend { ID = 1, Role = friend }); });
 
 		Click("DontDestroyUI/Contacts/MyFriendsMainGO/Friends/FriendsGridGO/1");
 		UnityHost.Step();

@@ -26,11 +26,13 @@ public sealed class Session : IDisposable
 		PhotonNetwork.PlayerList.Clear();
 		PhotonNetwork.player.customProperties.Clear();
 		PhotonNetwork.SourceRoom = SourceRoom.MyJoint;
-		// The game tables and the items the boot reads into lists of these two classes.
+		// The game tables and the items the boot reads into lists of these two classes, and the sign-in's rank lists.
 		foreach (var type in new[] { typeof(GetInfosFromWebServer), typeof(ItemsInfo) })
 			foreach (var field in type.GetFields(BindingFlags.Public | BindingFlags.Static))
 				if (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
 					((System.Collections.IList)field.GetValue(null)).Clear();
+				else if (field.FieldType.IsArray)
+					field.SetValue(null, null);
 		GetInfosFromWebServer.loaded = false;
 	}
 
