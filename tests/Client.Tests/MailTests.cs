@@ -298,16 +298,16 @@ public class MailTests : IDisposable
 	public void AProposalFromTheMarrySceneAcceptedByMailMarriesBothWithTheRewards()
 	{
 		var hera = Other("Hera");
-		var hero = session.EnterMainScene("Hero", r => { r.Diamonds = 300; r.Friends.Add(new Friend { ID = 901, Role = hera }); });
+		var hero = session.EnterMainScene("Hero", r => { r.Gold = 10000; r.Diamonds = 300; r.Friends.Add(new Friend { ID = 901, Role = hera }); });
 		Open("UI Root/MainScene/button_Hall", "MarryScene");
-		Click("UI Root/Marry/Type2");
+		Click("UI Root/Marry/Type1");
 		Click("UI Root/Marry/FriendList");
 		Click("UI Root/Marry/FriendListPanel/Grid/FriendItem(Clone)");
 		Type("UI Root/Marry/Vow", "永远");
 		Click("UI Root/Marry/Propose");
 		Until(() => Tip("发送求婚申请给:Hera"));
-		Assert.Equal((201, 201), (hero.Diamonds, BaseAttributes.Diamond));
-		Assert.Equal((4, 2), hera.Mails.Select(m => (m.Type, m.MarryType)).Single());
+		Assert.Equal((0, 200, 0, 200), (hero.Gold, hero.Diamonds, BaseAttributes.Gold, BaseAttributes.Diamond));
+		Assert.Equal((4, 1), hera.Mails.Select(m => (m.Type, m.MarryType)).Single());
 
 		var heroAway = Connect(hero, session.Web.PhotonPortC);
 		session.ChooseServer(hera.Account.Name, "Hera");
@@ -323,6 +323,7 @@ public class MailTests : IDisposable
 		foreach (var role in new[] { hero, hera })
 			Assert.Equal(new[] { ("EI", 8, -5), ("WI", 4, 7) }, role.Bag.Select(i => (i.Kind, i.Type, i.DaysLeft)).OrderBy(i => i.Kind));
 		Assert.Contains(ItemsInfo.items_Equipment, i => i != null && i.name == "结婚戒指");
+		Assert.Contains(ItemsInfo.items_Equipment, i => i != null && i.name == "飞刀");
 		Assert.Equal(8, Await(heroAway, e => e.Code == "SyncBag" && (int)e.Data["StorageType"] == 1).Data["TypeID"]);
 		var marry = Await(heroAway, e => e.Code == "Marry").Data;
 		Assert.Equal((hera.ID, true), ((int)marry["PlayerID"], (bool)marry["IsMarry"]));
@@ -334,7 +335,7 @@ public class MailTests : IDisposable
 	{
 		var zed = Other("Zed");
 		var hera = Other("Hera", r => { r.Partner = zed; zed.Partner = r; });
-		var kim = Other("Kim", r => r.Diamonds = 100);
+		var kim = Other("Kim", r => { r.Gold = 50000; r.Diamonds = 501; });
 		var hero = session.EnterMainScene("Hero", r => { r.Diamonds = 300; r.Friends.Add(new Friend { ID = 901, Role = hera }); });
 		Open("UI Root/MainScene/button_Hall", "MarryScene");
 		Click("UI Root/Marry/Type2");
