@@ -114,6 +114,9 @@ public class HubTests : IDisposable
 		Assert.Equal(30, PlayerPrefs.GetInt("TutorialsIndex"));
 		Assert.Equal(4500, BaseAttributes.Gold);
 		Assert.False(PlayerInfo.isTutorials);
+		Open("DontDestroyUI/UpButtons/Bag", "BackPack");
+		Assert.Equal("0%", Text("UI Root/Backpack/Exp/label_EXP"));
+		Open("DontDestroyUI/UpButtons/Back", "MainScene");
 
 		UnityHost.Run(1);
 		Click("UI Root/MainScene/button_Sociaty");
