@@ -131,6 +131,7 @@ public class SmithyTests : IDisposable
 		DoubleClick(Bag("StoneGrid", 0));
 		Click("UI Root/Smithy/InlayPanel/Button");
 		Until(() => role.Bag[0].Gems == "1&0&0&0&0&0");
+		UnityHost.Step();
 		Assert.Equal(("GSI", 1), role.Bag.Where(i => i.Kind == "GSI").Select(i => (i.Kind, i.Count)).Single());
 		Assert.Equal(3, Work("InlayPanel", 7).myItem.StrengthAdd);
 

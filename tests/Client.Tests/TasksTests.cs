@@ -72,6 +72,7 @@ public class TasksTests : IDisposable
 		// The next main task opens; its reward, beside the weapon of task 1, holds a gem.
 		Manager.TaskManager.Trigger(0, null, TaskCondition.Tutorial03);
 		Session.Until(() => role.Tasks == "2");
+		UnityHost.Run(1);
 		Claim("Section1/GO1/GOGrid1", 2);
 		Session.Until(() => role.Bag.Count == 2);
 		var gem = role.Bag.Single(i => i.Kind != "WI");
