@@ -32,10 +32,13 @@ public class InitOfRankList : MonoBehaviour
         Dictionary<string, object>[] jsdata = RankController.FindCurrentJsonData(SingleCurrentButton.currentRankType, SingleCurrentButton.currentInterval);
         // No lists (the server's "0" while no role exists): every row hidden, as RankToTable does on a tab.
         if (jsdata == null)
+        {
             RankToTable.Rank(jsdata, grid, NO4);
+            return;
+        }
 
         //排名前三特殊处理
-        for (int i = 0; jsdata != null && i < jsdata.Length; i++)
+        for (int i = 0; i < jsdata.Length; i++)
         {
             switch (i)
             {
