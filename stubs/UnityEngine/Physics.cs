@@ -223,7 +223,6 @@ namespace UnityEngine
 					if (!ra && !rb) continue;
 					if (ra && ra == rb) continue;
 					if (ra && rb && ra.sleeping && rb.sleeping) continue;
-					if (ra && rb && ra.sleeping && rb.sleeping) continue;
 					long k = Key(a, b);
 					if (ignored.Contains(k)) continue;
 					Bounds ba = bounds[a], bb = bounds[b];
