@@ -364,19 +364,6 @@ public class BackpackController : MonoBehaviour
             InGameMobility = inGameMobility + Manager.Player.SociatySkillPlus.MobilityPlus;
         }
 
-        //设置显示行动力已经增加了
-        GameTimer.onMobilityTimeBegin += delegate(object obj, EventArgs args)
-        {
-            label_InGameMobility.color = new Color32(0, 255, 0, 255);
-            InGameMobility = inGameMobility + BaseAttributes.ExtraMobility + Manager.Player.SociatySkillPlus.MobilityPlus;
-        };
-
-        GameTimer.onMobilityTimeEnd += delegate(object obj, EventArgs args)
-        {
-            label_InGameMobility.color = new Color32(255, 255, 255, 255);
-            InGameMobility = inGameMobility + Manager.Player.SociatySkillPlus.MobilityPlus;
-        };
-
         AudioController.PlayMusic("S_Hall01");
 
         RefreshMoney();
@@ -393,12 +380,17 @@ public class BackpackController : MonoBehaviour
     private void GameTimer_onMobilityTimeEnd(object sender, EventArgs e)
     {
         sprite_Food.enabled = false;
+        label_InGameMobility.color = new Color32(255, 255, 255, 255);
+        InGameMobility = inGameMobility + Manager.Player.SociatySkillPlus.MobilityPlus;
     }
 
     private void OnMobilityTimeBegin(object sender, EventArgs e)
     {
         sprite_Food.enabled = true;
         sprite_Food.GetComponent<UISprite>().spriteName = BaseAttributes.ExtraMobilityIconName;
+        //设置显示行动力已经增加了
+        label_InGameMobility.color = new Color32(0, 255, 0, 255);
+        InGameMobility = inGameMobility + BaseAttributes.ExtraMobility + Manager.Player.SociatySkillPlus.MobilityPlus;
     }
 
     /// <summary>
@@ -809,8 +801,8 @@ public class BackpackController : MonoBehaviour
             SendWed(ls, true);
             ChangeAvartar(ss.myItem, true);
             // On the equipment tab the slot is just cleared. On the stone tab the item goes back
-            // to the shown list as unequipped through ItemsInfo, and its flag is set to -1 here
-            // before the server reply flips it again.
+            // to the shown list as unequipped through ItemsInfo, and its flag is set to -1 only
+            // while it is added there; the server reply flips it afterwards.
             if (isEquipmentStorage)
             {                
                 ss.Clear();
@@ -818,8 +810,10 @@ public class BackpackController : MonoBehaviour
             else
             {
                 ItemCursor.Set(Manager.AssetAtlas, ss.myItem.spriteName, transform.position, new Vector3(0.7157713f, -1000f, 0));
+                int equipedOrNot = ss.myItem.EquipedOrNot;
                 ss.myItem.EquipedOrNot = -1;
                 ItemsInfo.mInstance.AutoAdd(ss.myItem);
+                ss.myItem.EquipedOrNot = equipedOrNot;
                 ss.storage.SetItem(ss.number, null);
             }        
         }
