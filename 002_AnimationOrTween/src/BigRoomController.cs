@@ -90,10 +90,12 @@ public class BigRoomController : MonoBehaviour
     private static UIEventListener.VoidDelegate sd;
     private static UIEventListener.VoidDelegate se;
     private bool isChat = true;
+    private GameObject playerItem;
 
 
     private void BulidePlayers()
     {
+        if (playerItem != null) Destroy(playerItem);
 
         // The master takes position 1 and the other players position 2; both place the model under
         // the second seat anchor.
@@ -111,6 +113,7 @@ public class BigRoomController : MonoBehaviour
             item.transform.localPosition = new Vector3(0, -70, -10);
             // Scale 200 fits the 3D model to the NGUI pixel scale; z scale 0 flattens it.
             item.transform.localScale = new Vector3(200, 200, 0);
+            playerItem = item;
         }
         else
         {
@@ -124,6 +127,7 @@ public class BigRoomController : MonoBehaviour
             item.transform.parent = PositionButton2.transform;
             item.transform.localPosition = new Vector3(0, -70, -10);
             item.transform.localScale = new Vector3(200, 200, 0);
+            playerItem = item;
         }
     }
 
