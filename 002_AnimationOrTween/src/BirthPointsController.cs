@@ -62,7 +62,7 @@ public class BirthPointsController : MonoBehaviour
 
     /// <summary>
     /// Draws random indices until one is unused and records it. Once all Count indices are used,
-    /// the loop never ends.
+    /// the record is cleared and drawing starts again.
     /// </summary>
     public Vector3 BirthPoint( )
     {
@@ -70,6 +70,10 @@ public class BirthPointsController : MonoBehaviour
         Vector3 vecResult = Vector3.zero;
         lock (_queueMethodLock)
         {
+            if (this.indexs.Count >= Count)
+            {
+                this.indexs.Clear();
+            }
             while (flag)
             {
                 bool flag1 = false;
