@@ -36,6 +36,7 @@ public class ChatBubbleController : MonoBehaviour
             ta.StopAllCoroutines();
             tal.StopAllCoroutines();
         }
+        StopAllCoroutines();
         BubbleLabel.text = mes;
         // The background is 28 units taller than the scaled label text. For example, text 40 high
         // gives 68.
