@@ -378,6 +378,7 @@ public class ChatController : MonoBehaviour
             TipChatMessage.my.Show(message.Message);
         }
 
+        int storedCount = Messages.Count;
         if (PhotonNetwork.room != null && gameObject.name == "ChatRoomPanel")
         {
             if (message.ChatType == ChatMessageType.Sociaty)
@@ -390,7 +391,8 @@ public class ChatController : MonoBehaviour
             Messages.Add(message);
         }
 
-        UIMessage.text += PhotonNetwork.ChatMessage + "\n";
+        if (Messages.Count > storedCount && (CurChatMessageType == ChatMessageType.Comprehensive || message.ChatType == CurChatMessageType))
+            UIMessage.text += PhotonNetwork.ChatMessage + "\n";
         if (UIMessage_Down == null)
         {
             GameObject go = GameObject.Find("UIMessage_Down");
