@@ -173,15 +173,12 @@ public class ContactController : Photon.MonoBehaviour
 		FriendDialogGO.SetActiveRecursively(false);
 		MyBacksMainGO.SetActive(false);
 		MySociatyMainGO.SetActive(false);
+        // The rows of an earlier panel went with it; nulling the dictionary lets LoadDB request the
+        // list again, now or at the next sign-in.
+        FriendList = null;
         //好友加载
         if (Manager.Player.ID != 0)
         {
-            if (FriendList != null)
-            {
-                // Clear keeps the dictionary non-null, and LoadDB returns early on a non-null
-                // list.
-                FriendList.Clear();
-            }
             LoadDB();
         }
 	}
@@ -265,7 +262,7 @@ public class ContactController : Photon.MonoBehaviour
                         friend.transform.localPosition = new Vector3(0, 0, -5);
                         friend.transform.localScale = new Vector3(1, 1, 1);
                         friend.transform.FindChild("Label").gameObject.GetComponent<UILabel>().text = "LV:" + Level + " " + NickName + " ";
-                        if (ContactController.FriendList.ContainsKey(int.Parse(ID)))
+                        if (PhotonNetwork.PlayerList.ContainsKey(int.Parse(FriendID)))
                         {
                             friend.transform.FindChild("Label").gameObject.GetComponent<UILabel>().color = GetPlayerInfos.GetLabelColor(int.Parse(Level));
                         }
