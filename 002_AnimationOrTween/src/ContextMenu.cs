@@ -8,6 +8,7 @@ public class ContextMenu : GameComponent
     public UIGrid contextMenuUIGrid;
     public UISprite background;
     public GameObject prefab_ContextItem;
+    private int shownFrame = -1;
     /// <param name="mousePosition">鼠标的位置</param>
     public void Show(Vector3 mousePosition, int childCount)
     {
@@ -19,6 +20,7 @@ public class ContextMenu : GameComponent
             background.transform.localPosition = new Vector3(0, -20 * (childCount - 1), 0);
             gameObject.transform.localPosition = new Vector3(mousePosition.x - 300, mousePosition.y - 300, -200);
             IsShow = true;
+            shownFrame = Time.frameCount;
         }
         else
         {
@@ -36,6 +38,14 @@ public class ContextMenu : GameComponent
     public void Hide()
     {
         Hide(new Vector3(1000,0,0));
+    }
+    void Update()
+    {
+        // The release of the click that opened the menu does not close it.
+        if (Input.GetMouseButtonUp(0) && Time.frameCount != shownFrame)
+        {
+            Hide();
+        }
     }
     void FixedUpdate()
     {
