@@ -85,6 +85,7 @@ public class CountDown : MonoBehaviour
 		// isCount must be set before ctime, because otherwise a start value of 10 or more draws
 		// nothing.
 		ctime = _begin;
+		StopAllCoroutines ();
 		StartCoroutine(StartCount(_isAdd));
 	}
 
