@@ -46,6 +46,7 @@ public class DialogFriendsPanel : MonoBehaviour {
         // After rebuilding, rows for friends missing from PlayerList are destroyed and the rest
         // are reparented into the grid.
         foreach( GameObject go in fs.Values){
+            if (go == null) continue;
             if (!PhotonNetwork.PlayerList.ContainsKey(int.Parse(go.name)))
             {
                 DestroyObject(go);
@@ -69,7 +70,7 @@ public class DialogFriendsPanel : MonoBehaviour {
     {
         if (type == 1)
         {
-            if (fs.ContainsKey(id))
+            if (fs.ContainsKey(id) && fs[id] != null)
             {
                 fs[id].transform.parent = grid.transform;
                 fs[id].transform.localScale = new Vector3(17, 17, 1);
@@ -81,6 +82,7 @@ public class DialogFriendsPanel : MonoBehaviour {
             if (fs.ContainsKey(id))
             {
                 Destroy(fs[id]);
+                fs.Remove(id);
                 grid.repositionNow = true;
             }
             
@@ -100,6 +102,7 @@ public class DialogFriendsPanel : MonoBehaviour {
         for (int i = 0; i < grid.transform.childCount; i++) {
             DestroyObject(grid.transform.GetChild(i).gameObject);
         }
+        fs.Clear();
         for (int i = 0; i < Friends.Count; i++)
         {
             int FriendID = int.Parse(Friends[i]["FUI"].ToString());
