@@ -249,11 +249,10 @@ public class EmailSceneController : MonoBehaviour
 				};
 			UIEventListener.Get(tip.confirm).onClick = delegate (GameObject obj)
 			{
-				// The post is made before the slide-out starts. postLock is released by the same
-				// UnlockCoolDown that ends the tween, or by the server reply, whichever runs
-				// first.
+				// The post is made before the slide-out starts. postLock is released by the
+				// UnlockCoolDown that runs on the server reply.
 				PostRecieveEmailAttachment();
-				iTween.MoveTo(payTipsPanel, iTween.Hash("y", 500, "time", 0.5f, "easetype", iTween.EaseType.easeInBack, "islocal", true, "oncomplete", "UnlockCoolDown", "oncompletetarget", this.gameObject));
+				iTween.MoveTo(payTipsPanel, iTween.Hash("y", 500, "time", 0.5f, "easetype", iTween.EaseType.easeInBack, "islocal", true));
 			};
 		}
 		else PostRecieveEmailAttachment();
