@@ -14,7 +14,7 @@ public class ExpSlider : MonoBehaviour {
 		if(IsExtra){
 		    hashPar = iTween.Hash("from", startRate, "to", endRate, "easetype", iTween.EaseType.linear
 								, "time", 1.5f, "onupdate", "OnExpIncreaseDisplayer"
-								, "oncomplete", "ValueToExtra", "oncompleteparams", 1.5, "oncompletetarget", gameObject);
+								, "oncomplete", "ValueToExtra", "oncompleteparams", 1.5f, "oncompletetarget", gameObject);
 		}else{
 			  hashPar = iTween.Hash("from", startRate, "to", endRate, "easetype", iTween.EaseType.linear
 								, "time", 1.5f, "onupdate", "OnExpIncreaseDisplayer");
