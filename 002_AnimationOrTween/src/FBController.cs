@@ -344,7 +344,7 @@ public class FBController : MonoBehaviour
                 }
                 else if (s2[0] == "Gold")   // 有金币是最下面一个重合的ICON 1
                 {
-                    if (s1[i + 1].IndexOf("Gold") >= 0)  // 有金币两个重合的ICON 2
+                    if (i + 1 < s1.Length && s1[i + 1].IndexOf("Gold") >= 0)  // 有金币两个重合的ICON 2
                     {
                         item.Reset(s2[0], s3, 2);
                     }
