@@ -343,7 +343,7 @@ public class FBManager : Photon.MonoBehaviour, IFBManager
                 //战斗结束处理。。。。。。
                 index = value;
                 UnityEngine.MonoBehaviour.print(index + "-->");
-                if ((index == 2 && fbid == 8) || index >= Monsters.Count)//第八张 只有2个
+                if ((index == 2 && fbid - (FBController.difficulty - 1) * FBController.mapCount == 8) || index >= Monsters.Count)//第八张 只有2个
                 {
                     IsKill = false;
                     OneRoundCount = 0;
@@ -850,7 +850,7 @@ public class FBManager : Photon.MonoBehaviour, IFBManager
             if (GetInfosFromWebServer.fbMonsterDetail[g].FBID == fbid)
             {
                 ///根据数量判定新增数量
-                if (!monstersNum.ContainsKey(GetInfosFromWebServer.fbMonsterDetail[g].Mkind))
+                if (!monstersNum.ContainsKey(GetInfosFromWebServer.fbMonsterDetail[g].ID))
                 {
                     monstersNum.Add(GetInfosFromWebServer.fbMonsterDetail[g].ID, new MonsterMount(GetInfosFromWebServer.fbMonsterDetail[g].MaxMount.Value, GetInfosFromWebServer.fbMonsterDetail[g].MinMount.Value, GetInfosFromWebServer.fbMonsterDetail[g].FullmoveNum, GetInfosFromWebServer.fbMonsterDetail[g]));
                 }
