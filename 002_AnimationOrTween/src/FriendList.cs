@@ -24,8 +24,10 @@ public class FriendList : MonoBehaviour
 		
 		iTween.ScaleTo (mInstance.gameObject, iTween.Hash ("y", 1f, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack, "islocal", true));
 		if (grid_Friend.transform.childCount != 0) {
-			for (int i = 0; i < grid_Friend.transform.childCount; i++) {	
-				Destroy (grid_Friend.transform.GetChild (i).gameObject);
+			for (int i = grid_Friend.transform.childCount - 1; i >= 0; i--) {	
+				Transform child = grid_Friend.transform.GetChild (i);
+				child.parent = null;
+				Destroy (child.gameObject);
 			}	
 		}
 		List<Dictionary<string,object>> jArray = ContactController.Friends;
