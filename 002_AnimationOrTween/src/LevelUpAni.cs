@@ -9,6 +9,7 @@ public class LevelUpAni : MonoBehaviour
     public static LevelUpAni mIns = null;
     public bool isShow = false;
     public UISprite spriteLevelUp;
+    private Quaternion levelUpRotation;
     //进入前，保存自己当前等级
     public static bool enterGame = false;
 
@@ -61,6 +62,7 @@ public class LevelUpAni : MonoBehaviour
     IEnumerator YieldHide(float delay)
     {
         yield return new WaitForSeconds(delay);
+        levelUpRotation = spriteLevelUp.transform.rotation;
         // After 2 s on screen, the sprite turns to 90° about x over 1 s, edge-on, before
         // OnComplete hides it.
         iTween.RotateTo(spriteLevelUp.gameObject, iTween.Hash("x", 90, "time", 1f, "easetype", iTween.EaseType.linear, "oncomplete", "OnComplete", "oncompletetarget",gameObject));
@@ -69,6 +71,7 @@ public class LevelUpAni : MonoBehaviour
     private void OnComplete()
     {
         spriteLevelUp.gameObject.SetActive(false);
+        spriteLevelUp.transform.rotation = levelUpRotation;
         isShow = false;
     }
 }
