@@ -407,13 +407,20 @@ public class LittleRoomController : Photon.MonoBehaviour
 	
 	void OnMapSelct (int _num)
 	{
-		photonView.RPC ("ChangeMap", PhotonTargets.All, _num);
 		if (_num != 0) {
 			Hashtable _ht = new Hashtable ();
 			_ht.Add ("MapNum", _num);
 			_ht.Add ("IsRandom", false);
 			PhotonNetwork.room.SetCustomProperties (_ht);
+		} else {
+			PlayerInfo.mapNum = UnityEngine.Random.Range (1, 10);
+			Hashtable _ht = new Hashtable ();
+			_ht.Add ("MapNum", PlayerInfo.mapNum);
+			_ht.Add ("IsRandom", true);
+			PhotonNetwork.room.SetCustomProperties (_ht);
 		}
+		// The properties go first, so that every player's ChangeMap finds the random map in them.
+		photonView.RPC ("ChangeMap", PhotonTargets.All, _num);
 	}
 	
 	[RPC]
@@ -429,6 +436,8 @@ public class LittleRoomController : Photon.MonoBehaviour
 		}
 		if (_num != 0) {
 			PlayerInfo.mapNum = _num;
+		} else {
+			PlayerInfo.mapNum = (int)PhotonNetwork.room.customProperties ["MapNum"];
 		}
 	}
 	
@@ -762,7 +771,7 @@ public class LittleRoomController : Photon.MonoBehaviour
 	public static void LeaveRoomReset ()
 	{
 		print ("LeaveRoomReset********0***");
-		if(mInstance != null&&PhotonNetwork.room!=null){
+		if(mInstance != null&&PhotonNetwork.room!=null&&PhotonNetwork.player.customProperties ["position"] is int){
 			print ("LeaveRoomReset********0***"+(int)PhotonNetwork.player.customProperties ["position"]);
 			mInstance.NoticeMasterSetPosition((int)PhotonNetwork.player.customProperties ["position"]);
 		}
