@@ -287,6 +287,11 @@ public class MainPanelController : MonoBehaviour
 	{
 		if(mInstance)
 		{
+			if(!isShow)
+			{
+				mInstance.ShowBackpackPanel(false);
+				return;
+			}
 			mInstance.ShowShopPanel(false);
 			mInstance.ShowMainPanel(false);
 			mInstance.ShowSmithyPanel(false);
