@@ -230,8 +230,9 @@ public class MainThread : Photon.MonoBehaviour,IMainThread
 				PlayerPrefs.SetString("TaskTime" + Manager.Player.ID, DateTime.Now.DayOfYear.ToString());
 				ontime = DateTime.Now.DayOfYear.ToString();   
 			}
-			// When the stored day differs, only the minute counter is reset; the stored day itself
-			// is never moved forward here, so later calls keep resetting the counter.
+			// When the stored day differs, the day's stored task records and the minute counter are
+			// reset and the stored day is moved forward to today, as at sign-in, so counting starts
+			// again from the next call.
 			if (ontime == DateTime.Now.DayOfYear.ToString ()) {
                 
 				int online = PlayerPrefs.GetInt ("OnLine" + Manager.Player.ID, 0) + 1;
@@ -250,6 +251,7 @@ public class MainThread : Photon.MonoBehaviour,IMainThread
 
 			} else {
 				PlayerPrefs.SetInt ("OnLine" + Manager.Player.ID, 0);
+				TaskLeftController.MySlef.LohostType2History();
 			}
 			
 
