@@ -491,7 +491,7 @@ public class MassageController : Photon.MonoBehaviour, IMassageManager
                             }
                         }
 
-                        if (Application.loadedLevelName == "LobbyScene")
+                        if (Application.loadedLevelName == "LobbyScene" && dtype != "pve")
                         {
                             PhotonNetwork.JoinRoom(mesage);
                         }
