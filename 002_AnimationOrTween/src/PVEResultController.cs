@@ -409,7 +409,10 @@ public class PVEResultController: Photon.MonoBehaviour
             RandomChooseBrand(Manager.Player.ID.ToString());
         }
 		
-        StartCoroutine(SecondChooseBrand(10));
+        if (brandRound == 1)
+        {
+            StartCoroutine(SecondChooseBrand(10));
+        }
     }
 
     [RPC]
@@ -433,11 +436,12 @@ public class PVEResultController: Photon.MonoBehaviour
         }
         if (!IsAssigned)
         {
-            for (var b = 0; b < 8; b++)
+            for (var b = 1; b <= 8; b++)
             {
                 if (!brandsTaken.Contains(b.ToString()))
                 {
                     PlayerChooseBrand(b.ToString(), playerID);
+                    break;
                 }
             }
         }
