@@ -432,7 +432,7 @@ public class PVPResultController : Photon.MonoBehaviour
         {
             print("level:" + tempLevel + "---------CurrentExp:" + currentExp);
             DB.Model.PlayerLevelGrowth _model = GetInfosFromWebServer.playerLevelGrowth.Find(r => r.ID == tempLevel);
-            if (_model.PerRoundExp + currentExp < _model.TotalExp)
+            if (currentExp < _model.TotalExp)
             {
                 break;
             }
@@ -479,14 +479,14 @@ public class PVPResultController : Photon.MonoBehaviour
         exp.FindChild("Nickname").GetComponent<UILabel>().text = nickname;
         GameObject levelUp = exp.FindChild("LevelUp").gameObject;
 
-        int level = LevelUp(currentLevel, currentExp);
+		int additionExp = Convert.ToInt32(rate * offset * Math.Pow(1.5, (playerCount / 2) - 1));
+        int level = LevelUp(currentLevel, currentExp + additionExp);
         UILabel en = exp.FindChild("Level").GetComponent<UILabel>();
         en.text = "LV" + level;
         en.color = GetPlayerInfos.GetLabelColor(level);
         DB.Model.PlayerLevelGrowth _modelLevel = GetInfosFromWebServer.playerLevelGrowth.Find(r => r.ID == (level));
         DB.Model.PlayerLevelGrowth _modelLevelStart = GetInfosFromWebServer.playerLevelGrowth.Find(r => r.ID == (level - 1));
 		
-		int additionExp = Convert.ToInt32(rate * offset * Math.Pow(1.5, (playerCount / 2) - 1));
 
         print(level);
         if (level > currentLevel)//升级
