@@ -133,7 +133,7 @@ public class RankToTable{
                         break;
 
                     default:
-                        if (i < jsdata.Length)
+                        if (grid.transform.Find("Button" + (i + 1)) != null)
                         {
                             GameObject go4 = grid.transform.Find("Button" + (i + 1)).gameObject;
                             go4.gameObject.SetActive(true);
