@@ -98,6 +98,9 @@ public class RegPanel : GamePanel
 				case WebServerStatusCode.Success:
 					HideThis (true);
 					break;
+				default:
+					EnableButtions ();
+					break;
 				}
 			});
 		};
