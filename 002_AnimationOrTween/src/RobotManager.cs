@@ -79,7 +79,7 @@ public class RobotManager : MonoBehaviour
         List<Robot> robots = new List<Robot>();
         foreach (Robot _r in robot_list)
         {
-            if ((int)_r.objs[17] != _group)
+            if ((int)_r.objs[17] == _group)
             {
                 robots.Add(_r);
             }
