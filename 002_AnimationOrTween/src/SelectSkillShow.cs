@@ -26,7 +26,7 @@ public class SelectSkillShow : MonoBehaviour
 		set{
 			_property0 = value;
 			// An empty slot gets a placeholder icon and its button collider is disabled. A later
-			// non-empty value does not enable the collider again.
+			// non-empty value enables the collider again.
 			if(value == string.Empty)
 			{
 				button_0.collider.enabled = false;
@@ -35,6 +35,7 @@ public class SelectSkillShow : MonoBehaviour
 			}
 			else 
 			{
+				button_0.collider.enabled = true;
 				sprite_property0.spriteName = value;
 				PlayerPrefs.SetString("property0",value);
 			}
@@ -58,6 +59,7 @@ public class SelectSkillShow : MonoBehaviour
 			}
 			else
 			{	
+				button_1.collider.enabled = true;
 				sprite_property1.spriteName = value;
 				PlayerPrefs.SetString("property1",value);
 			}
@@ -80,6 +82,7 @@ public class SelectSkillShow : MonoBehaviour
 			else
 			{
 				// Only slot 2 enables its sprite again when given a value.
+				button_2.collider.enabled = true;
 				sprite_property2.enabled = true;
 				sprite_property2.spriteName = value;
 				PlayerPrefs.SetString("property2",value);
