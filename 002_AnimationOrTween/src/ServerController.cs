@@ -128,6 +128,13 @@ public class ServerController : MonoBehaviour
         }
 
     }
+    private void RestoreColider()
+    {
+        BoxCollider[] collider = gameObject.transform.parent.GetComponentsInChildren<BoxCollider>();
+        for (int i = 0; i < collider.Length; i++)
+            collider[i].enabled = true;
+        CannotClickCollider.mInstance.Hide(0f);
+    }
     void RemoveColider()
     {
         BoxCollider[] collider = gameObject.transform.parent.GetComponentsInChildren<BoxCollider>();
@@ -177,6 +184,7 @@ public class ServerController : MonoBehaviour
             if (val == "-1")
             {
                 ProgressInfo.mInstance.Hide(new Vector3(1000, 0, -201));
+                RestoreColider();
                 TextTip.mInstance.Show("已经登录了该服务器,请先退出该角色!");
                 return;
             }
@@ -197,7 +205,8 @@ public class ServerController : MonoBehaviour
                 catch (System.Exception)
                 {
                     TextTip.mInstance.Show("数据解析出错!");
-                    LoadUserInfo_Account91();
+                    ProgressInfo.mInstance.Hide(new Vector3(1000, 0, -201));
+                    RestoreColider();
                     return;
                 }
                 ProgressInfo.mInstance.AddProgressValue();
