@@ -51,6 +51,7 @@ public class StatusIconController : MonoBehaviour {
         {
             print(gameObject.name);
             labelSociatyName.text = sociatyName;
+            labelSociatyName.enabled = true;
             labelSociatyT.enabled = true;
         }
     }
