@@ -833,6 +833,7 @@ public class StorageSlot : MonoBehaviour {
         else
         {
             print("no empty solt and same solt");
+            storageSlotLock = false;
         }
     }
     public void ClearImmediately()
