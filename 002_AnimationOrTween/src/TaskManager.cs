@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Linq;
 using DB.Model;
 
 /// <summary>
@@ -63,6 +64,7 @@ public class TaskManager : ITaskManager
         {
             foreach (DB.Model.Task task in Manager.Player.Tasks.Values)
             {
+                Parameter = parameter;
                 // A negative MaxTerm leaves a task out of type triggers.
                 if (task.MaxTerm >= 0 && task.Type == Type)
                 {
@@ -558,15 +560,17 @@ public class TaskManager : ITaskManager
                         //这里是判断 新 的进度比当前的进度达到的程度要高
                         if (ssdata[0] == id && int.Parse(ssdata[1]) >= int.Parse(subjudge[1])+1)
                         {
-                            // The string Replace also changes any other pair with the same text,
-                            // such as "5:3" inside "15:3".
-                            Manager.Player.TaskSubsetTxt = Manager.Player.TaskSubsetTxt.Replace(Manager.Player.TaskSubset[i], id + ":" + (int.Parse(subjudge[1]) + 1));
+                            // Only entry i is rewritten, here and in the device copy below, so no
+                            // other pair with the same text, such as "5:3" inside "15:3", changes.
+                            string[] parts = (string[])Manager.Player.TaskSubset.Clone();
+                            parts[i] = id + ":" + (int.Parse(subjudge[1]) + 1);
+                            Manager.Player.TaskSubsetTxt = string.Join(",", parts);
                             // Progress of BType 2 tasks is also mirrored on the device under
                             // "SubsetTask" plus the player ID.
                             if (task.BType == 2)
                             {
                                 string ptxt = PlayerPrefs.GetString("SubsetTask" + Manager.Player.ID, string.Empty);
-                                PlayerPrefs.SetString("SubsetTask" + Manager.Player.ID, ptxt.Replace(Manager.Player.TaskSubset[i], id + ":" + (int.Parse(subjudge[1]) + 1)));
+                                PlayerPrefs.SetString("SubsetTask" + Manager.Player.ID, string.Join(",", ptxt.Split(',').Select(entry => entry == Manager.Player.TaskSubset[i] ? parts[i] : entry).ToArray()));
                             }
                             isbeyond = false;
                             break;
@@ -669,11 +673,13 @@ public class TaskManager : ITaskManager
 		} 
 
 		if (_task.BType == 2) {
-            Manager.Player.TaskTxt += Manager.Player.TaskTxt == string.Empty ? _task.ID.ToString() : "," + _task.ID;
+            bool done = TaskLeftController.MySlef.isTaskDone(_task)==1;
+            if (done && Array.IndexOf(Manager.Player.TaskTxt.Split(','), _task.ID.ToString()) < 0) {
+                Manager.Player.TaskTxt += Manager.Player.TaskTxt == string.Empty ? _task.ID.ToString() : "," + _task.ID;
+            }
 			string DTask=PlayerPrefs.GetString("Task"+Manager.Player.ID,string.Empty);
-			// The device-side list skips duplicate IDs, but TaskTxt above is appended without that
-			// check.
-			if (Array.IndexOf (DTask.Split (','), _task.ID.ToString ()) < 0) {
+			// Both lists take the ID only once the task is done, and skip duplicate IDs.
+			if (done && Array.IndexOf (DTask.Split (','), _task.ID.ToString ()) < 0) {
 				PlayerPrefs.SetString ("Task" + Manager.Player.ID, DTask += DTask == string.Empty ? _task.ID.ToString() : "," + _task.ID);
 			}
             Manager.Player.Task = Manager.Player.TaskTxt.Split(',');
