@@ -74,6 +74,16 @@ public class TaskRightController : MonoBehaviour
         CloseGO.GetComponent<BoxCollider>().enabled = flag;
     }
 
+    /// <summary>
+    /// Drops the comma-separated entries of a list that equal one of the given entries, and no
+    /// entry that only contains one, as "6:1" within "66:1".
+    /// </summary>
+    private static string RemoveEntries(string list, string entries)
+    {
+        string[] removed = entries.Split(',').Select(s => s.Trim()).ToArray();
+        return string.Join(",", list.Split(',').Where(s => Array.IndexOf(removed, s.Trim()) < 0).ToArray());
+    }
+
     // Use this for initialization
     void Start()
     {
@@ -128,11 +138,11 @@ public class TaskRightController : MonoBehaviour
 
 
                     string Tasks = PlayerPrefs.GetString("Task" + Manager.Player.ID, string.Empty);
-                    Tasks = Tasks.Replace("," + Cuttask.ID, string.Empty).Replace(Cuttask.ID.ToString(), string.Empty);
+                    Tasks = RemoveEntries(Tasks, Cuttask.ID.ToString());
                     PlayerPrefs.SetString("Task" + Manager.Player.ID, Tasks);
 
                     string SubTasks = PlayerPrefs.GetString("SubsetTask" + Manager.Player.ID, string.Empty);
-                    SubTasks = SubTasks.Replace(Cuttask.Subset.Trim() + ",", string.Empty).Replace("," + Cuttask.Subset.Trim(), string.Empty).Replace(Cuttask.Subset.Trim(), string.Empty);
+                    SubTasks = RemoveEntries(SubTasks, Cuttask.Subset);
                     PlayerPrefs.SetString("SubsetTask" + Manager.Player.ID, SubTasks);
 
                     if (Cuttask.ID == 79 || Cuttask.ID == 80)
@@ -164,10 +174,10 @@ public class TaskRightController : MonoBehaviour
                     {
                         Manager.Player.Tasks.Remove(Cuttask.ID);
                         Manager.Player.HistoryTask += ("," + Cuttask.ID);
-                        Manager.Player.TaskTxt = Manager.Player.TaskTxt.Replace(Cuttask.ID + ",", string.Empty).Replace("," + Cuttask.ID, string.Empty).Replace(Cuttask.ID.ToString(), string.Empty);
+                        Manager.Player.TaskTxt = RemoveEntries(Manager.Player.TaskTxt, Cuttask.ID.ToString());
                         Manager.Player.Task = Manager.Player.TaskTxt.Split(',');
 
-                        Manager.Player.TaskSubsetTxt = Manager.Player.TaskSubsetTxt.Replace(Cuttask.Subset.Trim() + ",", string.Empty).Replace("," + Cuttask.Subset.Trim(), string.Empty).Replace(Cuttask.Subset.Trim(), string.Empty);
+                        Manager.Player.TaskSubsetTxt = RemoveEntries(Manager.Player.TaskSubsetTxt, Cuttask.Subset);
                         Manager.Player.TaskSubset = Manager.Player.TaskSubsetTxt.Split(',');
                         string[] temp = val.Split(',');
 
@@ -210,11 +220,11 @@ public class TaskRightController : MonoBehaviour
 
                         Manager.Player.Tasks.Remove(Cuttask.ID);
                         Manager.Player.HistoryTask += ("," + Cuttask.ID);
-                        Manager.Player.TaskTxt = Manager.Player.TaskTxt.Replace(Cuttask.ID + ",", string.Empty).Replace("," + Cuttask.ID, string.Empty).Replace(Cuttask.ID.ToString(), string.Empty);
+                        Manager.Player.TaskTxt = RemoveEntries(Manager.Player.TaskTxt, Cuttask.ID.ToString());
                         Manager.Player.Task = Manager.Player.TaskTxt.Split(',');
 
 
-                        Manager.Player.TaskSubsetTxt = Manager.Player.TaskSubsetTxt.Replace(Cuttask.Subset + ",", string.Empty).Replace("," + Cuttask.Subset, string.Empty).Replace(Cuttask.Subset, string.Empty);
+                        Manager.Player.TaskSubsetTxt = RemoveEntries(Manager.Player.TaskSubsetTxt, Cuttask.Subset);
                         Manager.Player.TaskSubset = Manager.Player.TaskSubsetTxt.Split(',');
 
                         TextTip.mInstance.Show("奖励领取成功!");
