@@ -24,13 +24,14 @@ public class TreasureHuntLeftController : MonoBehaviour
     
 
     /// <summary>
-    /// Show resets to Primary, but CutTS is not changed, so it still points to whichever tier was
-    /// chosen last.
+    /// Show resets to Primary, including CutTS and SendType.
     /// </summary>
     public void Show()
     {        
         TSIntermediateGO.SetActive(false);
         TSAdvancedGO.SetActive(false);
+        CutTS = TSPrimary;
+        TreasureHuntRight.SendType = 1;
         TreasureHuntRight.SetTreasureHuntType(TreasureHuntType.Primary);
     }
    
@@ -73,6 +74,7 @@ public class TreasureHuntLeftController : MonoBehaviour
                 }
                 CutTS = TSIntermediate;                
                 TreasureHuntRight.OkBox.enabled = false;
+                TSIntermediateGO.SetActive(true);
                 TSIntermediate.Play(true);
                 TreasureHuntRight.SendType = 2;
                 TreasureHuntRight.SetTreasureHuntType(TreasureHuntType.Intermediate);
@@ -88,6 +90,7 @@ public class TreasureHuntLeftController : MonoBehaviour
                 }
                 CutTS = TSAdvanced;
                 TreasureHuntRight.OkBox.enabled = false;
+                TSAdvancedGO.SetActive(true);
                 TSAdvanced.Play(true);
                 TreasureHuntRight.SendType = 3;
                 TreasureHuntRight.SetTreasureHuntType(TreasureHuntType.Advanced);
