@@ -622,6 +622,7 @@ public class TutorialsController : Photon.MonoBehaviour {
 				if(tempIndex != 0){
 					tutorialsIndex = tempIndex;
 					PlayerPrefs.SetInt("TutorialsIndex" , tutorialsIndex);
+					tempIndex = 0;
 				}
 				StartCoroutine(BackPack());
 			}
