@@ -60,6 +60,9 @@ public class MainThread : Photon.MonoBehaviour,IMainThread
     }
     private void Awake()
     {
+        // The game tables write their factors with a '.', so numbers are read and written alike on
+        // every device, whatever its language.
+        System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         Manager.MainThread = this;
 
         Manager.WebServer = new WebServer();
