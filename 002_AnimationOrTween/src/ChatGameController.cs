@@ -54,10 +54,14 @@ public class ChatGameController : MonoBehaviour
         BubbleList.Add(playerid, chatBubble);
     }
 
+    // Counts the Hide calls, so that only the latest message's fades the lines out.
+    private int hideCount;
     IEnumerator Hide()
     {
+        int mine = ++hideCount;
         yield return new WaitForSeconds(10f);
-        TweenAlpha.Begin(this.gameObject, 1f, 0f);
+        if (mine == hideCount)
+            TweenAlpha.Begin(this.gameObject, 1f, 0f);
     }
 
     public void ReceiveMessage(string message)
