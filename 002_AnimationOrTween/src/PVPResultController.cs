@@ -356,7 +356,7 @@ public class PVPResultController : Photon.MonoBehaviour
 
 		if (!result)
 		{
-			for (int i = 0; i < 8; i++)
+			for (int i = 1; i <= 8; i++)
 			{
 				if (!brandsTaken.Contains(i.ToString()))
 				{
