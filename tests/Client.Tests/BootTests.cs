@@ -92,6 +92,18 @@ public class BootTests : IDisposable
 	}
 
 	[Fact]
+	public void ARoleSignedInElsewhereIsRefusedAndTheServerListTakesTapsAgain()
+	{
+		web.AddRole(web.AddAccount("AD", "1001"), "Hero", 1).Online = true;
+		session.ChooseServer("1001", "Alice");
+
+		Until(() => Tip("已经登录了该服务器,请先退出该角色!"));
+		UnityHost.Step();
+		Assert.True(GameObject.Find("UI Root/ServerList/Grid/ServerItem(Clone)").GetComponent<BoxCollider>().enabled);
+		Assert.False(CannotClickCollider.mInstance.collider.activeSelf);
+	}
+
+	[Fact]
 	public void AServerWithARoleEntersTheMainSceneWithTheProfile()
 	{
 		session.EnterMainScene("Veteran", r => { r.Gender = 0; r.Gold = 1234; r.Diamonds = 56; });
