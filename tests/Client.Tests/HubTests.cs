@@ -192,6 +192,27 @@ public class HubTests : IDisposable
 		Assert.True(UnityHost.Errors.Count == 0, string.Join("\n", UnityHost.Errors));
 	}
 
+	// A role that left at step 3 (the axe worn, task 2 done) starts again at the bag's step 2, which the bag puts back
+	// to 3; from there the pointer goes on to the smithy, where the step stays 5.
+	[Fact]
+	public void TheTutorialTakenUpAtTheBagsStepGoesOnToTheSmithy()
+	{
+		session.EnterMainScene("Pupil", r =>
+		{
+			(r.Course, r.Tasks, r.TaskSubsets, r.CurrentTasks, r.TaskHistory) = ("3", "2", "2:1", "2,0,0", "1");
+			BackPackTests.Give(r, "WI", 29).Equipped = true;
+		});
+		Assert.Equal(2, PlayerPrefs.GetInt("TutorialsIndex"));
+		Open("DontDestroyUI/UpButtons/Bag", "BackPack");
+		Assert.Equal(3, PlayerPrefs.GetInt("TutorialsIndex"));
+		Assert.Equal(4, Tap("DontDestroyUI/TaskRight/OK"));
+		Assert.Equal(5, Tap("UI Root/Backpack/Wear/Weapon", true));
+		Open("DontDestroyUI/UpButtons/Back", "MainScene");
+		Open("UI Root/MainScene/button_Smity", "SmithyScene");
+		UnityHost.Run(1);
+		Assert.Equal(5, PlayerPrefs.GetInt("TutorialsIndex"));
+	}
+
 	[Fact]
 	public void ALostConnectionInTheTutorialsBattleSaysSo()
 	{
@@ -306,5 +327,23 @@ public class HubTests : IDisposable
 		Assert.False(PhotonNetwork.connected);
 		Assert.Single(UnityHost.SceneObjects(), go => go.name == "DontDestroyUI");
 		Assert.Single(UnityHost.SceneObjects(), go => go.name == "DontDestoryGameObject");
+	}
+
+	[Fact]
+	public void AfterARestartTheNextSignInListsTheFriendsAgain()
+	{
+		var friend = session.Web.AddRole(session.Web.AddAccount("AD", "2001"), "Archer", 0);
+		session.EnterMainScene("Switcher", r => r.Friends.Add(new Friend { ID = 1, Role = friend }));
+		const string row = "DontDestroyUI/Contacts/MyFriendsMainGO/Friends/FriendsGridGO/1";
+		Until(() => GameObject.Find(row) != null);
+		LobbyController.Restart();
+		Until(() => Level == "LoginScene");
+
+		session.Device.SignIn(session.Web.Accounts.Last().Name, "Switcher");
+		Until(() => GameObject.Find("UI Root/ServerList/Grid/ServerItem(Clone)") != null);
+		UnityHost.Run(1);
+		Click("UI Root/ServerList/Grid/ServerItem(Clone)");
+		Until(() => Level == "MainScene");
+		Until(() => GameObject.Find(row) != null);
 	}
 }
