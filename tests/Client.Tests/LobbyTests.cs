@@ -171,6 +171,26 @@ public class LobbyTests : IDisposable
 		Assert.Equal("准备", Room.label_Begin.text);
 		Assert.Equal(1, Room.myPosition);
 		Assert.Equal(2, PlayerInfo.mapNum);
+
+		// The master picks a random map: the seated player takes the one the room's properties now hold.
+		ann.SetRoomProperties(new Hashtable { { "MapNum", 6 }, { "IsRandom", true } });
+		Rpc(ann, "ChangeMap", Receivers.Others, 0);
+		Session.Until(() => PlayerInfo.mapNum == 6);
+	}
+
+	[Fact]
+	public void AJoinerTheMasterHasNoSeatForIsSentBackToTheLobby()
+	{
+		var ann = Other(7, "Ann");
+		Host(ann, "7");
+		EnterLobby("Hero");
+		Session.Until(() => Row("房号 : 7") != null);
+		Click(Row("房号 : 7"));
+		AwaitRpc(ann, "SetPosition");
+
+		Rpc(ann, "JoinRoomFail", Receivers.Others);
+		Session.Until(() => PhotonNetwork.room == null);
+		Assert.Equal("加入房间失败,返回大厅!", Tip);
 	}
 
 	[Fact]
@@ -283,6 +303,12 @@ public class LobbyTests : IDisposable
 		Assert.Equal(3, PhotonNetwork.room.customProperties["MapNum"]);
 		Assert.Equal(false, PhotonNetwork.room.customProperties["IsRandom"]);
 		Assert.False(Room.panel_Maps.GetComponent<UIPanel>().enabled);
+		// Back to a random map: the room holds the map drawn for it.
+		Click("UI Root/Room/button_Maps");
+		Click("UI Root/Room/Maps/Map0");
+		Assert.Equal(new object[] { 0 }, (object[])AwaitRpc(ann, "ChangeMap").Data["Args"]);
+		Assert.Equal(true, PhotonNetwork.room.customProperties["IsRandom"]);
+		Assert.Equal(PlayerInfo.mapNum, PhotonNetwork.room.customProperties["MapNum"]);
 
 		Click("DontDestroyUI/Chat/SociatyGO");
 		Session.Type("DontDestroyUI/Chat/InputGO", "hi");
@@ -356,6 +382,22 @@ public class LobbyTests : IDisposable
 		Click("DontDestroyUI/MassageBox/OK");
 		Session.Until(() => Application.loadedLevelName == "LobbyScene" && Room != null && Room.label_Begin.text == "准备");
 		Assert.Equal("7", PhotonNetwork.room.name);
+	}
+
+	[Fact]
+	public void ADungeonInvitationAcceptedInTheHallWithTooLittleEnergyJoinsNoRoom()
+	{
+		var ann = Other(7, "Ann");
+		var annChat = Other(7, "Ann", chat: true);
+		Host(ann, "7");
+		var role = EnterLobby("Hero", r => r.Energy = 5);
+
+		annChat.Message(3, "7,7,pve,1", "Ann", role.ID.ToString());
+		Session.Until(() => Session.Box.GetComponent<UIPanel>().enabled);
+		Click("DontDestroyUI/MassageBox/OK");
+		Session.Until(() => Tip == "活力不够开启副本!");
+		UnityHost.Run(2);
+		Assert.Null(PhotonNetwork.room);
 	}
 
 	[Fact]
