@@ -52,6 +52,17 @@ public class TasksTests : IDisposable
 	}
 
 	[Fact]
+	public void OnANewDayTheMinutesOnlineCountAgain()
+	{
+		var role = session.EnterMainScene("Hero");
+		// The day ends while the player is online: the minutes of the day before start again from 0, then count.
+		PlayerPrefs.SetString("TaskTime" + role.ID, (DateTime.Now.DayOfYear - 1).ToString());
+		PlayerPrefs.SetInt("OnLine" + role.ID, 9);
+		UnityHost.Run(120);
+		Assert.Equal(1, PlayerPrefs.GetInt("OnLine" + role.ID));
+	}
+
+	[Fact]
 	public void AMainTasksStepIsKeptOnTheServerAndItsRewardGoesToTheRoleAndTheBag()
 	{
 		var role = session.EnterMainScene("Hero");
@@ -79,6 +90,22 @@ public class TasksTests : IDisposable
 		Assert.Equal(("GSI", 1), (gem.Kind, gem.Type));
 		Session.Until(() => ItemsInfo.items_Stone.Any(i => i != null && i.ID == gem.ID));
 		Assert.Equal((300, 130), (role.Gold, role.Exp));
+		Assert.Empty(UnityHost.Errors);
+	}
+
+	[Fact]
+	public void ClaimingATaskKeepsATaskWhoseIdHoldsItsDigits()
+	{
+		// Main task 5 (its step "5:1") is done, and a won match finishes the daily task 15 (its step "15:1").
+		var role = session.EnterMainScene("Hero", r => (r.Tasks, r.TaskSubsets, r.CurrentTasks, r.TaskHistory) = ("5", "5:1", "5,0,0", "1,2,3,4"));
+		Manager.TaskManager.Trigger(0, null, 5);
+		Session.Until(() => Manager.Player.TaskTxt == "5,15");
+
+		Claim("Section1/GO1/GOGrid1", 5);
+		Session.Until(() => Tip == "奖励领取成功!");
+		Assert.Equal(("15", "15:1"), (Manager.Player.TaskTxt, Manager.Player.TaskSubsetTxt));
+		Claim("Section3/GO3/GOGrid3", 15);
+		Session.Until(() => role.Gold == 1200);
 		Assert.Empty(UnityHost.Errors);
 	}
 }
