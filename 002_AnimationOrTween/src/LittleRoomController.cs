@@ -413,9 +413,8 @@ public class LittleRoomController : Photon.MonoBehaviour
 			_ht.Add ("IsRandom", false);
 			PhotonNetwork.room.SetCustomProperties (_ht);
 		} else {
-			PlayerInfo.mapNum = UnityEngine.Random.Range (1, 10);
 			Hashtable _ht = new Hashtable ();
-			_ht.Add ("MapNum", PlayerInfo.mapNum);
+			_ht.Add ("MapNum", UnityEngine.Random.Range (1, 10));
 			_ht.Add ("IsRandom", true);
 			PhotonNetwork.room.SetCustomProperties (_ht);
 		}
