@@ -104,8 +104,8 @@ public class EnterGameScene : Photon.MonoBehaviour
 
     public IEnumerator InstantiateRobote()
     {
-        // Only the master client spawns bots, and only outside dungeons. It relies on posList
-        // being filled by InstatiatePlayer running first on this object.
+        // Only the master client spawns bots, and only outside dungeons. Outside the tutorial it
+        // relies on posList being filled by InstatiatePlayer running first on this object.
         if (RobotManager.mInstance != null && !Manager.Player.IsFB && PhotonNetwork.isMasterClient &&
             RobotManager.mInstance.robot_list.Count > 0)
         {
@@ -116,8 +116,6 @@ public class EnterGameScene : Photon.MonoBehaviour
                 object[] _objs = new object[] { _rbt.objs[0], _rbt.objs[1], _rbt.objs[2], _rbt.objs[3], AvartarController.mInstance.WeaponGetSprite(
                 (Hashtable)_rbt.objs[2]), _rbt.objs[18], _rbt.objs[4], _rbt.objs[5], _rbt.objs[10], -((int)_rbt.objs[17] * 4 + (int)_rbt.objs[8]),
                 _rbt.objs[11],_rbt.objs[12],_rbt.objs[13],_rbt.objs[14],_rbt.objs[15],_rbt.objs[16],_rbt.objs[17],_rbt.objs[19]};
-                int myPos = (int)_rbt.objs[17] * 4 + (int)_rbt.objs[8];
-                int finPos = int.Parse(posList[myPos]);
                 Transform _transform;
                 if (!Manager.Player.IsFB && PlayerInfo.isTutorials)
                 {
@@ -125,6 +123,8 @@ public class EnterGameScene : Photon.MonoBehaviour
                 }
                 else
                 {
+                    int myPos = (int)_rbt.objs[17] * 4 + (int)_rbt.objs[8];
+                    int finPos = int.Parse(posList[myPos]);
                     _transform = MapController.mInstance.GetTransform(PlayerInfo.mapNum, finPos);
                 }
                 // Bots are scene objects, so they are not owned by the master client that spawns

@@ -105,6 +105,15 @@ public class PvpTests : IDisposable
 		Assert.Equal("GUI_Icon_GOWin", GameObject.Find("UICamera/GameOverShow").GetComponent<GameOverShowController>().sprite.spriteName);
 	}
 
+	// A role that signs in halfway through the tutorial and begins a battle in the hall meets his robot there too.
+	[Fact]
+	public void SignedInHalfwayThroughTheTutorialThePlayerStillMeetsARobotInTheHallsBattle()
+	{
+		Battle("Hero", r => r.Course = "24");
+		Assert.True(PlayerInfo.isTutorials);
+		Until(() => Robot != null && Robot._transform, 60 * 5);
+	}
+
 	[Fact]
 	public void AFlippedCardsRewardReachesTheRoleAndTheRoomComesBack()
 	{
