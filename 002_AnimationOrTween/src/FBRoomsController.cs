@@ -271,10 +271,8 @@ public class FBRoomsController : Photon.MonoBehaviour {
                     }
                     else
                     {
-                        // Leaves the current room first, then runs the same checks as above before
+                        // Runs the same checks as above, then leaves the current room before
                         // joining the selected one.
-                        PhotonNetwork.LeaveRoom();
-
                         string[] roomname = room.name.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
                         if (int.Parse(roomname[1]) == 19 || int.Parse(roomname[1]) == 20 || int.Parse(roomname[1]) == 21)
                         {
@@ -352,6 +350,7 @@ public class FBRoomsController : Photon.MonoBehaviour {
                             fbroomlock = false;
                             return;
                         }
+                        PhotonNetwork.LeaveRoom();
                         Hashtable hts = new Hashtable();
                         hts.Add("PI", Manager.Player.ID);
                         Manager.WebServer.LoadDBCode("Energy", "CheckEnergy", hts, delegate(string val) {

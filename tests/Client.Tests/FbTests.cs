@@ -163,6 +163,17 @@ public class FbTests : IDisposable
 		Click("UI Root/FB/Difficulty/Nightmare");
 		Click("UI Root/FB/Button1GO");
 		Assert.Equal("等级不够,开启此副本最底等级:50!", Tip);
+
+		// A row of a nightmare dungeon, clicked from his own room, leaves him in it.
+		HostDungeon(7, 19, 3);
+		var row = RoomRow();
+		Click("UI Root/FB/Difficulty/Hard");
+		Click("UI Root/FB/Button1GO");
+		Until(() => PhotonNetwork.room != null);
+		row.SendMessage("OnClick");
+		Assert.Equal("等级不够,开启此副本最底等级:50!", Tip);
+		UnityHost.Run(1);
+		Assert.Equal(role.ID.ToString(), PhotonNetwork.room?.name);
 	}
 
 	// In another player's dungeon the master client decides the waves and the win: when it tells of the monsters'
