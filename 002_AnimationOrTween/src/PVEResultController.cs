@@ -71,15 +71,6 @@ public class PVEResultController: Photon.MonoBehaviour
                 switch (brandRound)
                 {
                     case 2:
-                        if (BaseAttributes.Diamond < 2)
-                        {
-                            TextTip.mInstance.Show("钻石不足,请去充值!");
-                            takeBrandLock = false;
-                            return;
-                        }
-                        BaseAttributes.UpdateAttributes(0, -2, 0, 0, false);
-                        break;
-                    case 3:
                         if (BaseAttributes.Diamond < 5)
                         {
                             TextTip.mInstance.Show("钻石不足,请去充值!");
@@ -87,6 +78,15 @@ public class PVEResultController: Photon.MonoBehaviour
                             return;
                         }
                         BaseAttributes.UpdateAttributes(0, -5, 0, 0, false);
+                        break;
+                    case 3:
+                        if (BaseAttributes.Diamond < 10)
+                        {
+                            TextTip.mInstance.Show("钻石不足,请去充值!");
+                            takeBrandLock = false;
+                            return;
+                        }
+                        BaseAttributes.UpdateAttributes(0, -10, 0, 0, false);
                         break;
                     default:
                         break;

@@ -131,6 +131,7 @@ public class FbTests : IDisposable
 		Click("UICamera/PVEResult/brands/Brand3");
 		Until(() => Tip == "钻石不足,请去充值!");
 		Assert.Equal(7, role.Diamonds);
+		Assert.Equal(7, BaseAttributes.Diamond);
 	}
 
 	[Fact]
