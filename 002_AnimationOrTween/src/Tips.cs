@@ -592,9 +592,9 @@ public class Tips : MonoBehaviour
                 {
                     UIMain1ATK.text = MLocalization.instance.LocalizeByValue("攻击") + ":";
 
-                    // The attack or defence line only appears when Strength is positive. Otherwise
+                    // The attack or defence line only appears when that stat is positive. Otherwise
                     // the stat block moves up to take its place.
-                    if (_Item.Strength > 0)
+                    if (_Item.Damage > 0)
                     {
                         UIMain1ATK.text += (int)_Item.Damage;
                         // Arrows show the gap to the compared item, truncated to int. No arrow is
@@ -621,7 +621,7 @@ public class Tips : MonoBehaviour
                 else if (_Item.storagType == StorageType.Equipment)
                 {
                     UIMain1ATK.text = MLocalization.instance.LocalizeByValue("防御") + ":";
-                    if (_Item.Strength > 0)
+                    if (_Item.Defence > 0)
                     {
                         UIMain1ATK.text += (int)_Item.Defence;
                         int diff = (int)(_Item.Defence - compare.Defence);

@@ -70,7 +70,7 @@ public class BackPackTests : IDisposable
 	[Fact]
 	public void GearInTheBagIsWornAndTakenOffAndTheStatsAndTheAvatarsWeaponFollow()
 	{
-		var role = session.EnterMainScene("Wearer", r => Give(r, "WI", 2));
+		var role = session.EnterMainScene("Wearer", r => { Give(r, "WI", 2); Give(r, "WI", 3); });
 		OpenBag();
 		Assert.Equal("I_W_2", BagSlot(0).GetComponent<StorageSlot>().aheadIcon.spriteName);
 		Assert.Equal("10", Stat("Damage"));
@@ -88,6 +88,13 @@ public class BackPackTests : IDisposable
 		Assert.Equal("猎弓", BagSlot(0).GetComponent<StorageSlot>().myItem.name);
 		Assert.Equal("10", Stat("Damage"));
 		Assert.Equal("1", PlayerInfo._weaponType);
+
+		// The oak staff's tips show its attack, though it adds no strength.
+		BagSlot(1).SendMessage("OnClick");
+		UnityHost.Run(0.5f);
+		var attack = GameObject.Find("DontDestroyUI/Tips/Main1/Main1ATK").GetComponent<UILabel>();
+		Assert.True(attack.enabled);
+		Assert.Equal("攻击:22", attack.text);
 	}
 
 	[Fact]
