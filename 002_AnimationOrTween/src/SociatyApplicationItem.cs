@@ -80,10 +80,10 @@ public class SociatyApplicationItem : MonoBehaviour,IGameItem<SScociatyApplicati
                 args.Add("A", 1);
                 Manager.WebServer.LoadDBCode("Sociaty", "HandleApplication", args, (val) =>    //添加到Sociaty数据库
                 {
-                    // Counted before the status code is read, so the local member count goes up
-                    // even when the server reports a failure.
-                    SociatyScene.mIns.mySociaty.sociatyInfo.MemberCount++;
+                    // Only an approval the server reports as done adds to the local member count.
                     var statusCode = (WebServerStatusCode)(int.Parse(val));
+                    if (statusCode == WebServerStatusCode.Success)
+                        SociatyScene.mIns.mySociaty.sociatyInfo.MemberCount++;
                     WebHelper.ShowResult(statusCode);
                     // The row is destroyed only after the member list has reloaded.
                     SociatyScene.mIns.mySociaty.GetMembers(() => { Destroy(gameObject); });     //重新加载成员列表

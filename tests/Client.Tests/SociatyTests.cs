@@ -106,8 +106,10 @@ public class SociatyTests : System.IDisposable
 		Assert.NotNull(Await(other, "Chat", d => (int)d["Channel"] == 2 && ((string)d["Text"]).StartsWith("[FFD700]<<铁血>>[-]发起成员招募")));
 
 		var dan = session.Web.AddRole(session.Web.AddAccount("AD", "2003"), "Dan", 1);
+		var eve = Member("Eve", Guild("青龙"), 255);
 		guild.Applicants.Add(hera);
 		guild.Applicants.Add(dan);
+		guild.Applicants.Add(eve);
 		Enter();
 		Session.Click("UI Root/Sociaty/Rank/btn_MySociaty");
 		Session.Click("UI Root/Sociaty/MySociaty/radio_SociatyApplication");
@@ -118,9 +120,14 @@ public class SociatyTests : System.IDisposable
 		Assert.Same(guild, hera.Guild);
 		Tap<SociatyApplicationItem>(Scene.mySociaty.applicationUIGrid, a => a.Nickname, "Dan");
 		Pick("拒绝加入");
-		Session.Until(() => guild.Applicants.Count == 0);
+		Session.Until(() => guild.Applicants.Count == 1);
 		Assert.Null(dan.Guild);
 		Session.Until(() => Scene.mySociaty.sociatyMembers.Exists(m => (string)m["NN"] == "Hera" && m["A"].ToString() == "250"));
+		// Eve has founded a guild of her own since she applied: she is refused and the count stays.
+		Tap<SociatyApplicationItem>(Scene.mySociaty.applicationUIGrid, a => a.Nickname, "Eve");
+		Pick("同意加入");
+		Session.Until(() => Tip == "您已经有公会了，请先退出该公会！");
+		Assert.Equal(2, Scene.mySociaty.sociatyInfo.MemberCount);
 		Session.Click("UI Root/Sociaty/MySociaty/radio_SociatyMembers");
 		UnityHost.Step();
 		Assert.Equal(new[] { "Hero", "Hera" }, Scene.mySociaty.memberUIGrid.GetComponentsInChildren<SociatyMemberItem>().Select(m => m.Nickname));
