@@ -184,7 +184,8 @@ public class ContactController : Photon.MonoBehaviour
 	}
 
     /// <summary>
-    /// Destroys every row object first, then nulls the map so LoadDB runs a fresh request.
+    /// Destroys every row object first (the map's, the recent contacts' and the blocked list's), then
+    /// nulls the map so LoadDB runs a fresh request.
     /// </summary>
     public void Reset()
     {
@@ -195,6 +196,8 @@ public class ContactController : Photon.MonoBehaviour
                 Destroy(item.Go);
             }
         }
+        UINowFriendsGrid.DestoryAllItems();
+        UIBacksGrid.DestoryAllItems();
         FriendList = null;
         LoadDB();
     }

@@ -264,6 +264,10 @@ public class MailTests : IDisposable
 		Click("DontDestroyUI/Contacts/FriendDialog/DelectGO");
 		Until(() => Contact("LV:1 Hera") == null);
 		Assert.Equal(zed, hero.Friends.Single().Role);
+		// The list the deletion reloads has Zed once on the blocked page.
+		Until(() => ContactController.FriendList != null);
+		Click("DontDestroyUI/Contacts/MyBacksGO");
+		Assert.Single(GameObject.Find("DontDestroyUI/Contacts").GetComponentsInChildren<UILabel>(), l => l.text.Contains("Zed"));
 	}
 
 	[Fact]
