@@ -90,11 +90,11 @@ public class SkillShow : MonoBehaviour
 	// Use this for initialization
 	IEnumerator Start()
 	{
-		// This runs before scale and offset are fetched, so a setUseTime of 0 throws here.
-		canUsedTime = setUseTime;
-		
 		scale = gameObject.GetComponent<UIButtonScale>();
 		offset = gameObject.GetComponent<UIButtonOffset>();
+		
+		// After scale and offset are fetched, which a setUseTime of 0 switches off.
+		canUsedTime = setUseTime;
 		
 		// Waits one frame at a time until the player object exists.
 		while(EnterGameScene.playerGo == null)
