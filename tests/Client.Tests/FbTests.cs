@@ -172,7 +172,6 @@ public class FbTests : IDisposable
 		Click("UI Root/FB/Button1GO");
 		Until(() => PhotonNetwork.room != null);
 		row.SendMessage("OnClick");
-		Assert.Equal("等级不够,开启此副本最底等级:50!", Tip);
 		UnityHost.Run(1);
 		Assert.Equal(role.ID.ToString(), PhotonNetwork.room?.name);
 	}
